@@ -1,0 +1,912 @@
+using System;
+using System.Collections.Generic;
+
+using Toram.Common.Bonus;
+
+public class ItemProperty
+{
+    /// <summary>
+    /// These dictionaries are fetched lazily from LocalizeManager on first use and then kept for
+    /// the life of this instance.
+    /// </summary>
+    private SystemTextManager systemManager;
+    private ItemTextManager itemManager;
+    private ItemPropertyTextManager itemPropertyManager;
+    private CristaSkillTextManager cristaTextManager_;
+    /// <summary>
+    /// The base line width, in characters, used for wrapping bonus entries.
+    /// </summary>
+    private int widthWord = 20;
+
+    #region 読み込んだ辞書のインスタンス用意
+    public SystemTextManager systemTextManager
+    {
+        get
+        {
+            if (systemManager == null)
+            {
+                systemManager = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
+            }
+            return systemManager;
+        }
+    }
+    public ItemTextManager itemTextManager
+    {
+        get
+        {
+            if (itemManager == null)
+            {
+                itemManager = (ItemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.Item);
+            }
+            return itemManager;
+        }
+    }
+    public ItemPropertyTextManager itemPropertyTextManager
+    {
+        get
+        {
+            if (itemPropertyManager == null)
+            {
+                itemPropertyManager = (ItemPropertyTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.ItemProperty);
+            }
+            return itemPropertyManager;
+        }
+    }
+
+    public CristaSkillTextManager cristaTextManager
+    {
+        get
+        {
+            if (cristaTextManager_ == null)
+            {
+                cristaTextManager_ = (CristaSkillTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.CristaSkill);
+            }
+            return cristaTextManager_;
+        }
+    }
+    #endregion
+
+    /// <summary>
+    /// The tooltip is built in this order: lock notices, the wrapped description, then the bonus,
+    /// requirement and resonance lines. The level is left at 0, and this variant adds no colour to
+    /// the levels.
+    /// </summary>
+    public string GetMagicProperty(int itemId)
+    {
+        ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
+        string text = string.Empty;
+
+        //ロック
+        text += ItemLockPropertys(item.Flag, false);
+
+        //アイテム説明文テキスト
+        text += ItemText(itemId);
+
+        //アイテム付与テキスト
+        string text2 = ItemDBPropertyStringForShap(itemId);
+        text += text2;
+
+        return text;
+    }
+
+    //ロック
+    protected string ItemLockPropertys(int lockFlag, bool creater)
+    {
+        string text = string.Empty;
+        bool flag = false;
+        // Bit 4 marks a trade lock. When creater is true and bit 16384 is also set, the trade lock
+        // is hidden. Bit 1 marks a buy lock and is always shown when set.
+        if ((lockFlag & 4) != 0 && ((lockFlag & 16384) == 0 || !creater))
+        {
+            text += systemTextManager.Get("ItemPanelPropertyTrade");
+            flag = true;
+        }
+        if ((lockFlag & 1) != 0)
+        {
+            text += systemTextManager.Get("ItemPanelPropertyBuy");
+            flag = true;
+        }
+        if (flag)
+        {
+            text += "\n";
+        }
+        return text;
+    }
+
+    //説明文を制限
+    private string ItemText(int itemId)
+    {
+        string text = string.Empty;
+        string text2 = itemTextManager.Get<ItemTextManagerData>(itemId).GetDescription();
+        if (text2 != null && text2 != string.Empty)
+        {
+            // At most 10 chunks are wrapped. Any text left after that is appended unwrapped.
+            for (int i = 0; i < 10; i++)
+            {
+                // The 32-character window is not tied to widthWord.
+                if (text2.Length >= 32)
+                {
+                    string text3 = text2.Substring(0, 32);
+                    // The break goes at the last newline inside the 32-character window, or else
+                    // at the last space, which is then turned into a newline. A break at index 0
+                    // counts as none found, and wrapping stops.
+                    int num = text3.LastIndexOf("\n");
+                    if (num > 0)
+                    {
+                        // num + 2 keeps the newline plus one more character in this chunk, and the
+                        // rest resumes after that character.
+                        num += 2;
+                        text3 = text3.Substring(0, num);
+                    }
+                    else
+                    {
+                        num = text3.LastIndexOf(" ");
+                        if (num > 0)
+                        {
+                            text3 = text3.Substring(0, num) + "\n";
+                            // The replaced space is skipped, so the next chunk does not begin with
+                            // it.
+                            num++;
+                        }
+                    }
+                    if (num < 0)
+                    {
+                        break;
+                    }
+                    text += text3;
+                    text2 = text2.Substring(num);
+                }
+            }
+            // The unwrapped remainder, which is shorter than 32 characters or has no break point,
+            // is appended with a blank line after it. An empty or null description adds nothing.
+            text = text + text2 + "\n\n";
+        }
+        return text;
+    }
+
+    //MDBからastring
+    public string ItemDBPropertyString(int itemId, int level = 0)
+    {
+        ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
+        string text = string.Empty;
+        string text2 = string.Empty;
+        // The ten cap slots pair up by index: CapIdN is a property id and CapValN is its value. An
+        // id of 0 or less means an empty slot.
+        short[] array = new short[]
+        {
+            item.CapId1,
+            item.CapId2,
+            item.CapId3,
+            item.CapId4,
+            item.CapId5,
+            item.CapId6,
+            item.CapId7,
+            item.CapId8,
+            item.CapId9,
+            item.CapId10
+        };
+        short[] array2 = new short[]
+        {
+            item.CapVal1,
+            item.CapVal2,
+            item.CapVal3,
+            item.CapVal4,
+            item.CapVal5,
+            item.CapVal6,
+            item.CapVal7,
+            item.CapVal8,
+            item.CapVal9,
+            item.CapVal10
+        };
+        int num = 0;
+        int num2 = 0;
+        // The requirement ids are counted first, so the loop below knows which one is last.
+        for (int i = 0; i < array.Length; i++)
+        {
+            if (97 <= array[i] && array[i] <= 104)
+            {
+                num2++;
+            }
+        }
+        int num3 = 0;
+        string text3 = string.Empty;
+        for (int j = 0; j < array.Length; j++)
+        {
+            if (array[j] > 0)
+            {
+                string text4 = string.Empty;
+                // Ids 303 and 304 print nothing, but they still count toward the width allowance
+                // below.
+                if (array[j] == 304)
+                {
+                }
+                else if (array[j] == 303)
+                {
+                }
+                else
+                {
+                    if (97 <= array[j] && array[j] <= 104)
+                    {
+                        num3++;
+                        // Only the last requirement id (97..104) closes the list. The earlier ones
+                        // are gathered in text3, each joined by "或", so the requirement prints
+                        // once as "需要A或B或C". The pending bonus line is flushed before it.
+                        if (num3 >= num2)
+                        {
+                            // Substring(2) drops the first two characters of the localized
+                            // requirement text. A text shorter than two characters throws here.
+                            text4 = "[ff8888]需要" + text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2);
+                            text2 = text2 + text + text4 + "\n";
+                            text = string.Empty;
+                            num = 0;
+                        }
+                        else
+                        {
+                            text3 = text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2) + "或";
+                        }
+                        continue;
+                    }
+                    // Once the item has any requirement id, bonuses are shown only after the last
+                    // requirement has been printed. Bonuses listed before it are skipped without
+                    // output.
+                    if (num3 != num2)
+                    {
+                        continue;
+                    }
+                    text4 = AddCapMagicProperty(array[j], array2[j], itemPropertyTextManager, systemTextManager);
+                }
+                // The allowance grows before the width check, so the entry being added is counted
+                // in it.
+                num += 16;
+                // A line is broken once its text is longer than widthWord plus 16 per entry placed
+                // since the last break. The 16 is an allowance for the colour tags each entry
+                // carries. Example: with widthWord 20, the third entry on a line is compared
+                // against 20 + 48 = 68 characters.
+                if (text.Length + text4.Length > this.widthWord + num)
+                {
+                    text2 = text2 + text + "\n";
+                    text = string.Empty;
+                    num = 0;
+                }
+                if (text4.Length > 0)
+                {
+                    text = text + text4 + string.Empty;
+                }
+            }
+        }
+        // A partly filled final line is flushed before the resonance section is added.
+        if (text.Length > 0)
+        {
+            text2 = text2 + text + "\n";
+            text = string.Empty;
+        }
+        CristaMapData cristaMapById = Singleton<MasterSkillDataManager>.Instance.GetCristaMapById(itemId);
+        if (cristaMapById == null)
+        {
+            return text2;
+        }
+        Dictionary<int, int> skillID = cristaMapById.skillID;
+        bool flag = false;
+        // skillID must hold keys 1 to 7, or the indexer throws KeyNotFoundException. The resonance
+        // header is written only when at least one level has a skill.
+        for (int k = 1; k <= 7; k++)
+        {
+            if (skillID[k] != 0)
+            {
+                flag = true;
+            }
+        }
+        if (!flag)
+        {
+            return text2;
+        }
+        text2 += "\n";
+        text2 += "共振\n";
+        for (int l = 1; l <= 7; l++)
+        {
+            // Each level starts with empty values, so a field its skill does not set shows as
+            // empty text in the format.
+            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            dictionary.Add("Condition", string.Empty);
+            dictionary.Add("probability", string.Empty);
+            dictionary.Add("Attr", string.Empty);
+            dictionary.Add("Time", string.Empty);
+            dictionary.Add("CD", string.Empty);
+            dictionary.Add("Acc", string.Empty);
+            dictionary.Add("Condition2", string.Empty);
+            dictionary.Add("Damage", string.Empty);
+            bool flag2 = false;
+            int num4 = skillID[l];
+            if (num4 != 0)
+            {
+                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(num4);
+                for (int m = 0; m < masterItemDataById.capId.Length; m++)
+                {
+                    int num5 = masterItemDataById.capId[m];
+                    // Id 65 formats the element name instead of a number. Other ids from 1 to 255
+                    // are numeric stats, and several of them add together into Attr.
+                    if (num5 == 65)
+                    {
+                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        if (textManagerDataSingle == null)
+                        {
+                            continue;
+                        }
+                        else
+                        {
+                            string text5 = textManagerDataSingle.GetText();
+                            ElementType elementType = (ElementType)masterItemDataById.capVal[m];
+                            text5 = string.Format(text5, systemTextManager.Get(elementType.ToString()));
+                            dictionary["Attr"] += text5;
+                        }
+                    }
+                    else if (num5 >= 1 && num5 <= 255)
+                    {
+                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        if (textManagerDataSingle2 == null)
+                        {
+                            continue;
+                        }
+                        else
+                        {
+                            string text6 = textManagerDataSingle2.GetText();
+                            if (masterItemDataById.capVal[m] < 0)
+                            {
+                                // For a negative value the "+" in the template is removed, so the
+                                // number's own minus sign shows alone, for example "-5" rather
+                                // than "+-5".
+                                text6 = text6.Replace("+", string.Empty);
+                            }
+                            text6 = string.Format(text6, masterItemDataById.capVal[m]);
+                            dictionary["Attr"] += text6;
+                        }
+                    }
+                    else if (num5 == 404)
+                    {
+                        dictionary["probability"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 403)
+                    {
+                        dictionary["Time"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 402)
+                    {
+                        dictionary["CD"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 401)
+                    {
+                        dictionary["Acc"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 406)
+                    {
+                        // Ids 406 and 408 both fill Condition, so whichever comes later in capId
+                        // wins.
+                        dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 407)
+                    {
+                        dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
+                        // Ids 407 and 409 mark a second condition. The skill text is then
+                        // formatted twice, once with Condition and once with Condition2, and the
+                        // other arguments are shared.
+                        flag2 = true;
+                    }
+                    else if (num5 == 408)
+                    {
+                        dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 409)
+                    {
+                        dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
+                        flag2 = true;
+                    }
+                    else if (num5 == 410)
+                    {
+                        dictionary["Damage"] = masterItemDataById.capVal[m].ToString();
+                    }
+                }
+                // The order of this list is the placeholder order {0}..{6} that the crista skill
+                // text expects: Condition, probability, Attr, Time, CD, Acc, Damage.
+                List<string> list = new List<string>();
+
+                list.Add(dictionary["Condition"]);
+                list.Add(dictionary["probability"]);
+                list.Add(dictionary["Attr"]);
+                list.Add(dictionary["Time"]);
+                list.Add(dictionary["CD"]);
+                list.Add(dictionary["Acc"]);
+                list.Add(dictionary["Damage"]);
+                // A skill id with no crista text entry gives null here and throws when GetText is
+                // called below.
+                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(num4);
+                if (flag2)
+                {
+                    List<string> list2 = new List<string>();
+                    list2.Add(dictionary["Condition2"]);
+                    list2.Add(dictionary["probability"]);
+                    list2.Add(dictionary["Attr"]);
+                    list2.Add(dictionary["Time"]);
+                    list2.Add(dictionary["CD"]);
+                    list2.Add(dictionary["Acc"]);
+                    list2.Add(dictionary["Damage"]);
+                    if (l <= level)
+                    {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "[00dd00]等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            "[-]\n"
+                        });
+                    }
+                    else
+                    {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "[888888]等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            "[-]\n"
+                        });
+                    }
+                }
+                else if (l <= level)
+                {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "[00dd00]等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            "[-]\n"
+                        });
+                }
+                else
+                {
+                    text2 = string.Concat(new object[]
+                    {
+                        text2,
+                        "[888888]等级",
+                        l,
+                        ":",
+                        string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                        "[-]\n"
+                    });
+                }
+            }
+        }
+        return text2;
+    }
+
+    //MDBからastring
+    public string ItemDBPropertyStringForShap(int itemId, int level = 0)
+    {
+        ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
+        string text = string.Empty;
+        string text2 = string.Empty;
+        short[] array = new short[]
+        {
+            item.CapId1,
+            item.CapId2,
+            item.CapId3,
+            item.CapId4,
+            item.CapId5,
+            item.CapId6,
+            item.CapId7,
+            item.CapId8,
+            item.CapId9,
+            item.CapId10
+        };
+        short[] array2 = new short[]
+        {
+            item.CapVal1,
+            item.CapVal2,
+            item.CapVal3,
+            item.CapVal4,
+            item.CapVal5,
+            item.CapVal6,
+            item.CapVal7,
+            item.CapVal8,
+            item.CapVal9,
+            item.CapVal10
+        };
+        int num = 0;
+        int num2 = 0;
+        for (int i = 0; i < array.Length; i++)
+        {
+            if (97 <= array[i] && array[i] <= 104)
+            {
+                num2++;
+            }
+        }
+        int num3 = 0;
+        string text3 = string.Empty;
+        for (int j = 0; j < array.Length; j++)
+        {
+            if (array[j] > 0)
+            {
+                string text4 = string.Empty;
+                if (array[j] == 304)
+                {
+                }
+                else if (array[j] == 303)
+                {
+                }
+                else
+                {
+                    if (97 <= array[j] && array[j] <= 104)
+                    {
+                        num3++;
+                        if (num3 >= num2)
+                        {
+                            text4 = "需要" + text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2);
+                            text2 = text2 + text + text4 + "\n";
+                            text = string.Empty;
+                            num = 0;
+                        }
+                        else
+                        {
+                            text3 = text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2) + "或";
+                        }
+                        continue;
+                    }
+                    if (num3 != num2)
+                    {
+                        continue;
+                    }
+                    text4 = AddCapMagicProperty(array[j], array2[j], itemPropertyTextManager, systemTextManager);
+                }
+                num += 16;
+                if (text.Length + text4.Length > this.widthWord + num)
+                {
+                    text2 = text2 + text + "\n";
+                    text = string.Empty;
+                    num = 0;
+                }
+                if (text4.Length > 0)
+                {
+                    text = text + text4 + string.Empty;
+                }
+            }
+        }
+        if (text.Length > 0)
+        {
+            text2 = text2 + text + "\n";
+            text = string.Empty;
+        }
+        CristaMapData cristaMapById = Singleton<MasterSkillDataManager>.Instance.GetCristaMapById(itemId);
+        if (cristaMapById == null)
+        {
+            return text2;
+        }
+        Dictionary<int, int> skillID = cristaMapById.skillID;
+        bool flag = false;
+        for (int k = 1; k <= 7; k++)
+        {
+            if (skillID[k] != 0)
+            {
+                flag = true;
+            }
+        }
+        if (!flag)
+        {
+            return text2;
+        }
+        text2 += "\n";
+        text2 += "共振\n";
+        for (int l = 1; l <= 7; l++)
+        {
+            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            dictionary.Add("Condition", string.Empty);
+            dictionary.Add("probability", string.Empty);
+            dictionary.Add("Attr", string.Empty);
+            dictionary.Add("Time", string.Empty);
+            dictionary.Add("CD", string.Empty);
+            dictionary.Add("Acc", string.Empty);
+            dictionary.Add("Condition2", string.Empty);
+            dictionary.Add("Damage", string.Empty);
+            bool flag2 = false;
+            int num4 = skillID[l];
+            if (num4 != 0)
+            {
+                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(num4);
+                for (int m = 0; m < masterItemDataById.capId.Length; m++)
+                {
+                    int num5 = masterItemDataById.capId[m];
+                    if (num5 == 65)
+                    {
+                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        if (textManagerDataSingle == null)
+                        {
+                            continue;
+                        }
+                        else
+                        {
+                            string text5 = textManagerDataSingle.GetText();
+                            ElementType elementType = (ElementType)masterItemDataById.capVal[m];
+                            text5 = string.Format(text5, systemTextManager.Get(elementType.ToString()));
+                            dictionary["Attr"] += text5;
+                        }
+                    }
+                    else if (num5 >= 1 && num5 <= 255)
+                    {
+                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        if (textManagerDataSingle2 == null)
+                        {
+                            continue;
+                        }
+                        else
+                        {
+                            string text6 = textManagerDataSingle2.GetText();
+                            if (masterItemDataById.capVal[m] < 0)
+                            {
+                                text6 = text6.Replace("+", string.Empty);
+                            }
+                            text6 = string.Format(text6, masterItemDataById.capVal[m]);
+                            dictionary["Attr"] += text6;
+                        }
+                    }
+                    else if (num5 == 404)
+                    {
+                        dictionary["probability"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 403)
+                    {
+                        dictionary["Time"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 402)
+                    {
+                        dictionary["CD"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 401)
+                    {
+                        dictionary["Acc"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 406)
+                    {
+                        dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 407)
+                    {
+                        dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
+                        flag2 = true;
+                    }
+                    else if (num5 == 408)
+                    {
+                        dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
+                    }
+                    else if (num5 == 409)
+                    {
+                        dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
+                        flag2 = true;
+                    }
+                    else if (num5 == 410)
+                    {
+                        dictionary["Damage"] = masterItemDataById.capVal[m].ToString();
+                    }
+                }
+                List<string> list = new List<string>();
+
+                list.Add(dictionary["Condition"]);
+                list.Add(dictionary["probability"]);
+                list.Add(dictionary["Attr"]);
+                list.Add(dictionary["Time"]);
+                list.Add(dictionary["CD"]);
+                list.Add(dictionary["Acc"]);
+                list.Add(dictionary["Damage"]);
+                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(num4);
+                if (flag2)
+                {
+                    List<string> list2 = new List<string>();
+                    list2.Add(dictionary["Condition2"]);
+                    list2.Add(dictionary["probability"]);
+                    list2.Add(dictionary["Attr"]);
+                    list2.Add(dictionary["Time"]);
+                    list2.Add(dictionary["CD"]);
+                    list2.Add(dictionary["Acc"]);
+                    list2.Add(dictionary["Damage"]);
+                    if (l <= level)
+                    {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            "\n"
+                        });
+                    }
+                    else
+                    {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            "\n"
+                        });
+                    }
+                }
+                else if (l <= level)
+                {
+                        text2 = string.Concat(new object[]
+                        {
+                            text2,
+                            "等级",
+                            l,
+                            ":",
+                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            "\n"
+                        });
+                }
+                else
+                {
+                    text2 = string.Concat(new object[]
+                    {
+                        text2,
+                        "等级",
+                        l,
+                        ":",
+                        string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                        "\n"
+                    });
+                }
+            }
+        }
+        return text2;
+    }
+
+    public static string AddCapProperty(short id, short val, ItemPropertyTextManager itemPropertyTextManager, SystemTextManager systemManager)
+    {
+        if (id <= 0)
+        {
+            return string.Empty;
+        }
+        // Worked example: for id 12 with val 3 and a bonus multiplier of 1, the value becomes 30.
+        // For id 190 with val 25 and a multiplier of 1, integer division gives 2.
+        int num = (int)val;
+        if (id == 12)
+        {
+            num *= 10;
+        }
+        if (id == 110)
+        {
+            num *= 10;
+        }
+        // The scaling to ×10 happens before the bonus multiplier, and id 190 is divided after it,
+        // so this order changes the result through integer truncation.
+        num *= BonusManager.GetBounsTime((BonusType)((int)id));
+        if (id == 190)
+        {
+            num /= 10;
+        }
+        TextManagerDataSingle textManagerDataSingle = null;
+        string text = string.Empty;
+        if (id == 65)
+        {
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            if (textManagerDataSingle == null)
+            {
+                return string.Empty;
+            }
+            text = textManagerDataSingle.GetText();
+            // For id 65 the scaled value is read as an ElementType, and its name is looked up as a
+            // system text key.
+            ElementType elementType = (ElementType)num;
+            text = "[ffffff]" + string.Format(text, systemManager.Get(elementType.ToString()));
+        }
+        else
+        {
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            if (textManagerDataSingle == null)
+            {
+                return string.Empty;
+            }
+            text = textManagerDataSingle.GetText();
+            if (num < 0)
+            {
+                // A negative value is shown in red, except for id 62, which stays white. Zero is
+                // grey, and positive values are white.
+                if (id == 62)
+                {
+                    text = "[ffffff]" + text.Replace("+", string.Empty);
+                }
+                else
+                {
+                    text = "[ff8888]" + text.Replace("+", string.Empty);
+                }
+            }
+            else if (num == 0)
+            {
+                text = "[888888]" + text;
+            }
+            else
+            {
+                text = "[ffffff]" + text;
+            }
+            text = string.Format(text, num);
+        }
+        // The closing "[ffffff]" resets the colour for any text that follows.
+        return text + "[ffffff]";
+    }
+
+    /// <summary>
+    /// Has the same body as AddCapProperty. It is the variant the property string builders call.
+    /// </summary>
+    public static string AddCapMagicProperty(short id, short val, ItemPropertyTextManager itemPropertyTextManager, SystemTextManager systemManager)
+    {
+        if (id <= 0)
+        {
+            return string.Empty;
+        }
+        int num = (int)val;
+        if (id == 12)
+        {
+            num *= 10;
+        }
+        if (id == 110)
+        {
+            num *= 10;
+        }
+        num *= BonusManager.GetBounsTime((BonusType)((int)id));
+        if (id == 190)
+        {
+            num /= 10;
+        }
+        TextManagerDataSingle textManagerDataSingle = null;
+        string text = string.Empty;
+        if (id == 65)
+        {
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            if (textManagerDataSingle == null)
+            {
+                return string.Empty;
+            }
+            text = textManagerDataSingle.GetText();
+            ElementType elementType = (ElementType)num;
+            text = "[ffffff]" + string.Format(text, systemManager.Get(elementType.ToString()));
+        }
+        else
+        {
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            if (textManagerDataSingle == null)
+            {
+                return string.Empty;
+            }
+            text = textManagerDataSingle.GetText();
+            if (num < 0)
+            {
+                if (id == 62)
+                {
+                    text = "[ffffff]" + text.Replace("+", string.Empty);
+                }
+                else
+                {
+                    text = "[ff8888]" + text.Replace("+", string.Empty);
+                }
+            }
+            else if (num == 0)
+            {
+                text = "[888888]" + text;
+            }
+            else
+            {
+                text = "[ffffff]" + text;
+            }
+            text = string.Format(text, num);
+        }
+        return text + "[ffffff]";
+    }
+}
