@@ -135,7 +135,7 @@ public class CristatPet
     public void initData(List<int> nodeList_)
     {
         //初始化
-        for (int i = 1; i <= equipType_NodeDic.Count; i++)
+        for (int i = 1; i <= 10; i++)
         {
             equipType_NodeDic[i]=0;
         }

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// The start of the game: the host adds it to a new object, as Unity would load the first scene.
+/// It creates the scene's managers and the player, connects to the server and logs in.
+/// </summary>
+public class GameBootstrap : MonoBehaviour
+{
+    /// <summary>The account file that the server stand-in loads; the host sets it before the start.</summary>
+    public static string AccountPath;
+
+    void Awake()
+    {
+        name = "GameBootstrap";
+    }
+}
