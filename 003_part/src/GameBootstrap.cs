@@ -12,5 +12,9 @@ public class GameBootstrap : MonoBehaviour
     void Awake()
     {
         name = "GameBootstrap";
+        // Core services: the managers, the UI root and its main panel.
+
+        // The server link: the engine, the player's data and the login.
+
     }
 }
