@@ -15,6 +15,10 @@ public class GameBootstrap : MonoBehaviour
         // Core services: the managers, the UI root and its main panel.
 
         // The server link: the engine, the player's data and the login.
+        Toram.Client.Game game = new Toram.Client.Game();
+        game.Connect(AccountPath);
+        new GameObject("Player").AddComponent<PlayerDataManager>();
+        new GameObject("GameManager").AddComponent<GameManager>().Login(game);
 
     }
 }

@@ -1,0 +1,5 @@
+/// <summary>Whether the player is in a battle.</summary>
+public class BattleManager
+{
+    public bool IsBattleActive { get; set; }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using Toram.Common.Operations.Login;
+using Toram.Common.Pets;
+using Toram.Common.Player;
+using UnityEngine;
+
+/// <summary>
+/// The player's data, on the player object: appearance, status and gold, the item bags with the
+/// equipment, and the pets with the one in battle (CurrentPet). The login reply fills it.
+/// </summary>
+[RequireComponent(typeof(PlayerActionManager))]
+public class PlayerDataManager : MonoBehaviour
+{
+    public ArchetypeProperties PlayerProperties { get; private set; }
+
+    public PlayerStatus PlayerStatus { get; private set; }
+
+    public ItemManager ItemManager { get; private set; }
+
+    public PlayerActionManager PlayerActionManager { get; private set; }
+
+    public List<PetData> PetList { get; private set; }
+
+    public PetData CurrentPet { get; set; }
+
+    /// <summary>Seconds until an item can be used again.</summary>
+    public float ItemDelayTime { get; set; }
+
+    void Awake()
+    {
+        PlayerProperties = new ArchetypeProperties();
+        ItemManager = new ItemManager();
+        PlayerStatus = new PlayerStatus(ItemManager);
+        PlayerActionManager = GetComponent<PlayerActionManager>();
+        PetList = new List<PetData>();
+    }
+
+    public static GameObject FindPlayer()
+    {
+        PlayerDataManager player = GetPlayerDataManager();
+        return player == null ? null : player.gameObject;
+    }
+
+    /// <summary>The player's own data; other players' objects carry none.</summary>
+    public static PlayerDataManager GetPlayerDataManager()
+    {
+        return FindObjectOfType<PlayerDataManager>();
+    }
+
+    public void SetLoginData(LoginResponse data)
+    {
+        PlayerProperties = data.Properties;
+        PlayerStatus.GameStatus.Gold = data.Gold;
+        ItemManager.SetItems(data.BagCapacity, data.Items);
+        PetList.Clear();
+        PetList.AddRange(data.Pets);
+        CurrentPet = PetList.Find(pet => (pet.Flag & 2) != 0);
+    }
+}
