@@ -46,6 +46,12 @@ public class GameHost
 
     public string Open(string target)
     {
+        if (Enum.IsDefined(typeof(UIActiveState), target))
+        {
+            Singleton<UIMainManager>.Instance.ChangePanelLaod((UIActiveState)Enum.Parse(typeof(UIActiveState), target));
+            Engine.Step();
+            return string.Empty;
+        }
         GameObject prefab = Resources.Load(target) as GameObject;
         if (prefab == null)
             return "nothing to open: " + target + "\n";

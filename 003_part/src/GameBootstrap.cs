@@ -13,6 +13,13 @@ public class GameBootstrap : MonoBehaviour
     {
         name = "GameBootstrap";
         // Core services: the managers, the UI root and its main panel.
+        ViewRegistry.RegisterAll();
+        gameObject.AddComponent<OptionManager>();
+        gameObject.AddComponent<LocalizeManager>();
+        gameObject.AddComponent<SoundManager>();
+        gameObject.AddComponent<ResourceManager>();
+        Instantiate(Resources.Load(UIMainManagerView.Path)).name = "UIMainManager";
+        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
 
         // The server link: the engine, the player's data and the login.
 

@@ -90,6 +90,11 @@ namespace UnityEngine
             return copy;
         }
 
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return original is GameObject ? Engine.Clone((GameObject)original, parent) : Instantiate(original);
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);

@@ -1,0 +1,6 @@
+/// <summary>
+/// The item property line formats by property id (LocalizeType.ItemProperty).
+/// </summary>
+public class ItemPropertyTextManager : TextManagerBase
+{
+}

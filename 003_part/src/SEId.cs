@@ -1,0 +1,12 @@
+/// <summary>
+/// The sound effects the screens play (SoundManager.PlaySE).
+/// </summary>
+public enum SEId
+{
+    Enter,
+    BackPage,
+    NextPage,
+    MenuClose,
+    Error,
+    Warring,
+}

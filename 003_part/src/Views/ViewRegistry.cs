@@ -1,0 +1,12 @@
+/// <summary>
+/// Registers every view (the prefabs the code loads) under its resource path; the start calls
+/// RegisterAll once. A line a view.
+/// </summary>
+public static class ViewRegistry
+{
+    public static void RegisterAll()
+    {
+        UIMainManagerView.Register();
+        MapPanelView.Register();
+    }
+}
