@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Toram.Client;
 using Toram.Common;
 using Toram.Common.Operations.Login;
+using Toram.Common.Operations.Main.Pet;
+using Toram.Common.Pets;
 using UnityEngine;
 
 /// <summary>
@@ -29,7 +31,14 @@ public class GameManager : Singleton<GameManager>
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuyFavoriteWarpPoint, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuyComboPoint, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuySpecialQuestTime, orbManager.OnServiceBuy);
+        game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.GetList, OnPetList);
         game.Send(OperationCode.Login, 0, new Dictionary<byte, object>());
+    }
+
+    /// <summary>Asks for the player's pets; the reply renews the pet list and ends the guide's wait for it.</summary>
+    public void PetGetList()
+    {
+        Game.Send(OperationCode.PetOperation, (byte)PetOperationCode.GetList, new Dictionary<byte, object>());
     }
 
     void Update()
@@ -77,5 +86,16 @@ public class GameManager : Singleton<GameManager>
         Singleton<FunctionLimitManager>.Instance.SetLimits(response.SystemFlag);
         UIMapServerManager.UpdateWarpPointCapacity(response.FavoriteWarpPoints);
         EnterField();
+    }
+
+    private void OnPetList(short returnCode, Dictionary<byte, object> parameters)
+    {
+        PetListResponse response = new PetListResponse(parameters);
+        List<PetData> pets = PlayerDataManager.GetPlayerDataManager().PetList;
+        pets.Clear();
+        pets.AddRange(response.Pets);
+        GuideMgr guide = FindObjectOfType<GuideMgr>();
+        if (guide != null)
+            guide.waitPetListInfo = false;
     }
 }

@@ -32,6 +32,8 @@ public class UIMainManager : Singleton<UIMainManager>
 
     public UIChatWindow chatWindow;
 
+    private GuideMgr guide;
+
     public UIActiveState ActiveState { get; private set; }
 
     public UIActiveState PreviousState { get; private set; }
@@ -104,22 +106,31 @@ public class UIMainManager : Singleton<UIMainManager>
             panel.OnRightTopButton();
     }
 
-    // The guide calls forward to a running GuideMgr; GuideMgr joins with the guide's issue, until
-    // then no guide runs (getCurGuideProgress returns its GuideMgr.GUIDE_STEP and comes with it).
+    // The guide calls forward to the running GuideMgr.
     public bool guideIsPlaying()
     {
-        return false;
+        return guide != null;
     }
 
     public void notifyGuideMove()
     {
+        guide.clickCallBack();
+    }
+
+    public GuideMgr.GUIDE_STEP getCurGuideProgress()
+    {
+        return guide.curGuideProgress();
     }
 
     public void setGuideHighLightObj(GameObject target)
     {
+        guide.setHighLightObj(target);
     }
 
+    /// <summary>The guide has ended: its view goes and no guide plays.</summary>
     public void clearGuide()
     {
+        Destroy(guide.gameObject);
+        guide = null;
     }
 }

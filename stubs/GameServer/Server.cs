@@ -8,6 +8,7 @@ using System.Text.Json;
 using Toram.Common;
 using Toram.Common.Operations.Login;
 using Toram.Common.Operations.Main.Orb;
+using Toram.Common.Operations.Main.Pet;
 using Toram.Common.Orbs;
 using Toram.Common.Systems;
 
@@ -56,6 +57,8 @@ namespace GameServer
                 if (purchases.ContainsKey(item))
                     return Buy(subCode, purchases[item], new OrbServiceRequest(parameters));
             }
+            if (code == OperationCode.PetOperation && (PetOperationCode)subCode == PetOperationCode.GetList)
+                return Reply(code, subCode, Ok, new PetListResponse { Pets = account.Pets.ToArray() }.GetPacket());
             return Reply(code, subCode, UnknownOperation, new Dictionary<byte, object>());
         }
 

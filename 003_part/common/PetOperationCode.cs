@@ -1,0 +1,8 @@
+namespace Toram.Common
+{
+    /// <summary>The sub-codes of OperationCode.PetOperation.</summary>
+    public enum PetOperationCode : byte
+    {
+        GetList = 1,
+    }
+}
