@@ -10,6 +10,9 @@ namespace Toram.Common.Player
         public byte Sex { get; set; }
         public byte Height { get; set; }
 
+        /// <summary>Where a player seen in the field stands (x, y, z); the field sets it, not the record.</summary>
+        public float[] Position { get; set; }
+
         public ArchetypeProperties()
         {
         }
