@@ -130,9 +130,9 @@ public class OtherPet : MonoBehaviour
 		}
 
 		//カスタマイズを変更する処理
-		int RChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor1(otherPlayerPetMobId);
-		int GChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor2(otherPlayerPetMobId);
-		int BChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor3(otherPlayerPetMobId);
+		int RChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor1(otherPlayerPetId);
+		int GChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor2(otherPlayerPetId);
+		int BChannel = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetColor3(otherPlayerPetId);
 
 		// A channel value of 0 means no custom colour; the materials are left alone for that
 		// channel.
@@ -198,7 +198,7 @@ public class OtherPet : MonoBehaviour
 		// ペットマスコットコントローラ追加
 		OtherPetMobManager petMobManager = o_PetObject.AddComponent<OtherPetMobManager>();
         // The pet is registered only while the owner is still in otherPlayerDataList; otherwise it
-        // fades out and destroys itself.
+        // destroys itself.
         if (TargetableListManagerBase<PetMobManager>.Instance.otherPlayerDataList.ContainsKey(target.OtherPlayerId))
         {
             // Dictionary.Add throws if this owner already has an entry.

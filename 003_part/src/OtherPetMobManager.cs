@@ -235,8 +235,9 @@ public class OtherPetMobManager : MonoBehaviour, ISceneChangeManager
 
 	public void destroy()
 	{
-		// The object is destroyed only once the fade-out finishes; Start must have created
-		// fadeAnimationManager first.
+		// The object is destroyed once the fade-out finishes; before Start has made the fade
+		// component nothing is shown yet, so it goes at once.
+		if (fadeAnimationManager == null) { DestroyPet(); return; }
 		fadeAnimationManager.StartFadeAnimation(FadeAnimationManager.FadeMode.Out, DestroyPet);
 	}
 	private void DestroyPet()

@@ -355,9 +355,8 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 		string assetPath = "Mob/MobModel/Mob_" + modelId.ToString();
 		string filePath = "mob_" + modelId.ToString();
 
-		bool success = false;
-		// A cached model is not loaded again. In that case success stays false, and false is what
-		// gets reported even though the model is usable.
+		bool success = true;
+		// A cached model is not loaded again, and it reports success.
 		if(!Singleton<ResourceManager>.Instance.ContainsCache(filePath))
 		{
 			yield return StartCoroutine(Singleton<ResourceManager>.Instance.LoadAssetBundle(
