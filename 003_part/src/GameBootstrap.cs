@@ -27,5 +27,8 @@ public class GameBootstrap : MonoBehaviour
         new GameObject("Player").AddComponent<PlayerDataManager>();
         new GameObject("GameManager").AddComponent<GameManager>().Login(game);
 
+        // The field pets: the manager registers itself and loads the pet tables when it starts.
+        new GameObject("PetMobManager").AddComponent<PetMobManager>();
+
     }
 }

@@ -7,9 +7,6 @@ using Toram.Common.Field;
 using Toram.Common.Operations.Main.Pet;
 using Toram.Common.Pets;
 using Toram.Common;
-using Toram.Client.Avatar;
-using Toram.Common.Operations.Main.Missions;
-using Toram.Common.Missions;
 using Toram.Common.Operations.Main;
 
 // ペットMob管理クラス
