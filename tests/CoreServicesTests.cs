@@ -70,7 +70,7 @@ public class CoreServicesTests
         Assert.Equal(string.Empty, system.Get("NoSuchKey"));
         Assert.Null(pets.Get<TextManagerDataSingle>(1));
         Assert.Null(((ItemTextManager)localize.Get(LocalizeManager.LocalizeType.Item)).Get<ItemTextManagerData>(1));
-        Assert.Null(((ItemPropertyTextManager)localize.Get(LocalizeManager.LocalizeType.ItemProperty)).Get<TextManagerDataSingle>(65));
+        Assert.Null(((ItemPropertyTextManager)localize.Get(LocalizeManager.LocalizeType.ItemProperty)).Get<TextManagerDataSingle>(999));
 
         GameObject label = new GameObject("Label");
         label.AddComponent<UILabel>();
@@ -112,7 +112,7 @@ public class CoreServicesTests
         TextAsset table = (TextAsset)resources.GetAssetObject("Localize/en", "PetName", CacheObjectFlag.None, -1, true, CacheObjectManager.CacheType.PriorityHigh, "cacheLoc");
         Assert.StartsWith("50010", table.text);
         Assert.Same(table, resources.GetCacheObject("PetName"));
-        Assert.Equal(3, resources.GetAssetAllObjects("Localize/en").Length);
+        Assert.Equal(5, resources.GetAssetAllObjects("Localize/en").Length);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Collections;
 using Toram.Common.Systems;
 using UnityEngine;
 
@@ -16,11 +17,21 @@ public class FunctionLimitManager : Singleton<FunctionLimitManager>
         return (limits & flag) != 0;
     }
 
-    /// <summary>Tells the player the function is locked; closed runs when the message is done.</summary>
+    /// <summary>Tells the player the function is locked, in a message popup; closed runs once it is answered.</summary>
     public void ShowLimitedFunctionMessage(System.Action closed = null)
     {
-        // To join after merge: the message popup with this system text key.
-        Debug.Log("FunctionLimitMessage");
+        SystemTextManager text = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
+        UIPopBaseWindow popUp = UIPopBaseWindow.CreatePopUpWindow(Singleton<UIMainManager>.Instance.transform);
+        popUp.Initialize(new PopUpMessageWindow(text.Get("FunctionLimitTitle"), text.Get("FunctionLimitMessage"), 1f));
+        popUp.Open();
+        StartCoroutine(WaitAnswer(popUp, closed));
+    }
+
+    private IEnumerator WaitAnswer(UIPopBaseWindow popUp, System.Action closed)
+    {
+        while (popUp.MessageCheck() == 0)
+            yield return null;
+        popUp.Closed();
         if (closed != null)
             closed();
     }

@@ -8,5 +8,8 @@ public static class ViewRegistry
     {
         UIMainManagerView.Register();
         MapPanelView.Register();
+        UILabelView.Register();
+        PopUpWindowView.Register();
+        ScrollWindowView.Register();
     }
 }

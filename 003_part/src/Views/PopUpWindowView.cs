@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The popup window (UIPopBaseWindow.Path): a Window, shut until opened, with its Background,
+/// TitleParent and MessageParent.
+/// </summary>
+public static class PopUpWindowView
+{
+    public static void Register()
+    {
+        Resources.Register(UIPopBaseWindow.Path, Build);
+    }
+
+    private static GameObject Build()
+    {
+        GameObject root = new GameObject("PopUpWindowBasePanel");
+        UIPopBaseWindow popUp = root.AddComponent<UIPopBaseWindow>();
+        GameObject window = ViewUtil.Child(root, "Window");
+        window.transform.localScale = Vector3.zero;
+        ViewUtil.Child(window, "Background").AddComponent<UISprite>().spriteName = "popup_window";
+        ViewUtil.Set(popUp, "window", window);
+        ViewUtil.Set(popUp, "titleParent", ViewUtil.Child(window, "TitleParent").transform);
+        ViewUtil.Set(popUp, "messageParent", ViewUtil.Child(window, "MessageParent").transform);
+        return root;
+    }
+}
