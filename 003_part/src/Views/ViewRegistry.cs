@@ -9,5 +9,8 @@ public static class ViewRegistry
         UIMainManagerView.Register();
         MapPanelView.Register();
         MobModelView.Register();
+        UILabelView.Register();
+        PopUpWindowView.Register();
+        ScrollWindowView.Register();
     }
 }
