@@ -84,7 +84,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds an asset (a prefab): objects made inside build stay out of the scene and do not wake.</summary>
-        public static GameObject BuildAsset(Func<GameObject> build)
+        public static T BuildAsset<T>(Func<T> build)
         {
             BuildingAsset++;
             try

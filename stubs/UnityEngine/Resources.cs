@@ -1,6 +1,6 @@
 // Stand-in of Unity's Resources (no engine here): Load returns the view (prefab) registered under
 // the path, or a data file of the game's data folder as a TextAsset, or null. Register is the
-// stand-in's own call, used by the game's view builders.
+// stand-in's own call, used by the game's view builders (and for other assets, such as shaders).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,11 +9,11 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        private static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>();
+        private static readonly Dictionary<string, Func<Object>> builders = new Dictionary<string, Func<Object>>();
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        /// <summary>Not Unity's: registers the builder of the prefab at this path.</summary>
-        public static void Register(string path, Func<GameObject> build)
+        /// <summary>Not Unity's: registers the builder of the prefab (or other asset) at this path.</summary>
+        public static void Register(string path, Func<Object> build)
         {
             builders[path] = build;
             loaded.Remove(path);
@@ -29,7 +29,7 @@ namespace UnityEngine
             Object found;
             if (loaded.TryGetValue(path, out found) && found != null)
                 return found;
-            Func<GameObject> build;
+            Func<Object> build;
             if (builders.TryGetValue(path, out build))
                 found = Engine.BuildAsset(build);
             else
