@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// The asset bundles and the object cache. A bundle is a folder of the data folder: its assets
 /// are the views registered at BUNDLE/NAME and the data files there (TextAssets). Art the project
-/// does not have (models, textures) comes back as a blank placeholder object of its name, so every
-/// bundle loads. The cache keeps objects by name and hands out copies of the cloneable ones.
+/// does not have (models, textures, motions) comes back as a blank placeholder of its name with the
+/// structure the code reads (PlaceholderArt), so every bundle loads. The cache keeps objects by name and hands out copies of the cloneable ones.
 /// Nothing is released here, so the release and cache types and the tags are not used.
 /// </summary>
 public class ResourceManager : Singleton<ResourceManager>
@@ -58,7 +58,7 @@ public class ResourceManager : Singleton<ResourceManager>
             return null;
         Object asset = Resources.Load(assetPath + "/" + fileName);
         if (asset == null)
-            asset = Engine.BuildAsset(() => new GameObject(fileName));
+            asset = PlaceholderArt.Build(assetPath, fileName);
         if (!isCache)
             return asset;
         AddCache(asset, fileName, flag, cacheType, tag);
@@ -73,12 +73,14 @@ public class ResourceManager : Singleton<ResourceManager>
         return objects;
     }
 
-    /// <summary>The data files of a loaded bundle; null when it is not loaded or has none.</summary>
+    /// <summary>The data files of a loaded bundle (null when it is not loaded); a placeholder when it has none.</summary>
     public Object[] GetAssetAllObjects(string assetPath)
     {
         string folder = Path.Combine(Engine.DataPath, assetPath);
-        if (!ContainsAsset(assetPath) || !Directory.Exists(folder))
+        if (!ContainsAsset(assetPath))
             return null;
+        if (!Directory.Exists(folder))
+            return new Object[] { PlaceholderArt.Build(assetPath, Path.GetFileName(assetPath)) };
         return System.Array.ConvertAll(Directory.GetFiles(folder), file => Resources.Load(assetPath + "/" + Path.GetFileNameWithoutExtension(file)));
     }
 

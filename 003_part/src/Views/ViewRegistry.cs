@@ -8,5 +8,6 @@ public static class ViewRegistry
     {
         UIMainManagerView.Register();
         MapPanelView.Register();
+        PlaceholderArt.Register();
     }
 }
