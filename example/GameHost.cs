@@ -116,6 +116,9 @@ public class GameHost
         UISprite sprite = go.GetComponent<UISprite>();
         if (sprite != null && sprite.enabled)
             sb.Append(" [").Append(sprite.spriteName).Append(']');
+        SkinnedMeshRenderer model = go.GetComponent<SkinnedMeshRenderer>();
+        if (model != null && model.sharedMesh != null)
+            sb.Append(" <").Append(model.sharedMesh.vertexCount).Append(" vertices: ").Append(string.Join(", ", Array.ConvertAll(model.sharedMaterials, m => m.name))).Append('>');
         sb.Append('\n');
         foreach (Transform child in go.transform)
         {

@@ -18,13 +18,19 @@ public class GameBootstrap : MonoBehaviour
         gameObject.AddComponent<LocalizeManager>();
         gameObject.AddComponent<SoundManager>();
         gameObject.AddComponent<ResourceManager>();
+        // The bundle all scenes share (the avatar textures), loaded once at the start.
+        StartCoroutine(Singleton<ResourceManager>.Instance.LoadAssetBundle("CommonAssetBundle", AssetBundleManager.AssetReleaseType.Manual, loaded => { }));
         Instantiate(Resources.Load(UIMainManagerView.Path)).name = "UIMainManager";
         Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
 
         // The server link: the engine, the player's data and the login.
         Toram.Client.Game game = new Toram.Client.Game();
         game.Connect(AccountPath);
-        new GameObject("Player").AddComponent<PlayerDataManager>();
+        GameObject player = new GameObject("Player");
+        player.AddComponent<PlayerDataManager>();
+        // The player's model, which SkinMerge builds from the appearance the login brings.
+        PlaceholderArt.Body(player);
+        player.AddComponent<SkinMerge>();
         new GameObject("GameManager").AddComponent<GameManager>().Login(game);
 
     }

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's data, on the player object: appearance, status and gold, the item bags with the
-/// equipment, and the pets with the one in battle (CurrentPet). The login reply fills it.
+/// equipment, and the pets with the one in battle (CurrentPet). The login reply fills it and has the
+/// player's SkinMerge build the model of the appearance.
 /// </summary>
 [RequireComponent(typeof(PlayerActionManager))]
 public class PlayerDataManager : MonoBehaviour
@@ -55,5 +56,6 @@ public class PlayerDataManager : MonoBehaviour
         PetList.Clear();
         PetList.AddRange(data.Pets);
         CurrentPet = PetList.Find(pet => (pet.Flag & 2) != 0);
+        GetComponent<SkinMerge>().ModelMerge(PlayerProperties);
     }
 }

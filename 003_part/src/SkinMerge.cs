@@ -756,7 +756,7 @@ public class SkinMerge : MonoBehaviour
 
                         if (tex == null)
                         {
-                            tex = new TextureData("_MainTex", (Texture2D)material.GetTexture("_MainTex"));
+                            tex = new TextureData(keyName, (Texture2D)material.GetTexture("_MainTex"));
                             texList.Add(tex);
 
                             // Total pixel area of the distinct textures. This area picks the atlas
