@@ -12,5 +12,6 @@ public static class ViewRegistry
         UILabelView.Register();
         PopUpWindowView.Register();
         ScrollWindowView.Register();
+        PlaceholderArt.Register();
     }
 }
