@@ -86,6 +86,8 @@ public class GameManager : Singleton<GameManager>
         Singleton<FunctionLimitManager>.Instance.SetLimits(response.SystemFlag);
         UIMapServerManager.UpdateWarpPointCapacity(response.FavoriteWarpPoints);
         EnterField();
+        if (response.NewPlayer)
+            Singleton<UIMainManager>.Instance.StartGuide();
     }
 
     private void OnPetList(short returnCode, Dictionary<byte, object> parameters)

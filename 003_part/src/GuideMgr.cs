@@ -352,6 +352,10 @@ public class GuideMgr : MonoBehaviour
             highLightObj.SetActive(true);
             }
         }
+        else
+        {
+            return;
+        }
         // Controls under a dragged scroll view are re-placed so they keep the same screen position
         // under the guide camera. Their UIDragCamera is removed so the lifted control no longer
         // drags.

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The UI root. Its main panel holds the open screen (at most one panel a state, loaded from the
 /// view registered at PanelPath + the state's name), the two top buttons, whose clicks go to the
-/// open panel, and the chat window.
+/// open panel, the shop button and the chat window. It runs the new-player guide, which the
+/// highlighted controls' taps move on.
 /// </summary>
 public class UIMainManager : Singleton<UIMainManager>
 {
@@ -20,6 +21,9 @@ public class UIMainManager : Singleton<UIMainManager>
     }
 
     public const string PanelPath = "UI/Panel/";
+
+    /// <summary>The view of the new-player guide.</summary>
+    public const string GuidePath = "UI/GuideMgr";
 
     [SerializeField]
     private Transform mainPanel;
@@ -97,6 +101,8 @@ public class UIMainManager : Singleton<UIMainManager>
         UIBasePanel panel = ActiveManager != null ? ActiveManager.GetComponent<UIBasePanel>() : null;
         if (panel != null)
             panel.OnLeftTopButton();
+        if (guideIsPlaying())
+            notifyGuideMove();
     }
 
     void OnRightTopButton()
@@ -104,6 +110,24 @@ public class UIMainManager : Singleton<UIMainManager>
         UIBasePanel panel = ActiveManager != null ? ActiveManager.GetComponent<UIBasePanel>() : null;
         if (panel != null)
             panel.OnRightTopButton();
+        if (guideIsPlaying())
+            notifyGuideMove();
+    }
+
+    void OnShopButton()
+    {
+        ChangePanelLaod(UIActiveState.OrbBuyMenu);
+        if (guideIsPlaying())
+            notifyGuideMove();
+    }
+
+    /// <summary>Makes the new-player guide and starts it; its first step waits for the MainGame screen.</summary>
+    public void StartGuide()
+    {
+        GameObject view = (GameObject)Instantiate(Resources.Load(GuidePath));
+        view.name = "GuideMgr";
+        guide = view.GetComponent<GuideMgr>();
+        guide.guideTrigger();
     }
 
     // The guide calls forward to the running GuideMgr.

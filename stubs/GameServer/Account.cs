@@ -24,5 +24,7 @@ namespace GameServer
         public List<BagItemData> Items { get; set; } = new List<BagItemData>();
         public List<BagItemData> OrbEquipItems { get; set; } = new List<BagItemData>();
         public List<PetData> Pets { get; set; } = new List<PetData>();
+        /// <summary>A new player gets the new-player guide.</summary>
+        public bool NewPlayer { get; set; }
     }
 }

@@ -79,6 +79,7 @@ namespace GameServer
                 Items = account.Items.ToArray(),
                 OrbEquipItems = account.OrbEquipItems.ToArray(),
                 Pets = account.Pets.ToArray(),
+                NewPlayer = account.NewPlayer,
             }.GetPacket();
         }
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The UI root: UIMainManager with Camera/MainPanel, which holds the two top buttons and the chat
-/// window; the open screen's panel goes under MainPanel too.
+/// The UI root: UIMainManager with Camera/MainPanel, which holds the two top buttons, the shop
+/// button (under ClockChatButton) and the chat window; the open screen's panel goes under MainPanel too.
 /// </summary>
 public static class UIMainManagerView
 {
@@ -23,6 +23,7 @@ public static class UIMainManagerView
         ViewUtil.Set(manager, "mainPanel", panel.transform);
         ViewUtil.Set(manager, "leftTopButton", ViewUtil.Button(panel, "LeftTopButton", root, "OnLeftTopButton").AddComponent<UISprite>());
         ViewUtil.Set(manager, "rightTopButton", ViewUtil.Button(panel, "RightTopButton", root, "OnRightTopButton").AddComponent<UISprite>());
+        ViewUtil.Button(ViewUtil.Child(panel, "ClockChatButton"), "ShopButton", root, "OnShopButton");
         GameObject chat = ViewUtil.Child(panel, "ChatWindow");
         manager.chatWindow = chat.AddComponent<UIChatWindow>();
         ViewUtil.Set(manager.chatWindow, "logLabel", ViewUtil.Child(chat, "Log").AddComponent<UILabel>());

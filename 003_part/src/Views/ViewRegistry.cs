@@ -8,5 +8,7 @@ public static class ViewRegistry
     {
         UIMainManagerView.Register();
         MapPanelView.Register();
+        EventWindowView.Register();
+        GuideMgrView.Register();
     }
 }

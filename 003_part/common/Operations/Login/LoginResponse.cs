@@ -11,7 +11,8 @@ namespace Toram.Common.Operations.Login
 {
     /// <summary>
     /// The login reply: the player's appearance, gold, orbs and avatar tickets, bag capacity,
-    /// favourite warp points, locked functions, bag items, orb equipment and pets.
+    /// favourite warp points, locked functions, bag items, orb equipment and pets, and whether the
+    /// player is new (the new-player guide runs).
     /// </summary>
     public class LoginResponse : PacketBase
     {
@@ -25,6 +26,7 @@ namespace Toram.Common.Operations.Login
         public BagItemData[] Items { get; set; }
         public BagItemData[] OrbEquipItems { get; set; }
         public PetData[] Pets { get; set; }
+        public bool NewPlayer { get; set; }
 
         public LoginResponse()
         {
@@ -50,6 +52,7 @@ namespace Toram.Common.Operations.Login
                 Items = UnityHashBase.GetArray<BagItemData>((Dictionary<object, object>)parameters[7]) ?? new BagItemData[0];
                 OrbEquipItems = UnityHashBase.GetArray<BagItemData>((Dictionary<object, object>)parameters[8]) ?? new BagItemData[0];
                 Pets = UnityHashBase.GetArray<PetData>((Dictionary<object, object>)parameters[9]) ?? new PetData[0];
+                NewPlayer = (bool)parameters[10];
                 return true;
             }
             catch (Exception e)
@@ -65,7 +68,7 @@ namespace Toram.Common.Operations.Login
             {
                 { 0, Properties.GetValue() }, { 1, Gold }, { 2, OrbNum }, { 3, AvatarTicket }, { 4, BagCapacity }, { 5, FavoriteWarpPoints },
                 { 6, (int)SystemFlag }, { 7, UnityHashBase.GetUnityHash(Items) }, { 8, UnityHashBase.GetUnityHash(OrbEquipItems) },
-                { 9, UnityHashBase.GetUnityHash(Pets) },
+                { 9, UnityHashBase.GetUnityHash(Pets) }, { 10, NewPlayer },
             };
         }
     }

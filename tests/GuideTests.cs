@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class GuideTests
+{
+    private const string Panel = "GuideMgr/Camera/MainPanel/";
+    private const string Message = "UIMainManager/Camera/MainPanel/EventWindow(Clone)/";
+
+    /// <summary>A host on a temporary account file of a new player.</summary>
+    private static GameHost Start(string items, string pets)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "guide-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(path, "{ \"newPlayer\": true, \"bagCapacity\": 20, \"items\": [" + items + "], \"pets\": [" + pets + "] }");
+        return new GameHost(path);
+    }
+
+    private const string WornHat = "{ \"uuid\": 1, \"id\": 34025, \"location\": 0, \"count\": 1, \"equip\": 6 }";
+
+    [Fact]
+    public void GetHatLiftsTheShopButtonTheShopsTargetsAndTheRightTopButtonThenSkipShows()
+    {
+        GameHost host = Start("", "{ \"index\": 1, \"id\": 50010, \"flag\": 3 }");
+        UIMainManager ui = Singleton<UIMainManager>.Instance;
+        host.Run("step 8");
+        Assert.Contains("\"Let's get a free hat. Tap the shop button.\"", host.Run("show " + Message + "Message"));
+        host.Run("click " + Message + "Button");
+        host.Run("step 5");
+        Assert.Equal(26, GameHost.Find(Panel + "ShopButton").layer);
+        Assert.NotNull(GameHost.Find(Panel + "ShopButton/7"));
+        Assert.Null(GameHost.Find(Panel + "Button"));
+
+        host.Run("click " + Panel + "ShopButton");
+        Assert.Equal(UIActiveState.OrbBuyMenu, ui.ActiveState);
+        GameObject shopButton = GameHost.Find("UIMainManager/Camera/MainPanel/ClockChatButton/ShopButton");
+        Assert.Equal(0, shopButton.layer);
+        Assert.Equal(0, shopButton.transform.childCount);
+
+        // The missing shop hands its controls over, one a tap (progress 6 to 2).
+        GameObject shop = new GameObject("Shop");
+        for (int progress = 6; progress >= 2; progress--)
+        {
+            GameObject control = new GameObject("Control" + progress);
+            control.transform.SetParent(shop.transform, false);
+            control.transform.localPosition = new Vector3(progress, 0, 0);
+            ui.setGuideHighLightObj(control);
+            if (progress == 4)
+            {
+                // A tap during the second's wait before the lift: the step goes on (GuideMgr.cs:358 threw here).
+                host.Run("step");
+                ui.notifyGuideMove();
+                host.Run("step 20");
+                continue;
+            }
+            host.Run("step 19");
+            Assert.Same(GameHost.Find(Panel + "Control" + progress), control);
+            Assert.NotNull(control.transform.Find(progress.ToString()));
+            ui.notifyGuideMove();
+            host.Run("step");
+            Assert.Same(shop.transform, control.transform.parent);
+            Assert.Equal(new Vector3(progress, 0, 0), control.transform.localPosition);
+            Assert.Equal(0, control.transform.childCount);
+        }
+        host.Run("step 2");
+        host.Run("click " + Panel + "RightTopButton");
+        Assert.NotNull(GameHost.Find("UIMainManager/Camera/MainPanel/RightTopButton"));
+        host.Run("step 8");
+        Assert.False(ui.guideIsPlaying());
+        Assert.Null(GameHost.Find("GuideMgr"));
+        Assert.Equal(1, PlayerPrefs.GetInt("guide_over"));
+        Assert.Empty(Engine.Errors);
+
+        // A guide after that shows the skip button; skip drops the step to its floor.
+        host.Run("open MainGame");
+        ui.StartGuide();
+        host.Run("step 8");
+        host.Run("click " + Message + "Button");
+        host.Run("step 5");
+        Assert.NotNull(GameHost.Find(Panel + "ShopButton"));
+        host.Run("click " + Panel + "Button");
+        Assert.NotNull(GameHost.Find("UIMainManager/Camera/MainPanel/ClockChatButton/ShopButton"));
+        host.Run("step 8");
+        Assert.False(ui.guideIsPlaying());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ActivePetWaitsForThePetListThenLiftsTheLeftTopButton()
+    {
+        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50010, \"flag\": 1 }");
+        UIMainManager ui = Singleton<UIMainManager>.Instance;
+        host.Run("step 8");
+        Assert.Contains("\"You got a pet!\"", host.Run("show " + Message + "Message"));
+        Assert.Equal(GuideMgr.GUIDE_STEP.GUIDE_ACTIVE_PET, ui.getCurGuideProgress());
+        host.Run("click " + Message + "Button");
+        host.Run("step 8");
+        Assert.Contains("\"Let's send it to battle.\"", host.Run("show " + Message + "Message"));
+        host.Run("click " + Message + "Button");
+        host.Run("step 5");
+        Assert.NotNull(GameHost.Find(Panel + "LeftTopButton/66"));
+        host.Run("click " + Panel + "LeftTopButton");
+        Assert.NotNull(GameHost.Find("UIMainManager/Camera/MainPanel/LeftTopButton"));
+        Assert.True(ui.guideIsPlaying());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void StepsTheAccountHasDoneArePassedOverAndTheEndRestoresTheOption()
+    {
+        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50800, \"flag\": 2 }");
+        OptionsSystem options = Singleton<OptionManager>.Instance.OptionsSystem;
+        options.setReverseTopButton(true);
+        host.Run("step");
+        Assert.False(options.ReverseTopButton);
+        host.Run("step 8");
+        Assert.False(Singleton<UIMainManager>.Instance.guideIsPlaying());
+        Assert.Equal(UIActiveState.MainGame, Singleton<UIMainManager>.Instance.ActiveState);
+        Assert.Null(GameHost.Find("GuideMgr"));
+        Assert.True(PlayerPrefs.HasKey("guide_over"));
+        Assert.True(options.ReverseTopButton);
+        Assert.Empty(Engine.Errors);
+    }
+}
