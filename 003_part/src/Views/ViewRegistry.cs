@@ -13,5 +13,7 @@ public static class ViewRegistry
         PopUpWindowView.Register();
         ScrollWindowView.Register();
         PlaceholderArt.Register();
+        EventWindowView.Register();
+        GuideMgrView.Register();
     }
 }
