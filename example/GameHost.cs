@@ -71,17 +71,36 @@ public class GameHost
         return string.Empty;
     }
 
-    /// <summary>The active object at a path of names from a root, "/" between them.</summary>
+    /// <summary>
+    /// The active object at a path of names from a root, "/" between them; "Name#N" is the Nth
+    /// (from 0) active child of that name, for rows that share one.
+    /// </summary>
     public static GameObject Find(string path)
     {
-        string[] names = path.Trim('/').Split(new[] { '/' }, 2);
+        string[] names = path.Trim('/').Split('/');
         foreach (GameObject root in Engine.Roots())
         {
             if (root.name != names[0] || !root.activeInHierarchy)
                 continue;
-            Transform t = names.Length == 1 ? root.transform : root.transform.Find(names[1]);
-            if (t != null && t.gameObject.activeInHierarchy)
+            Transform t = root.transform;
+            for (int i = 1; i < names.Length && t != null; i++)
+                t = Child(t, names[i]);
+            if (t != null)
                 return t.gameObject;
+        }
+        return null;
+    }
+
+    private static Transform Child(Transform parent, string name)
+    {
+        int hash = name.LastIndexOf('#');
+        int index = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
+        if (hash > 0)
+            name = name.Substring(0, hash);
+        foreach (Transform child in parent)
+        {
+            if (child.name == name && child.gameObject.activeSelf && index-- == 0)
+                return child;
         }
         return null;
     }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using Toram.Client;
 using Toram.Common;
+using Toram.Common.Events.Data;
 using Toram.Common.Operations.Login;
 using Toram.Common.Operations.Main.Pet;
 using Toram.Common.Pets;
+using Toram.Common.Operations.Main.Ranking;
 using UnityEngine;
 
 /// <summary>
@@ -32,7 +34,42 @@ public class GameManager : Singleton<GameManager>
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuyComboPoint, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuySpecialQuestTime, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.GetList, OnPetList);
+        game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Personal, (code, p) => OnRanking(false, p));
+        game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Guild, (code, p) => OnRanking(true, p));
         game.Send(OperationCode.Login, 0, new Dictionary<byte, object>());
+    }
+
+    /// <summary>Asks for the personal ranking board of a difficulty (-1: all).</summary>
+    public void send_GetPersonalRank(int difficulty)
+    {
+        Game.Send(OperationCode.RankingOperation, (byte)RankingOperationCode.Personal, new Dictionary<byte, object> { { 0, difficulty } });
+    }
+
+    /// <summary>Asks for the guild ranking board of a difficulty (-1: all).</summary>
+    public void send_GetGhRank(int difficulty)
+    {
+        Game.Send(OperationCode.RankingOperation, (byte)RankingOperationCode.Guild, new Dictionary<byte, object> { { 0, difficulty } });
+    }
+
+    /// <summary>Fills the open ranking panel with the board: rank, name, guild or member count, time.</summary>
+    private void OnRanking(bool guild, Dictionary<byte, object> parameters)
+    {
+        UIRanking panel = FindObjectOfType<UIRanking>();
+        if (panel == null)
+            return;
+        RankingResponse response = new RankingResponse(parameters);
+        panel.refreshRankData();
+        foreach (RankingData row in response.Rows)
+        {
+            RankBaseItem item = new RankBaseItem();
+            item.strLabel1 = row.Rank.ToString();
+            item.strLabel2 = row.Name;
+            item.strLabel3 = guild ? row.Members.ToString() : row.Guild;
+            item.strLabel4 = string.Format("{0}:{1:00}", row.Time / 60, row.Time % 60);
+            panel.addList(item);
+        }
+        panel.refreshMyRankData(response.MyRank, response.BestRank);
+        panel.refresh();
     }
 
     /// <summary>Asks for the player's pets; the reply renews the pet list and ends the guide's wait for it.</summary>

@@ -10,4 +10,6 @@ public enum UIActiveState
     PetBagView,
     OrbBuyMenu,
     EventWindow,
+    Ranking,
+    VipPrivilege,
 }

@@ -1,6 +1,7 @@
 // Stands in for the server's store of the player's account: what the account file (JSON) holds.
 using System.Collections.Generic;
 using Toram.Common.Items;
+using Toram.Common.Operations.Main.Ranking;
 using Toram.Common.Pets;
 using Toram.Common.Player;
 
@@ -26,5 +27,7 @@ namespace GameServer
         public List<PetData> Pets { get; set; } = new List<PetData>();
         /// <summary>A new player gets the new-player guide.</summary>
         public bool NewPlayer { get; set; }
+        /// <summary>The ranking boards by board name (Personal, Guild), then by difficulty (-1 all).</summary>
+        public Dictionary<string, Dictionary<int, RankingResponse>> Rankings { get; set; } = new Dictionary<string, Dictionary<int, RankingResponse>>();
     }
 }

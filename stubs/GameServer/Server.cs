@@ -9,6 +9,7 @@ using Toram.Common;
 using Toram.Common.Operations.Login;
 using Toram.Common.Operations.Main.Orb;
 using Toram.Common.Operations.Main.Pet;
+using Toram.Common.Operations.Main.Ranking;
 using Toram.Common.Orbs;
 using Toram.Common.Systems;
 
@@ -59,7 +60,19 @@ namespace GameServer
             }
             if (code == OperationCode.PetOperation && (PetOperationCode)subCode == PetOperationCode.GetList)
                 return Reply(code, subCode, Ok, new PetListResponse { Pets = account.Pets.ToArray() }.GetPacket());
+            if (code == OperationCode.RankingOperation)
+                return Reply(code, subCode, Ok, Ranking((RankingOperationCode)subCode, Convert.ToInt32(parameters[0])));
             return Reply(code, subCode, UnknownOperation, new Dictionary<byte, object>());
+        }
+
+        /// <summary>The account's board for that difficulty; an empty board when it holds none.</summary>
+        private Dictionary<byte, object> Ranking(RankingOperationCode board, int difficulty)
+        {
+            Dictionary<int, RankingResponse> boards;
+            RankingResponse found;
+            if (!account.Rankings.TryGetValue(board.ToString(), out boards) || !boards.TryGetValue(difficulty, out found))
+                found = new RankingResponse();
+            return found.GetPacket();
         }
 
         private Dictionary<byte, object> Login()

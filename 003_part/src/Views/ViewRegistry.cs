@@ -15,5 +15,7 @@ public static class ViewRegistry
         PlaceholderArt.Register();
         EventWindowView.Register();
         GuideMgrView.Register();
+        RankingView.Register();
+        VipPrivilegeView.Register();
     }
 }
