@@ -133,9 +133,8 @@ public class ItemProperty
                     int num = text3.LastIndexOf("\n");
                     if (num > 0)
                     {
-                        // num + 2 keeps the newline plus one more character in this chunk, and the
-                        // rest resumes after that character.
-                        num += 2;
+                        // The chunk keeps the newline, and the rest resumes after it.
+                        num += 1;
                         text3 = text3.Substring(0, num);
                     }
                     else
@@ -149,7 +148,7 @@ public class ItemProperty
                             num++;
                         }
                     }
-                    if (num < 0)
+                    if (num <= 0)
                     {
                         break;
                     }

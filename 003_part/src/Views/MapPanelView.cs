@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The panel of the MainGame state (the field's map panel). It holds nothing yet.
+/// The panel of the MainGame state (the field's map panel), with the favourite warp point count.
 /// </summary>
 public static class MapPanelView
 {
@@ -12,6 +12,8 @@ public static class MapPanelView
 
     private static GameObject Build()
     {
-        return new GameObject("MapPanel");
+        GameObject panel = new GameObject("MapPanel");
+        ViewUtil.Set(panel.AddComponent<UIMapMainPanelManager>(), "favoriteWarpPointLabel", ViewUtil.Child(panel, "FavoriteWarpPoint").AddComponent<UILabel>());
+        return panel;
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The text prefabs: "UI/UILabel", a label, and "UI/PopWindow/UIButton", a button with its
-/// Background sprite and Label (a popup wires its click).
+/// Background sprite and Label, which reads OK until it is given a text (a popup wires its click).
 /// </summary>
 public static class UILabelView
 {
@@ -17,7 +17,8 @@ public static class UILabelView
         GameObject button = new GameObject("UIButton");
         button.AddComponent<BoxCollider>();
         ViewUtil.Child(button, "Background").AddComponent<UISprite>().spriteName = "flex_butt01";
-        ViewUtil.Child(button, "Label").AddComponent<UILabel>();
+        SystemTextManager text = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
+        ViewUtil.Child(button, "Label").AddComponent<UILabel>().text = text.Get("PopUpWindowOK");
         return button;
     }
 }

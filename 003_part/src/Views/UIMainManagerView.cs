@@ -26,6 +26,7 @@ public static class UIMainManagerView
         GameObject chat = ViewUtil.Child(panel, "ChatWindow");
         manager.chatWindow = chat.AddComponent<UIChatWindow>();
         ViewUtil.Set(manager.chatWindow, "logLabel", ViewUtil.Child(chat, "Log").AddComponent<UILabel>());
+        DropInfoWindowView.Build(root);
         return root;
     }
 }

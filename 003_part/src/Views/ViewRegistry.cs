@@ -11,5 +11,7 @@ public static class ViewRegistry
         UILabelView.Register();
         PopUpWindowView.Register();
         ScrollWindowView.Register();
+        QuestRewardView.Register();
+        PopUpTestView.Register();
     }
 }
