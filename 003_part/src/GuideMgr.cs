@@ -352,6 +352,10 @@ public class GuideMgr : MonoBehaviour
             highLightObj.SetActive(true);
             }
         }
+        else
+        {
+            return;
+        }
         // Controls under a dragged scroll view are re-placed so they keep the same screen position
         // under the guide camera. Their UIDragCamera is removed so the lifted control no longer
         // drags.
@@ -648,11 +652,13 @@ public class GuideMgr : MonoBehaviour
                     {
                         if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_ACTIVE_PET) - 4)
                         {
+#if PET_SCREEN // UIPetMainManager compiles with the pet screen; these two lines go then
                             UIPetMainManager uIPetMainManager = FindObjectOfType<UIPetMainManager>();
                             if (uIPetMainManager != null)
                             {
                                 highLightObj = uIPetMainManager.activeBtn;
                             }
+#endif
                         }
                     }
                 }

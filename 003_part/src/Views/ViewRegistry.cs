@@ -8,10 +8,14 @@ public static class ViewRegistry
     {
         UIMainManagerView.Register();
         MapPanelView.Register();
+        MobModelView.Register();
         UILabelView.Register();
         PopUpWindowView.Register();
         ScrollWindowView.Register();
         QuestRewardView.Register();
         PopUpTestView.Register();
+        PlaceholderArt.Register();
+        EventWindowView.Register();
+        GuideMgrView.Register();
     }
 }
