@@ -265,4 +265,47 @@ public class ItemsJobsTests
         host.Run("click " + Test + "/TextPanel/Button");
         Assert.Null(GameHost.Find(Test));
     }
+
+    [Fact]
+    public void DetailPanelShowsItemsAndPetsAndOpensFully()
+    {
+        GameHost host = FoundationTests.Start();
+        host.Run("open UI/Menu/ItemInfo");
+        UIItemInfo info = GameHost.Find("ItemInfo(Clone)").GetComponent<UIItemInfo>();
+        Transform panel = info.transform;
+        host.Run("step 2");
+        Assert.Equal(new Vector3(-800f, 0f, 0f), panel.Find("ChangeButton").localPosition);
+
+        info.selectItem(60001, 1);
+        host.Run("step 3");
+        string shown = host.Run("show ItemInfo(Clone)");
+        Assert.Contains("ItemLabel \"Red Crista\"\n    ItemIcon\n      BaseIcon [item_60001]\n  ChangeButton\n    Icon [scrol_bar3_plas]\n    Label \"Details\"", shown);
+        Assert.Contains("Text \"[ff8888]需要One-handed sword或Two-handed sword\\n", shown);
+        Assert.Equal(new Vector3(0f, 245f, 0f), panel.Find("Top").localPosition);
+        Assert.Equal(Vector3.zero, panel.Find("ChangeButton").localPosition);
+        Assert.Equal(new Vector3(1f, 200f, 0f), panel.Find("Background").localScale);
+        Assert.Equal(190, panel.Find("TextBar/Background").GetComponent<UISprite>().height);
+        Assert.Equal(new Vector3(545f, 195f, 0f), panel.Find("TextBar").localPosition);
+        Assert.Equal(new Vector3(0f, -190f, 0f), panel.Find("ScrollBottomBar").localPosition);
+        Assert.Equal(new Vector3(-270f, 100f, 0f), panel.Find("TopObject").localPosition);
+        Assert.Equal(new Vector3(3000f, 0f, 0f), panel.Find("ScrollCamera").localPosition);
+        Assert.Equal(new Vector2(0f, 360f), info.scrollView.AreaSize);
+
+        host.Run("click ItemInfo(Clone)/ChangeButton");
+        host.Run("step 2");
+        Assert.Contains("Icon [scrol_bar3_minus]\n    Label \"Close details\"", host.Run("show ItemInfo(Clone)"));
+        Assert.Equal(new Vector3(0f, 495f, 0f), panel.Find("Top").localPosition);
+        Assert.Equal(new Vector3(0f, 450f, 0f), panel.Find("ScrollCamera/TopLeft").localPosition);
+        Assert.Equal(new Vector2(0f, 450f), info.scrollView.AreaSize);
+        host.Run("click ItemInfo(Clone)/ChangeButton");
+        host.Run("step 2");
+
+        // The pet's text is shorter than the item's: its scroll area is the open panel's height.
+        info.selectItem_pet(50010);
+        host.Run("step 2");
+        Assert.Contains("ItemLabel \"Little Fox\"\n    ItemIcon\n      BaseIcon [pet_50010]", host.Run("show ItemInfo(Clone)"));
+        Assert.Contains("Text \"Storage: 2\\n[ffffff]STR +5[ffffff]\\n[ffffff]Critical +30[ffffff]\"", host.Run("show ItemInfo(Clone)"));
+        Assert.Equal(new Vector2(0f, 200f), info.scrollView.AreaSize);
+        Assert.Empty(Engine.Errors);
+    }
 }

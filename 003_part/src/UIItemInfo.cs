@@ -285,9 +285,7 @@ public class UIItemInfo : MonoBehaviour
         }
 	    Text += propertyText;
 
-        // The returned height is not stored, so scrollHeight keeps the value from the last item
-        // shown.
-        int height = propertyPanel.setPetInfo(Text);
+        scrollHeight = propertyPanel.setPetInfo(Text);
         // Uses the state from before the flags were cleared, since LateUpdate has not run yet.
         var visible = (int)panelState < (int)PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
         if (scrollHeight > visible)

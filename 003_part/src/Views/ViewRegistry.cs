@@ -14,6 +14,7 @@ public static class ViewRegistry
         ScrollWindowView.Register();
         QuestRewardView.Register();
         PopUpTestView.Register();
+        ItemInfoView.Register();
         PlaceholderArt.Register();
         EventWindowView.Register();
         GuideMgrView.Register();
