@@ -12,6 +12,9 @@ public static class ViewRegistry
         UILabelView.Register();
         PopUpWindowView.Register();
         ScrollWindowView.Register();
+        QuestRewardView.Register();
+        PopUpTestView.Register();
+        ItemInfoView.Register();
         PlaceholderArt.Register();
         EventWindowView.Register();
         GuideMgrView.Register();
