@@ -4,5 +4,9 @@ namespace Toram.Common
     public enum PetOperationCode : byte
     {
         GetList = 1,
+        Battle,
+        Retreat,
+        UnsetNew,
+        Remove,
     }
 }

@@ -28,6 +28,7 @@ public class GameBootstrap : MonoBehaviour
         game.Connect(AccountPath);
         GameObject player = new GameObject("Player");
         player.AddComponent<PlayerDataManager>();
+        player.AddComponent<PlayerAnimation>();
         // The player's model, which SkinMerge builds from the appearance the login brings.
         PlaceholderArt.Body(player);
         player.AddComponent<SkinMerge>();

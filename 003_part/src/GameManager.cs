@@ -34,6 +34,10 @@ public class GameManager : Singleton<GameManager>
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuyComboPoint, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.ItemOperation, (byte)ItemOperationCode.ServiceBuySpecialQuestTime, orbManager.OnServiceBuy);
         game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.GetList, OnPetList);
+        game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.Battle, OnPetBattle);
+        game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.Retreat, OnPetBattle);
+        game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.UnsetNew, OnPetUnsetNew);
+        game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.Remove, OnPetRemove);
         game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Personal, (code, p) => OnRanking(false, p));
         game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Guild, (code, p) => OnRanking(true, p));
         game.Send(OperationCode.Login, 0, new Dictionary<byte, object>());
@@ -72,10 +76,50 @@ public class GameManager : Singleton<GameManager>
         panel.refresh();
     }
 
-    /// <summary>Asks for the player's pets; the reply renews the pet list and ends the guide's wait for it.</summary>
+    /// <summary>Asks for the player's pets; the reply renews the pet list (and the open pet screen's) and ends the guide's wait for it.</summary>
     public void PetGetList()
     {
         Game.Send(OperationCode.PetOperation, (byte)PetOperationCode.GetList, new Dictionary<byte, object>());
+    }
+
+    /// <summary>Sends the pet at index to battle; the reply goes to the pet screen.</summary>
+    public void PetBattle(byte index)
+    {
+        SendPet(PetOperationCode.Battle, index);
+    }
+
+    /// <summary>Calls the pet at index back from battle; the reply goes to the pet screen.</summary>
+    public void PetRetreat(byte index)
+    {
+        SendPet(PetOperationCode.Retreat, index);
+    }
+
+    /// <summary>Marks the pet at index as seen; the reply marks it in the player's pets.</summary>
+    public void PetUnsetNew(byte index)
+    {
+        SendPet(PetOperationCode.UnsetNew, index);
+    }
+
+    /// <summary>Gives the pet at index up for its rewards; the reply goes to PetMobManager, a refusal to the pet screen.</summary>
+    public void PetRemove(byte index)
+    {
+        SendPet(PetOperationCode.Remove, index);
+    }
+
+    /// <summary>The bonus lines of the pet petId lend the player's status their power in slot (0: the pet in battle).</summary>
+    public void SetPetBonus(int slot, int petId)
+    {
+        PlayerDataManager.GetPlayerDataManager().PlayerStatus.PetBonus[slot] = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetBonusLines(petId);
+    }
+
+    public void ClearPetBonus(int slot)
+    {
+        PlayerDataManager.GetPlayerDataManager().PlayerStatus.PetBonus.Remove(slot);
+    }
+
+    private void SendPet(PetOperationCode operation, byte index)
+    {
+        Game.Send(OperationCode.PetOperation, (byte)operation, new Dictionary<byte, object> { { 0, index } });
     }
 
     void Update()
@@ -136,5 +180,36 @@ public class GameManager : Singleton<GameManager>
         GuideMgr guide = FindObjectOfType<GuideMgr>();
         if (guide != null)
             guide.waitPetListInfo = false;
+        if (Singleton<UIPetListManager>.Exists())
+            Singleton<UIPetListManager>.Instance.initListItem(response.Pets);
+    }
+
+    private void OnPetBattle(short returnCode, Dictionary<byte, object> parameters)
+    {
+        if (returnCode != 0)
+        {
+            Debug.LogWarning("Pet change refused: " + returnCode);
+            return;
+        }
+        if (Singleton<UIPetListManager>.Exists())
+            Singleton<UIPetListManager>.Instance.OnPetBattleResponse(new ChangePetResponse(parameters));
+    }
+
+    private void OnPetUnsetNew(short returnCode, Dictionary<byte, object> parameters)
+    {
+        if (returnCode != 0)
+            return;
+        PlayerDataManager player = PlayerDataManager.GetPlayerDataManager();
+        PetData pet = player.GetPetDataByPetIndex(new ChangePetResponse(parameters).PetIndex);
+        if (pet != null)
+            player.ChangePetFlag(pet.Index, (byte)(pet.Flag | 1));
+    }
+
+    private void OnPetRemove(short returnCode, Dictionary<byte, object> parameters)
+    {
+        if (returnCode != 0)
+            Singleton<UIPetListManager>.Instance.RecyclePetFailure();
+        else
+            TargetableListManagerBase<PetMobManager>.Instance.OnPetRemoved(new RemovePetResponse(parameters));
     }
 }

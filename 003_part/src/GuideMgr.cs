@@ -652,13 +652,11 @@ public class GuideMgr : MonoBehaviour
                     {
                         if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_ACTIVE_PET) - 4)
                         {
-#if PET_SCREEN // UIPetMainManager compiles with the pet screen; these two lines go then
                             UIPetMainManager uIPetMainManager = FindObjectOfType<UIPetMainManager>();
                             if (uIPetMainManager != null)
                             {
                                 highLightObj = uIPetMainManager.activeBtn;
                             }
-#endif
                         }
                     }
                 }

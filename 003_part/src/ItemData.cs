@@ -21,6 +21,12 @@ public class ItemData
 
     public bool IsEquip { get { return EquipType != ItemDBData.EquipType.None; } }
 
+    /// <summary>The refine level as the item's name shows it after "+".</summary>
+    public string RefineToString()
+    {
+        return Refine.ToString();
+    }
+
     public ItemData(BagItemData data)
     {
         Uuid = data.Uuid;

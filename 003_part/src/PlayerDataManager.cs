@@ -24,6 +24,9 @@ public class PlayerDataManager : MonoBehaviour
 
     public PetData CurrentPet { get; set; }
 
+    /// <summary>Set while the pet screen is open.</summary>
+    public bool isUIPetListOpen;
+
     /// <summary>Seconds until an item can be used again.</summary>
     public float ItemDelayTime { get; set; }
 
@@ -46,6 +49,39 @@ public class PlayerDataManager : MonoBehaviour
     public static PlayerDataManager GetPlayerDataManager()
     {
         return FindObjectOfType<PlayerDataManager>();
+    }
+
+    public PetData GetPetDataByPetIndex(byte index)
+    {
+        return PetList.Find(pet => pet.Index == index);
+    }
+
+    /// <summary>Puts petData in the pet list, in place of the pet of the same index.</summary>
+    public void SetPetItem(PetData petData)
+    {
+        int at = PetList.FindIndex(pet => pet.Index == petData.Index);
+        if (at < 0)
+            PetList.Add(petData);
+        else
+            PetList[at] = petData;
+    }
+
+    public void RemovePetItem(PetData petData)
+    {
+        PetList.Remove(petData);
+    }
+
+    public void ChangePetFlag(byte index, byte flag)
+    {
+        GetPetDataByPetIndex(index).Flag = flag;
+    }
+
+    /// <summary>Counts the status bonuses again; merge also builds the model again, for a change of the worn look.</summary>
+    public void UpdateStatusEquip(bool merge)
+    {
+        PlayerStatus.UpdateBonus();
+        if (merge)
+            GetComponent<SkinMerge>().ModelMerge(PlayerProperties);
     }
 
     public void SetLoginData(LoginResponse data)

@@ -16,4 +16,15 @@ public class UIItemListManager : MonoBehaviour
     {
         return buttonLists;
     }
+
+    /// <summary>True for the avatar's equipment (its look, not its power).</summary>
+    public static bool CheckAvatarEquipItem(ItemDBData.ItemType type)
+    {
+        return type == ItemDBData.ItemType.AvatarOption;
+    }
+
+    public static bool CheckCristaItem(ItemDBData.ItemType type)
+    {
+        return type == ItemDBData.ItemType.MagicCristaNormal || type == ItemDBData.ItemType.OrbMagicCrista;
+    }
 }

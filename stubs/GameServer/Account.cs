@@ -25,6 +25,8 @@ namespace GameServer
         public List<BagItemData> Items { get; set; } = new List<BagItemData>();
         public List<BagItemData> OrbEquipItems { get; set; } = new List<BagItemData>();
         public List<PetData> Pets { get; set; } = new List<PetData>();
+        /// <summary>What removing a pet gives back, by pet index; a pet without an entry cannot be removed.</summary>
+        public Dictionary<int, List<RewardData>> PetRewards { get; set; } = new Dictionary<int, List<RewardData>>();
         /// <summary>A new player gets the new-player guide.</summary>
         public bool NewPlayer { get; set; }
         /// <summary>The ranking boards by board name (Personal, Guild), then by difficulty (-1 all).</summary>

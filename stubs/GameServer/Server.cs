@@ -6,12 +6,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using Toram.Common;
+using Toram.Common.Items;
 using Toram.Common.Operations.Login;
 using Toram.Common.Operations.Main.Orb;
 using Toram.Common.Operations.Main.Pet;
 using Toram.Common.Operations.Main.Ranking;
 using Toram.Common.Orbs;
+using Toram.Common.Pets;
 using Toram.Common.Systems;
+using Toram.Common.Trophies;
 
 namespace GameServer
 {
@@ -21,6 +24,8 @@ namespace GameServer
         public const short NotEnoughOrbs = 1;
         public const short PriceChanged = 2;
         public const short NotForSale = 3;
+        public const short NoSuchPet = 4;
+        public const short NotRecyclable = 5;
         public const short UnknownOperation = 255;
 
         /// <summary>Five bags of 20 slots.</summary>
@@ -60,6 +65,8 @@ namespace GameServer
             }
             if (code == OperationCode.PetOperation && (PetOperationCode)subCode == PetOperationCode.GetList)
                 return Reply(code, subCode, Ok, new PetListResponse { Pets = account.Pets.ToArray() }.GetPacket());
+            if (code == OperationCode.PetOperation)
+                return ChangePet((PetOperationCode)subCode, Convert.ToByte(parameters[0]));
             if (code == OperationCode.RankingOperation)
                 return Reply(code, subCode, Ok, Ranking((RankingOperationCode)subCode, Convert.ToInt32(parameters[0])));
             return Reply(code, subCode, UnknownOperation, new Dictionary<byte, object>());
@@ -73,6 +80,42 @@ namespace GameServer
             if (!account.Rankings.TryGetValue(board.ToString(), out boards) || !boards.TryGetValue(difficulty, out found))
                 found = new RankingResponse();
             return found.GetPacket();
+        }
+
+        /// <summary>
+        /// A change of the pet at index: to battle (the only one there), back from battle, seen, or
+        /// removed for the rewards the account gives it (refused when it gives none).
+        /// </summary>
+        private OperationResponse ChangePet(PetOperationCode operation, byte index)
+        {
+            PetData pet = account.Pets.Find(p => p.Index == index);
+            if (pet == null)
+                return Reply(OperationCode.PetOperation, (byte)operation, NoSuchPet, new Dictionary<byte, object>());
+            if (operation == PetOperationCode.Remove)
+            {
+                List<RewardData> rewards;
+                if (!account.PetRewards.TryGetValue(index, out rewards))
+                    return Reply(OperationCode.PetOperation, (byte)operation, NotRecyclable, new Dictionary<byte, object>());
+                account.Pets.Remove(pet);
+                RemovePetResponse removed = new RemovePetResponse { RewardData = new RewardResponseData { RewardItem = rewards.ToArray() }, PetIndex = index };
+                return Reply(OperationCode.PetOperation, (byte)operation, Ok, removed.GetPacket());
+            }
+            if (operation == PetOperationCode.Battle)
+            {
+                foreach (PetData other in account.Pets)
+                    other.Flag &= unchecked((byte)~2);
+                pet.Flag |= 2;
+            }
+            else if (operation == PetOperationCode.Retreat)
+            {
+                pet.Flag &= unchecked((byte)~2);
+                index = 0;
+            }
+            else
+            {
+                pet.Flag |= 1;
+            }
+            return Reply(OperationCode.PetOperation, (byte)operation, Ok, new ChangePetResponse { PetIndex = index }.GetPacket());
         }
 
         private Dictionary<byte, object> Login()

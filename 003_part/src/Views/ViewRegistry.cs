@@ -9,6 +9,8 @@ public static class ViewRegistry
         UIMainManagerView.Register();
         MapPanelView.Register();
         MobModelView.Register();
+        PetMenuView.Register();
+        OrbShopPetButtonView.Register();
         UILabelView.Register();
         PopUpWindowView.Register();
         ScrollWindowView.Register();
