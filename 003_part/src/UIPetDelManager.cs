@@ -102,8 +102,8 @@ public class UIPetDelManager : UIEquipBasePanel
     //アバター回収用ポップアップ
     private IEnumerator PopUpAvatarPetRecycle(UIOptionButton selectPetItem)
     {
-        // Opening locks the list camera and buttons. Every exit path after this should call
-        // PopWindowClose, or the list stays locked.
+        // Opening locks the list camera and buttons. Every exit path after this calls
+        // PopWindowClose, or the list would stay locked.
         popUpWindow = true;
         PopWindowOpen();
 
@@ -135,6 +135,7 @@ public class UIPetDelManager : UIEquipBasePanel
         if (flg == 2)
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
+            PopWindowClose();
             yield break;
         }
 
@@ -177,6 +178,7 @@ public class UIPetDelManager : UIEquipBasePanel
         if (flg == 2)
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
+            PopWindowClose();
             yield break;
         }
 
@@ -191,6 +193,7 @@ public class UIPetDelManager : UIEquipBasePanel
             if (flg == 2)
             {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
+                PopWindowClose();
                 yield break;
             }
         }
@@ -221,6 +224,7 @@ public class UIPetDelManager : UIEquipBasePanel
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.Error, SoundManager.SEType.System);
             Singleton<FunctionLimitManager>.Instance.ShowLimitedFunctionMessage();
+            PopWindowClose();
             yield break;
         }
 
@@ -229,7 +233,7 @@ public class UIPetDelManager : UIEquipBasePanel
         yield return StartCoroutine(ConnectWait(() => Singleton<OrbManager>.Instance.CheckConnectFlag(OrbManager.ConnectFlag.Recycle), null));
 
         string returnMessage = string.Empty;
-        RewardData[] data2 = null;
+        RewardData[] data2 = Singleton<UIPetListManager>.Instance.GetRewardData(selectPetItem.GetOptionId);
 
         if (Singleton<OrbManager>.Instance.ConnectErrCheck(OrbManager.ConnectFlag.Recycle) != 0 || data2 == null)
         {

@@ -184,6 +184,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         // animations would run together and the 70-unit offsets would pile up.
         if (lastMoveObject != null && (lastMoveObject.GetComponent<SpringPosition>()).enabled)
         {
+            windowPanel.SetActive( false );
             yield break;
         }
 
@@ -345,6 +346,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             text = text + "\n" + UIItemProperty.AddCapProperty((short)data.Key, (short)data.Value, itemPropertyManager, systemTextManager);
         }
         TextListLabel.text += text;
+        scrollHeight = TextListLabel.height;
     }
 
     public void OnPetBagEvent()
