@@ -138,6 +138,12 @@ public class GameHost
         SkinnedMeshRenderer model = go.GetComponent<SkinnedMeshRenderer>();
         if (model != null && model.sharedMesh != null)
             sb.Append(" <").Append(model.sharedMesh.vertexCount).Append(" vertices: ").Append(string.Join(", ", Array.ConvertAll(model.sharedMaterials, m => m.name))).Append('>');
+        Animation motion = go.GetComponent<Animation>();
+        if (motion != null && motion.Playing != null)
+            sb.Append(" {").Append(motion.Playing).Append('}');
+        Collider collider = go.GetComponent<Collider>();
+        if (collider != null && !collider.enabled)
+            sb.Append(" (off)");
         sb.Append('\n');
         foreach (Transform child in go.transform)
         {
