@@ -9,5 +9,8 @@ namespace Toram.Common
         ServiceBuySpecialQuestTime,
         ServiceBuyItemBagSlot,
         ServiceBuyFavoriteWarpPoint,
+        ItemBagSort,
+        DiscardItem,
+        EquipItem,
     }
 }

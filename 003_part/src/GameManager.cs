@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Toram.Client;
 using Toram.Common;
 using Toram.Common.Events.Data;
+using Toram.Common.Items;
 using Toram.Common.Operations.Login;
 using Toram.Common.Operations.Main.Pet;
 using Toram.Common.Pets;
@@ -40,6 +41,12 @@ public class GameManager : Singleton<GameManager>
         game.AddHandler(OperationCode.PetOperation, (byte)PetOperationCode.Remove, OnPetRemove);
         game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Personal, (code, p) => OnRanking(false, p));
         game.AddHandler(OperationCode.RankingOperation, (byte)RankingOperationCode.Guild, (code, p) => OnRanking(true, p));
+        StorageManager storageManager = Singleton<StorageManager>.Instance;
+        game.AddHandler(OperationCode.StorageOperation, (byte)StorageOperationCode.List, storageManager.OnStorageList);
+        foreach (StorageOperationCode operation in new[] { StorageOperationCode.GetItem, StorageOperationCode.Put, StorageOperationCode.Take, StorageOperationCode.Sort, StorageOperationCode.ItemFlagChange, StorageOperationCode.Discard })
+            game.AddHandler(OperationCode.StorageOperation, (byte)operation, (code, p) => storageManager.OnStorageReply(operation, code, p));
+        foreach (ItemOperationCode operation in new[] { ItemOperationCode.ItemBagSort, ItemOperationCode.DiscardItem, ItemOperationCode.EquipItem })
+            game.AddHandler(OperationCode.ItemOperation, (byte)operation, (code, p) => PlayerDataManager.GetPlayerDataManager().OnItemBag(operation, code, p));
         game.Send(OperationCode.Login, 0, new Dictionary<byte, object>());
     }
 
@@ -53,6 +60,44 @@ public class GameManager : Singleton<GameManager>
     public void send_GetGhRank(int difficulty)
     {
         Game.Send(OperationCode.RankingOperation, (byte)RankingOperationCode.Guild, new Dictionary<byte, object> { { 0, difficulty } });
+    }
+
+    /// <summary>Asks which pets have a storage box, of how many slots; the reply goes to StorageManager.</summary>
+    public void PetStorageList()
+    {
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.List, new Dictionary<byte, object>());
+    }
+
+    /// <summary>Asks for the items in the pet's box; StorageManager is connecting until the reply.</summary>
+    public void PetStorageGetItem(byte petIndex)
+    {
+        Singleton<StorageManager>.Instance.StartConnect(StorageManager.ConnectFlag.GetItem);
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.GetItem, new Dictionary<byte, object> { { 0, petIndex } });
+    }
+
+    /// <summary>Moves the item from the bags into the pet's box.</summary>
+    public void PetStoragePut(byte petIndex, int uuid)
+    {
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.Put, new Dictionary<byte, object> { { 0, petIndex }, { 1, uuid } });
+    }
+
+    /// <summary>Moves the item from the pet's box into the bags, into that bag when it has room.</summary>
+    public void PetStorageTake(byte petIndex, byte bag, PetStorageItemData item)
+    {
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.Take, new Dictionary<byte, object> { { 0, petIndex }, { 1, bag }, { 2, item.GetValue() } });
+    }
+
+    /// <summary>Sorts the bags of the pet's box whose bits are set, by item id.</summary>
+    public void PetStorageSort(byte petIndex, byte bagBits)
+    {
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.Sort, new Dictionary<byte, object> { { 0, petIndex }, { 1, bagBits } });
+    }
+
+    /// <summary>Sets the item's user flags (its lock); the bags' ItemChangeFlag is up until the reply.</summary>
+    public void PetStorageItemFlagChange(byte petIndex, PetStorageItemData item, byte userFlag)
+    {
+        PlayerDataManager.GetPlayerDataManager().ItemManager.SetConnectFlag(ItemManager.ItemConnectFlag.ItemChangeFlag);
+        Game.Send(OperationCode.StorageOperation, (byte)StorageOperationCode.ItemFlagChange, new Dictionary<byte, object> { { 0, petIndex }, { 1, item.GetValue() }, { 2, userFlag } });
     }
 
     /// <summary>Fills the open ranking panel with the board: rank, name, guild or member count, time.</summary>

@@ -18,6 +18,8 @@ public class ItemData
     public byte Color3 { get; private set; }
     public byte UserFlag { get; private set; }
     public ItemDBData.EquipType EquipType { get; private set; }
+    /// <summary>The master row's flag bit 2: the item can never be deleted.</summary>
+    public bool IsIndefeasible { get; private set; }
 
     public bool IsEquip { get { return EquipType != ItemDBData.EquipType.None; } }
 
@@ -49,5 +51,14 @@ public class ItemData
         }
         Type = (byte)master.Type;
         Model = master.Model;
+        IsIndefeasible = (master.Flag & 2) != 0;
+    }
+
+    /// <summary>The user's lock (UserFlag bit 1): a locked item is not deleted.</summary>
+    public bool IsLock { get { return (UserFlag & 1) != 0; } }
+
+    public void SetItemLock(bool isLock)
+    {
+        UserFlag = (byte)(isLock ? UserFlag | 1 : UserFlag & ~1);
     }
 }

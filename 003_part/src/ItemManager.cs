@@ -84,6 +84,12 @@ public class ItemManager
         return connectFlags.Contains(flag);
     }
 
+    /// <summary>Raises the flag for a request going out; its reply drops it.</summary>
+    public void SetConnectFlag(ItemConnectFlag flag)
+    {
+        connectFlags.Add(flag);
+    }
+
     public void ClearConnectFlag(ItemConnectFlag flag)
     {
         connectFlags.Remove(flag);

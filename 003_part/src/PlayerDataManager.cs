@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Toram.Common;
+using Toram.Common.Operations.Main.Item;
 using Toram.Common.Operations.Login;
 using Toram.Common.Pets;
 using Toram.Common.Player;
@@ -93,5 +95,89 @@ public class PlayerDataManager : MonoBehaviour
         PetList.AddRange(data.Pets);
         CurrentPet = PetList.Find(pet => (pet.Flag & 2) != 0);
         GetComponent<SkinMerge>().ModelMerge(PlayerProperties);
+    }
+
+    /// <summary>The pet at that place in the pet list.</summary>
+    public PetData GetPetDataByIndex(int index)
+    {
+        return PetList[index];
+    }
+
+    /// <summary>The place of the pet in battle in the pet list, -1 when none is.</summary>
+    public int GetCurrentPetIndex()
+    {
+        return PetList.IndexOf(CurrentPet);
+    }
+
+    public int GetPetCount()
+    {
+        return PetList.Count;
+    }
+
+    /// <summary>Sorts the bags whose bits are set, by item id; false while a sort is still out.</summary>
+    public bool ItemBagSort(byte bagBits)
+    {
+        if (ItemManager.CheckConnectFlag(ItemManager.ItemConnectFlag.ItemBagSort))
+            return false;
+        ItemManager.SetConnectFlag(ItemManager.ItemConnectFlag.ItemBagSort);
+        Send(OperationCode.ItemOperation, (byte)ItemOperationCode.ItemBagSort, new Dictionary<byte, object> { { 0, bagBits } });
+        return true;
+    }
+
+    public bool DiscardItem(int uuid)
+    {
+        return DiscardItems(new List<int> { uuid });
+    }
+
+    /// <summary>Deletes the items from the bags; false when one of them is not there.</summary>
+    public bool DiscardItems(List<int> uuids)
+    {
+        if (uuids.Exists(uuid => ItemManager.GetItemDataFromUuid(uuid) == null))
+            return false;
+        ItemManager.SetConnectFlag(ItemManager.ItemConnectFlag.DiscardItem);
+        Send(OperationCode.ItemOperation, (byte)ItemOperationCode.DiscardItem, new Dictionary<byte, object> { { 0, uuids.ToArray() } });
+        return true;
+    }
+
+    public bool DiscardPetStorageItem(byte petIndex, StorageManager.StorageBoxData box, int uuid)
+    {
+        return DiscardPetStorageItems(petIndex, box, new List<int> { uuid });
+    }
+
+    /// <summary>Deletes the items from the pet's box; false when the box does not hold one of them.</summary>
+    public bool DiscardPetStorageItems(byte petIndex, StorageManager.StorageBoxData box, List<int> uuids)
+    {
+        if (box == null || uuids.Exists(uuid => box.GetItemDataFromUuid(uuid) == null))
+            return false;
+        ItemManager.SetConnectFlag(ItemManager.ItemConnectFlag.DiscardItem);
+        Send(OperationCode.StorageOperation, (byte)StorageOperationCode.Discard, new Dictionary<byte, object> { { 0, petIndex }, { 1, uuids.ToArray() } });
+        return true;
+    }
+
+    /// <summary>Puts the item on in that slot, or takes it off when it is worn there.</summary>
+    public void EquipItem(ItemDBData.EquipType type, int uuid)
+    {
+        Send(OperationCode.ItemOperation, (byte)ItemOperationCode.EquipItem, new Dictionary<byte, object> { { 0, (byte)type }, { 1, uuid } });
+    }
+
+    /// <summary>
+    /// The reply to an operation on the bags: the bags as the server holds them now; a sort's flag
+    /// drops, a deletion's goes to the open pet bag screen, which shows the bags again.
+    /// </summary>
+    public void OnItemBag(ItemOperationCode operation, short returnCode, Dictionary<byte, object> parameters)
+    {
+        if (returnCode == 0)
+            ItemManager.SetItems(ItemManager.BagCapacity, new ItemBagResponse(parameters).Items);
+        if (operation == ItemOperationCode.ItemBagSort)
+            ItemManager.ClearConnectFlag(ItemManager.ItemConnectFlag.ItemBagSort);
+        else if (operation == ItemOperationCode.DiscardItem && UIPetItemBagManager.Instance != null)
+            UIPetItemBagManager.Instance.DelSucessResponse();
+        else if (operation == ItemOperationCode.DiscardItem)
+            ItemManager.ClearConnectFlag(ItemManager.ItemConnectFlag.DiscardItem);
+    }
+
+    private static void Send(OperationCode code, byte subCode, Dictionary<byte, object> parameters)
+    {
+        Singleton<GameManager>.Instance.Game.Send(code, subCode, parameters);
     }
 }

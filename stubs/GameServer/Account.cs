@@ -23,6 +23,8 @@ namespace GameServer
         /// <summary>The locked functions, by GameSystemFlag name.</summary>
         public List<string> Limits { get; set; } = new List<string>();
         public List<BagItemData> Items { get; set; } = new List<BagItemData>();
+        /// <summary>The pets' storage boxes by pet index, of the pet's Storage slots; a pet without one has no box.</summary>
+        public Dictionary<int, List<PetStorageItemData>> PetStorage { get; set; } = new Dictionary<int, List<PetStorageItemData>>();
         public List<BagItemData> OrbEquipItems { get; set; } = new List<BagItemData>();
         public List<PetData> Pets { get; set; } = new List<PetData>();
         /// <summary>What removing a pet gives back, by pet index; a pet without an entry cannot be removed.</summary>

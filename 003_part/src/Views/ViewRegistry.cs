@@ -17,6 +17,8 @@ public static class ViewRegistry
         QuestRewardView.Register();
         PopUpTestView.Register();
         ItemInfoView.Register();
+        PetBagView.Register();
+        PetItemListView.Register();
         PlaceholderArt.Register();
         EventWindowView.Register();
         GuideMgrView.Register();
