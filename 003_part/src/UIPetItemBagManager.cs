@@ -530,8 +530,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
         //====== 寄存機能で追加 ======
         //初期化
-        OnPutInOutChange();
         OnChangePet(-1);
+        OnPutInOutChange();
         ChangeButtonCommand(UIPetItemBagManager.CommandPanelType.BasePanel);
         putInOutLable.text = bbr.Get("WarehouseSelectedPutIn");
         //====== 寄存機能で追加 ======
@@ -545,7 +545,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         //window準備
         m_bConnectStorage = true;
         m_UIPetItemListManager.Clear();
-        Singleton<GameManager>.Instance.PetStorageGetItem(m_PlayerDataManager.CurrentPet.Index);
+        Singleton<GameManager>.Instance.PetStorageGetItem(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index);
         //通信関係
         petItemConnectFlag = ItemManager.ItemConnectFlag.ItemLocationSwap;
         StartCoroutine(ConnectWaitCheck(StorageManagerConnect, CreateItemList));
@@ -554,7 +554,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     bool StorageManagerConnect() {
         //エラーが起った場合
         if (Singleton<StorageManager>.Instance.IsError) {
-            return true;
+            return false;
         }
 
         return Singleton<StorageManager>.Instance.IsConnect;
@@ -594,7 +594,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     // ペットストレージボックスリスト取得リクエストコールバック
     //===============================================
     public void StorageListCallBack() {
-        Singleton<GameManager>.Instance.PetStorageGetItem(m_PlayerDataManager.CurrentPet.Index);
+        Singleton<GameManager>.Instance.PetStorageGetItem(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index);
     }
 
     //===============================================
@@ -637,7 +637,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         if( IsTakeOut ) {
             // Capacity left from the current bag onward. With a pet capacity of 30, BagSize 20 and
             // bag 1, this gives 10; for bag 2 it gives -10, and that bag is refused.
-            capacity = m_CurrentPetStorageBoxData.CapacityNum - m_CurrentBagId * ItemManager.BagSize;
+            capacity = (m_CurrentPetStorageBoxData != null ? m_CurrentPetStorageBoxData.CapacityNum : 0) - m_CurrentBagId * ItemManager.BagSize;
 
             // A refused bag returns false, which makes BagChange move on to the next bag. An
             // automatic refresh (update true) still rebuilds the list.
@@ -910,7 +910,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             moveButtonLabel.text = bbr.Get("WarehouseSelectedPickUp");
             
             //施設中に呼び出しても問題がないように 
-            m_UIPetItemListManager.ButtonActiveLimit(m_PlayerDataManager.CurrentPet.Storage);
+            m_UIPetItemListManager.ButtonActiveLimit(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Storage);
 
             TakeInRequest();
             // A green tint marks the pet storage side. The own-bag side uses the normal panel
@@ -1438,8 +1438,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
                 } else if (capacity < 0) {
                     capacity = 0;
                 }
-                // Each pet bag label shows the whole box's ItemNum, not a count for that bag.
-                sortLabel[i] = (char)('A' + i) + "\n" + m_CurrentPetStorageBoxData.ItemNum + " / " + capacity;
+                sortLabel[i] = (char)('A' + i) + "\n" + m_CurrentPetStorageBoxData.GetBagItemList(i).Count + " / " + capacity;
                 // The boxes sit 150 apart and are centred. With 3 bags they sit at -150, 0 and
                 // 150; every extra bag shifts the row left by 75.
                 sortLabelPosition[i] = new Vector2(-150.0f + i * 150.0f - (bagCount - 3) * 75.0f, -250.0f);
@@ -1571,8 +1570,6 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// </summary>
     void CallBackDeleteItem() {
         ItemData tempItemData = null;
-        // m_ActiveButton is read here before the null check below.
-        ItemData param = m_ActiveButton.ItemData;
         ItemManager.ItemConnectFlag connectFlag = ItemManager.ItemConnectFlag.Non;
 
         if (m_ActiveButton == null || m_ActiveButton.ItemData == null) {
@@ -1933,6 +1930,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         if( Singleton<FunctionLimitManager>.Instance.IsLimited( Toram.Common.Systems.GameSystemFlag.Shop ) ) {
             Singleton<SoundManager>.Instance.PlaySE(SEId.Error, SoundManager.SEType.System);
             Singleton<FunctionLimitManager>.Instance.ShowLimitedFunctionMessage(null);
+            cancelCheck = false;
             yield break;
         }
 
