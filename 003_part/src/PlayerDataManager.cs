@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Toram.Common;
-using Toram.Common.Operations.Main.Item;
 using Toram.Common.Operations.Login;
+using Toram.Common.Operations.Main.Item;
 using Toram.Common.Pets;
 using Toram.Common.Player;
 using UnityEngine;
@@ -103,10 +103,10 @@ public class PlayerDataManager : MonoBehaviour
         return PetList[index];
     }
 
-    /// <summary>The place of the pet in battle in the pet list, -1 when none is.</summary>
+    /// <summary>The place of CurrentPet in the pet list, -1 when there is none.</summary>
     public int GetCurrentPetIndex()
     {
-        return PetList.IndexOf(CurrentPet);
+        return CurrentPet == null ? -1 : PetList.FindIndex(pet => pet.Index == CurrentPet.Index);
     }
 
     public int GetPetCount()
