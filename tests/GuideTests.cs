@@ -86,9 +86,9 @@ public class GuideTests
     }
 
     [Fact]
-    public void ActivePetWaitsForThePetListThenLiftsTheLeftTopButton()
+    public void ActivePetLiftsTheLeftTopButtonThePetRowTheSetButtonAndTheRightTopButton()
     {
-        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50010, \"flag\": 1 }");
+        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50010, \"model\": 10, \"flag\": 1 }");
         UIMainManager ui = Singleton<UIMainManager>.Instance;
         host.Run("step 8");
         Assert.Contains("\"You got a pet!\"", host.Run("show " + Message + "Message"));
@@ -101,7 +101,30 @@ public class GuideTests
         Assert.NotNull(GameHost.Find(Panel + "LeftTopButton/66"));
         host.Run("click " + Panel + "LeftTopButton");
         Assert.NotNull(GameHost.Find("UIMainManager/Camera/MainPanel/LeftTopButton"));
-        Assert.True(ui.guideIsPlaying());
+
+        // The missing player menu hands its two controls over (progress 65 and 64), then the pet screen opens.
+        for (int progress = 65; progress >= 64; progress--)
+        {
+            GameObject control = new GameObject("Menu" + progress);
+            ui.setGuideHighLightObj(control);
+            host.Run("step 19");
+            Assert.NotNull(GameHost.Find(Panel + "Menu" + progress + "/" + progress));
+            ui.notifyGuideMove();
+            host.Run("step");
+        }
+        host.Run("open PetMenu");
+        host.Run("step 20");
+        Assert.NotNull(GameHost.Find(Panel + "50010/63"));
+        host.Run("click " + Panel + "50010");
+        host.Run("step 20");
+        Assert.NotNull(GameHost.Find(Panel + "SetButton/62"));
+        host.Run("click " + Panel + "SetButton");
+        host.Run("step 20");
+        Assert.Equal(2, PlayerDataManager.GetPlayerDataManager().PetList[0].Flag & 2);
+        Assert.NotNull(GameHost.Find(Panel + "RightTopButton/61"));
+        host.Run("click " + Panel + "RightTopButton");
+        host.Run("step 8");
+        Assert.Contains("\"Your pet now fights beside you.\"", host.Run("show " + Message + "Message"));
         Assert.Empty(Engine.Errors);
     }
 
