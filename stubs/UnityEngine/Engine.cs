@@ -339,7 +339,7 @@ namespace UnityEngine
                 bool stub = t.Assembly == typeof(Engine).Assembly || t.Assembly.GetName().Name == "NGUI";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized)
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)))
                         continue;
                     if (!stub && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
                         continue;
@@ -360,7 +360,7 @@ namespace UnityEngine
                 return Serializable(type.GetGenericArguments()[0]);
             if (type.Namespace == "UnityEngine" && type.IsValueType)
                 return true;
-            return type.IsSerializable && !typeof(IDictionary).IsAssignableFrom(type) && !type.IsInterface;
+            return type.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(type) && !type.IsInterface;
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)
