@@ -10,8 +10,6 @@ public abstract class UITweener : MonoBehaviour
     protected float mFactor;
     public EventDelegate.Callback onFinished;
 
-    public float tweenFactor { get { return mFactor; } }
-
     protected abstract void OnUpdate(float factor);
 
     void Update()
@@ -24,11 +22,6 @@ public abstract class UITweener : MonoBehaviour
             if (onFinished != null)
                 onFinished();
         }
-    }
-
-    public void ResetToBeginning()
-    {
-        mFactor = 0f;
     }
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener

@@ -53,9 +53,6 @@ public class UIWidget : MonoBehaviour
 
     public Vector2 localSize { get { return new Vector2(width, height); } }
 
-    /// <summary>How often the widget was marked for a redraw.</summary>
-    public int ChangeCount { get { return changes; } }
-
     public void MarkAsChanged()
     {
         changes++;

@@ -30,11 +30,6 @@ namespace UnityEngine
             get { return states.Find(x => x.name == name); }
         }
 
-        public int GetClipCount()
-        {
-            return states.Count;
-        }
-
         public bool Play(string animation)
         {
             if (this[animation] == null)
@@ -67,16 +62,9 @@ namespace UnityEngine
             return playing == name;
         }
 
-        public bool isPlaying { get { return playing != null; } }
 
         /// <summary>Not Unity's: the name of the clip playing now.</summary>
         public string Playing { get { return playing; } }
-
-        public void Stop()
-        {
-            playing = null;
-            queued.Clear();
-        }
 
         public IEnumerator GetEnumerator()
         {

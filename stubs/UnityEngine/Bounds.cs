@@ -12,6 +12,5 @@ namespace UnityEngine
             this.size = size;
         }
 
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 }

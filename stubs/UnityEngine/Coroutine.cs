@@ -20,11 +20,6 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        internal bool Runs(IEnumerator routine)
-        {
-            return stack.Contains(routine);
-        }
-
         internal bool Ready(bool endOfFrame)
         {
             if (finished)

@@ -22,8 +22,6 @@ namespace UnityEngine
         /// <summary>The folder of the game's data files, which Resources.Load and the asset bundles read.</summary>
         public static string DataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
 
-        public static int FrameCount { get; private set; }
-
         public static void Reset()
         {
             foreach (GameObject go in roots.ToArray())
@@ -37,7 +35,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Resources.ClearCache();
             Random.InitState(0);
-            FrameCount = 0;
         }
 
         /// <summary>Runs one frame.</summary>
@@ -68,7 +65,6 @@ namespace UnityEngine
             RunCoroutines(true);
             RunDestroyQueue();
             Input.EndFrame();
-            FrameCount++;
         }
 
         public static void Step(int frames)
@@ -295,7 +291,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(source.name);
             go.layer = source.layer;
-            go.tag = source.tag;
             if (!source.activeSelf)
                 go.SetActive(false);
             map[source] = go;

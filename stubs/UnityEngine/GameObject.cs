@@ -32,16 +32,9 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (Type t in types)
-                AddComponent(t);
-        }
-
         public Transform transform { get { return ownTransform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
@@ -90,16 +83,6 @@ namespace UnityEngine
             foreach (Component c in components)
             {
                 if (!c.destroyed && type.IsInstanceOfType(c))
-                    return c;
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c.GetType().Name == type)
                     return c;
             }
             return null;
@@ -156,17 +139,6 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children.ToArray())
                 Collect(child.gameObject, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = ownTransform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
         }
 
         public void SendMessage(string methodName)

@@ -33,11 +33,5 @@ namespace UnityEngine
             return current[index];
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return false;
-        }
-
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 }

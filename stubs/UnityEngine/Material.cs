@@ -41,8 +41,6 @@ namespace UnityEngine
         public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color ? (Color)v : Color.clear; }
         public void SetInt(string propertyName, int value) { properties[propertyName] = value; }
         public int GetInt(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is int ? (int)v : 0; }
-        public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-        public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
 
         protected override Object CloneAsset()
         {

@@ -28,21 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public int[] triangles
-        {
-            get
-            {
-                List<int> all = new List<int>();
-                foreach (int[] s in submeshes)
-                    all.AddRange(s);
-                return all.ToArray();
-            }
-            set
-            {
-                submeshes = new List<int[]> { (int[])value.Clone() };
-            }
-        }
-
         public int[] GetTriangles(int submesh)
         {
             return (int[])submeshes[submesh].Clone();

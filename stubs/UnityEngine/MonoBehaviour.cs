@@ -22,51 +22,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Find(methodName, 0).Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.finished = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.coroutines)
-            {
-                if (c.owner == this && c.Runs(routine))
-                    c.finished = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-            {
-                if (c.owner == this)
-                    c.finished = true;
-            }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Call(methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         /// <summary>Calls a parameterless message method by name, if the script has one (Engine's life cycle).</summary>
         internal void Call(string methodName)
         {

@@ -134,9 +134,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
 
         public override string ToString() { return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")"; }
     }

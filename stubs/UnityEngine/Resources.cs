@@ -62,9 +62,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static void UnloadUnusedAssets()
-        {
-        }
     }
 }

@@ -11,10 +11,5 @@ namespace UnityEngine
         {
             this.name = name;
         }
-
-        public static Shader Find(string name)
-        {
-            return new Shader(name);
-        }
     }
 }

@@ -9,19 +9,15 @@ namespace UnityEngine
         public static float deltaTime { get { return Step; } }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
             time += Step;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0f;
-            frameCount = 0;
         }
     }
 }
