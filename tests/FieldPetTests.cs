@@ -45,10 +45,22 @@ public class FieldPetTests
     }
 
     [Fact]
+    public void ThePetInBattleAtLoginIsInTheFieldWithItsBonus()
+    {
+        GameHost host = FoundationTests.Start();
+        Assert.NotNull(StepUntil(host, "Pet_50010"));
+        Assert.Equal(50010, Pets.CurrentPetId);
+        Assert.Equal(Pets.PetStatusManager.GetParameters(50010), PlayerDataManager.GetPlayerDataManager().PlayerStatus.BonusParameters);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void FieldPetWandersFollowsHidesAndGoes()
     {
         GameHost host = FoundationTests.Start();
         Transform player = PlayerDataManager.FindPlayer().transform;
+        StepUntil(host, "Pet_50010");
+        Pets.DestoryPet();
         Pets.ShowPet(new PetData { Id = 50800, Model = 11 });
         GameObject pet = StepUntil(host, "Pet_50800");
         Assert.NotNull(pet);

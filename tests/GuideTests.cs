@@ -21,7 +21,7 @@ public class GuideTests
     [Fact]
     public void GetHatLiftsTheShopButtonTheShopsTargetsAndTheRightTopButtonThenSkipShows()
     {
-        GameHost host = Start("", "{ \"index\": 1, \"id\": 50010, \"flag\": 3 }");
+        GameHost host = Start("", "{ \"index\": 1, \"id\": 50010, \"model\": 10, \"flag\": 3 }");
         UIMainManager ui = Singleton<UIMainManager>.Instance;
         host.Run("step 8");
         Assert.Contains("\"Let's get a free hat. Tap the shop button.\"", host.Run("show " + Message + "Message"));
@@ -131,7 +131,7 @@ public class GuideTests
     [Fact]
     public void StepsTheAccountHasDoneArePassedOverAndTheEndRestoresTheOption()
     {
-        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50800, \"flag\": 2 }");
+        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50800, \"model\": 11, \"flag\": 2 }");
         OptionsSystem options = Singleton<OptionManager>.Instance.OptionsSystem;
         options.setReverseTopButton(true);
         host.Run("step");

@@ -104,7 +104,7 @@ public class PetBagTests
         Assert.Equal("90001x7 - - - - - - - - - - - - - - - - - - -", Slots());
         Click(host, Bag + "PetLeftButton");
         Click(host, Bag + "PetLeftButton");
-        Assert.Equal("50020", Text(Bag + "PetName"));
+        Assert.Equal("Mossy Slime", Text(Bag + "PetName"));
         Assert.Equal("", Slots());
         Assert.Empty(Engine.Errors);
     }
@@ -267,6 +267,25 @@ public class PetBagTests
     }
 
     [Fact]
+    public void PagingPassesOverBagsWithNoSlot()
+    {
+        GameHost host = Open(a =>
+        {
+            a["pets"][0]["storage"] = 20;
+            a["bagCapacity"] = 39;
+        });
+        Click(host, List + "RightButton");
+        Assert.Equal("Bag A", Text(List + "BagName"));
+        Assert.Equal("90001x3 60001L 90002x2 - - - - - - - - - - - - - - - - -", Slots());
+        Click(host, Bag + "PutInOutButton");
+        Click(host, List + "RightButton");
+        Assert.Equal("- 90002x5 - - - - - - - - - - - - - - - - - +", Slots());
+        Click(host, List + "RightButton");
+        Assert.Equal("Bag A", Text(List + "BagName"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void LockAndUnlockGoThroughTheServer()
     {
         GameHost host = Open();
@@ -344,7 +363,7 @@ public class PetBagTests
     }
 
     [Fact]
-    public void APetWithoutABoxShowsAnEmptyListAndEndsTheWait()
+    public void APetNotListedInPetStorageHasAnEmptyBoxAndEndsTheWait()
     {
         GameHost host = Open(a => a["petStorage"].AsObject().Remove("3"));
         Click(host, Bag + "PutInOutButton");
@@ -358,6 +377,12 @@ public class PetBagTests
         Assert.Equal("", Slots());
         Assert.False(UIPetItemBagManager.Instance.m_bConnectStorage);
         Assert.Null(GameHost.Find(Bag + "LoadingModel"));
+        Click(host, Bag + "SortButtonAnchor/SortButton");
+        Click(host, Answer, 4);
+        Click(host, Bag + "PutInOutButton");
+        Click(host, Slot + "3");
+        Assert.Equal("Sort Change", Commands(host));
+        Click(host, Bag + "PutInOutButton");
         Click(host, Bag + "PetLeftButton");
         Assert.Equal("90001x7 - - - - - - - - - - - - - - - - - - -", Slots());
         Assert.Empty(Engine.Errors);

@@ -60,14 +60,14 @@ public class PetScreenTests
         GameHost host = Open();
         Assert.Contains("50010\n    Background [option_button5]\n    Name \"Little Fox\"\n    Text \"In battle\"\n    SubText \"\"\n"
             + "  50800\n    Background [option_button5]\n    Name \"Rock Turtle\"\n    Text \"\"\n    SubText \"\"\n"
-            + "  50020\n    Background [option_button5]\n    Name \"50020\"\n    Text \"\"\n    SubText \"New\"\n  AddPetButton(Clone)\n", host.Run("show " + Rows));
+            + "  50020\n    Background [option_button5]\n    Name \"Mossy Slime\"\n    Text \"\"\n    SubText \"New\"\n  AddPetButton(Clone)\n", host.Run("show " + Rows));
         Assert.Equal(new Vector3(60f, -350f, 0f), Position(Rows + "AddPetButton(Clone)"));
         Assert.NotNull(GameHost.Find(List + "/PetView/Pet_Preview_500"));
         Assert.Contains("SetButton (off)", host.Run("show " + List + "/Button"));
 
         Assert.Equal("Button\n  SetButton\n    Label \"Send to battle\"\n  BagButton\n  ReleaseButton\n", Select(host, "50020"));
         Assert.Equal(new Vector3(90f, -250f, 0f), Position(Rows + "50020"));
-        Assert.Contains("ItemLabel \"50020\"", host.Run("show " + Details));
+        Assert.Contains("ItemLabel \"Mossy Slime\"", host.Run("show " + Details));
         Assert.Contains("SubText \"\"", host.Run("show " + Rows + "50020"));
         Assert.Equal(1, Player.GetPetDataByPetIndex(3).Flag);
 

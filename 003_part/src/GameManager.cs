@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Toram.Client;
 using Toram.Common;
@@ -212,8 +213,21 @@ public class GameManager : Singleton<GameManager>
         Singleton<FunctionLimitManager>.Instance.SetLimits(response.SystemFlag);
         UIMapServerManager.UpdateWarpPointCapacity(response.FavoriteWarpPoints);
         EnterField();
+        if (PlayerDataManager.GetPlayerDataManager().CurrentPet != null)
+            StartCoroutine(ShowPetInBattle(PlayerDataManager.GetPlayerDataManager().CurrentPet));
         if (response.NewPlayer)
             Singleton<UIMainManager>.Instance.StartGuide();
+    }
+
+    /// <summary>Shows the pet in battle at the login in the field and sets its bonus, once the pet tables are loaded.</summary>
+    private IEnumerator ShowPetInBattle(PetData pet)
+    {
+        PetMobManager pets = TargetableListManagerBase<PetMobManager>.Instance;
+        while (!pets.IsPetInitialized)
+            yield return null;
+        pets.ShowPet(pet);
+        SetPetBonus(0, pet.Id);
+        PlayerDataManager.GetPlayerDataManager().UpdateStatusEquip(false);
     }
 
     private void OnPetList(short returnCode, Dictionary<byte, object> parameters)

@@ -86,6 +86,11 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 	{
 		get{ return m_CurrentPetId; }
 	}
+
+	public bool IsPetInitialized
+	{
+		get{ return m_IsPetInitialized; }
+	}
 	#endregion
 
 

@@ -636,12 +636,13 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         m_UIPetItemListManager.Clear();
         if( IsTakeOut ) {
             // Capacity left from the current bag onward. With a pet capacity of 30, BagSize 20 and
-            // bag 1, this gives 10; for bag 2 it gives -10, and that bag is refused.
+            // bag 1, this gives 10; for bag 2 it gives -10, and that bag is refused, as is any bag
+            // after A with no slot (an empty box still shows bag A).
             capacity = (m_CurrentPetStorageBoxData != null ? m_CurrentPetStorageBoxData.CapacityNum : 0) - m_CurrentBagId * ItemManager.BagSize;
 
             // A refused bag returns false, which makes BagChange move on to the next bag. An
             // automatic refresh (update true) still rebuilds the list.
-            if( capacity < 0 && !update ) {
+            if( capacity <= 0 && m_CurrentBagId > 0 && !update ) {
                 return false;
             }
         } else {
@@ -649,7 +650,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 			
 			// For own bags the new-slot button counts as one extra slot. This lets the bag just
 			// past the last full one stay reachable, so the slot can be bought there.
-			if( capacity + newSlotNum < 0 && !update ) {
+			if( capacity + newSlotNum <= 0 && !update ) {
                 return false;
             }
         }
@@ -739,7 +740,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         List<ItemData> bagItemList = null;
         {
             capacity = m_PlayerDataManager.ItemManager.UseBagItemSlotNum - m_CurrentBagId * ItemManager.BagSize;
-            if (capacity + newSlotNum < 0 && !update) {
+            if (capacity + newSlotNum <= 0 && !update) {
                 return false;
             }
             bagItemList = m_PlayerDataManager.ItemManager.GetBagItemList(m_CurrentBagId);
@@ -884,6 +885,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             m_PlayerDataManager.GetPetDataByIndex( m_SelectPetListIndex ).Index );
         //必要なら再度アイテムを取得
         if( IsTakeOut ) {
+            m_CurrentBagId = 0;
             Singleton<GameManager>.Instance.PetStorageGetItem( m_PlayerDataManager.GetPetDataByIndex( m_SelectPetListIndex ).Index );
         }
 
@@ -1492,12 +1494,10 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     }
 
     void CallBackSortPetItem() {
+        if (sortBitFlag == 0) { return; }
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
 
-        // The pet storage sort always covers only the bag on screen; the ticked boxes are not
-        // used.
-        int bitFlag = 1 << m_CurrentBagId;
-        Singleton<GameManager>.Instance.PetStorageSort(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, (byte)bitFlag);
+        Singleton<GameManager>.Instance.PetStorageSort(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, (byte)sortBitFlag);
 
         // isReSort goes false when OnSortResponse or FailureSort runs, and that ends the wait and
         // input lock.

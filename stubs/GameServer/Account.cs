@@ -23,7 +23,7 @@ namespace GameServer
         /// <summary>The locked functions, by GameSystemFlag name.</summary>
         public List<string> Limits { get; set; } = new List<string>();
         public List<BagItemData> Items { get; set; } = new List<BagItemData>();
-        /// <summary>The pets' storage boxes by pet index, of the pet's Storage slots; a pet without one has no box.</summary>
+        /// <summary>The pets' storage boxes by pet index, of the pet's Storage slots; a pet not listed has an empty box.</summary>
         public Dictionary<int, List<PetStorageItemData>> PetStorage { get; set; } = new Dictionary<int, List<PetStorageItemData>>();
         public List<BagItemData> OrbEquipItems { get; set; } = new List<BagItemData>();
         public List<PetData> Pets { get; set; } = new List<PetData>();

@@ -47,6 +47,8 @@ namespace GameServer
         public Server(string accountPath)
         {
             account = JsonSerializer.Deserialize<Account>(File.ReadAllText(accountPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            foreach (PetData pet in account.Pets)
+                account.PetStorage.TryAdd(pet.Index, new List<PetStorageItemData>());
         }
 
         public OperationResponse Request(OperationCode code, byte subCode, Dictionary<byte, object> parameters)
@@ -101,7 +103,7 @@ namespace GameServer
             if (operation == PetOperationCode.Remove)
             {
                 List<RewardData> rewards;
-                if (!account.PetRewards.TryGetValue(index, out rewards))
+                if (!account.PetRewards.TryGetValue(index, out rewards) || rewards.Count == 0)
                     return Reply(OperationCode.PetOperation, (byte)operation, NotRecyclable, new Dictionary<byte, object>());
                 account.Pets.Remove(pet);
                 RemovePetResponse removed = new RemovePetResponse { RewardData = new RewardResponseData { RewardItem = rewards.ToArray() }, PetIndex = index };
@@ -230,12 +232,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The pets' storage boxes (a pet has one when the account lists it, of the pet's Storage
-        /// slots), answered with the box and, when the bags changed, the bags: the list of pets with
-        /// a box; a box's items; an item put in from the bags (refused when worn or the box is full);
+        /// The pets' storage boxes (every pet has one, of the pet's Storage slots, empty when the
+        /// account lists none), answered with the box and, when the bags changed, the bags: the
+        /// list of pets with a box; a box's items; an item put in from the bags (refused when worn or the box is full);
         /// one taken out into the bags, into the bag asked for when it has room; the box's bags whose
         /// bits are set sorted; an item's user flags set, in the box or else in the bags; items
-        /// deleted. Refused for a pet without a box and for an item not there.
+        /// deleted. Refused for a pet not there and for an item not there.
         /// </summary>
         private OperationResponse Storage(StorageOperationCode operation, Dictionary<byte, object> parameters)
         {
