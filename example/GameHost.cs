@@ -1,17 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using UnityEngine;
 
 /// <summary>
 /// Does Unity's part for the game in text mode: it starts the game, steps frames, hands taps and
 /// touches to it and prints what is on screen. The console program and the tests both drive it.
+/// What the game saves in PlayerPrefs is kept for the next run beside the account file (ACCOUNT.prefs).
 /// </summary>
 public class GameHost
 {
     public GameHost(string accountPath)
     {
         Engine.Reset();
+        PlayerPrefs.Load(Path.ChangeExtension(accountPath, ".prefs"));
         GameBootstrap.AccountPath = accountPath;
         new GameObject("GameBootstrap").AddComponent<GameBootstrap>();
         Engine.Step();
@@ -126,6 +129,25 @@ public class GameHost
         return sb.ToString();
     }
 
+    /// <summary>Half the screen the host shows, in UI units about the UI camera: 1136 by 640, as NGUI's root scales it.</summary>
+    private static readonly Vector2 HalfScreen = new Vector2(568f, 320f);
+
+    /// <summary>True when go lies outside the view of the UI camera above it that draws its layer (a button slid off the screen).</summary>
+    private static bool Away(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            Camera camera = t.GetComponent<Camera>();
+            if (camera == null)
+                continue;
+            if ((camera.cullingMask & (1 << go.layer)) == 0)
+                return false;
+            Vector3 p = t.InverseTransformPoint(go.transform.position);
+            return Mathf.Abs(p.x) > HalfScreen.x || Mathf.Abs(p.y) > HalfScreen.y;
+        }
+        return false;
+    }
+
     private static void Print(GameObject go, int depth, StringBuilder sb)
     {
         sb.Append(' ', depth * 2).Append(go.name);
@@ -144,6 +166,8 @@ public class GameHost
         Collider collider = go.GetComponent<Collider>();
         if (collider != null && !collider.enabled)
             sb.Append(" (off)");
+        if (collider != null && Away(go))
+            sb.Append(" (away)");
         sb.Append('\n');
         foreach (Transform child in go.transform)
         {

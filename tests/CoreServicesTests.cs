@@ -9,7 +9,7 @@ public class CoreServicesTests
         GameHost host = FoundationTests.Start();
         string shown = host.Run("show");
         Assert.Contains("UIMainManager\n  Camera\n    MainPanel\n      LeftTopButton []\n      RightTopButton []\n", shown);
-        Assert.Contains("      MapPanel(Clone)\n", shown);
+        Assert.Contains("      MapPanel(Clone)\n        FavoriteWarpPoint \"Favourite warp points: 3\"\n", shown);
         Assert.Equal(UIActiveState.MainGame, Singleton<UIMainManager>.Instance.ActiveState);
         Assert.Empty(Engine.Errors);
     }
@@ -45,6 +45,12 @@ public class CoreServicesTests
             Assert.Equal(UIActiveState.OrbBuyMenu, main.ActiveState);
             Assert.Null(main.ActiveManager);
             Assert.DoesNotContain("(Clone)", host.Run("show UIMainManager"));
+            // Its top buttons go back to MainGame.
+            host.Run("click UIMainManager/Camera/MainPanel/LeftTopButton");
+            Assert.Contains("MapPanel(Clone)\n        FavoriteWarpPoint \"Favourite warp points: 3\"", host.Run("show"));
+            host.Run("click UIMainManager/Camera/MainPanel/ClockChatButton/ShopButton");
+            host.Run("click UIMainManager/Camera/MainPanel/RightTopButton");
+            Assert.Equal(UIActiveState.MainGame, main.ActiveState);
         }
         finally
         {

@@ -8,9 +8,12 @@ using Xunit;
 
 public class FoundationTests
 {
+    /// <summary>A host on a copy of the sample account, so that what a test saves stays its own.</summary>
     public static GameHost Start()
     {
-        return new GameHost(Path.Combine(AppContext.BaseDirectory, "account.json"));
+        string path = Path.Combine(Path.GetTempPath(), "account-" + Guid.NewGuid() + ".json");
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "account.json"), path);
+        return new GameHost(path);
     }
 
     [Fact]

@@ -8,12 +8,17 @@ public class GuideTests
     private const string Panel = "GuideMgr/Camera/MainPanel/";
     private const string Message = "UIMainManager/Camera/MainPanel/EventWindow(Clone)/";
 
-    /// <summary>A host on a temporary account file of a new player.</summary>
-    private static GameHost Start(string items, string pets)
+    /// <summary>A temporary account file of a new player.</summary>
+    private static string Account(string items, string pets)
     {
         string path = Path.Combine(Path.GetTempPath(), "guide-" + Guid.NewGuid() + ".json");
         File.WriteAllText(path, "{ \"newPlayer\": true, \"bagCapacity\": 20, \"items\": [" + items + "], \"pets\": [" + pets + "] }");
-        return new GameHost(path);
+        return path;
+    }
+
+    private static GameHost Start(string items, string pets)
+    {
+        return new GameHost(Account(items, pets));
     }
 
     private const string WornHat = "{ \"uuid\": 1, \"id\": 34025, \"location\": 0, \"count\": 1, \"equip\": 6 }";
@@ -21,7 +26,8 @@ public class GuideTests
     [Fact]
     public void GetHatLiftsTheShopButtonTheShopsTargetsAndTheRightTopButtonThenSkipShows()
     {
-        GameHost host = Start("", "{ \"index\": 1, \"id\": 50010, \"model\": 10, \"flag\": 3 }");
+        string account = Account("", "{ \"index\": 1, \"id\": 50010, \"model\": 10, \"flag\": 3 }");
+        GameHost host = new GameHost(account);
         UIMainManager ui = Singleton<UIMainManager>.Instance;
         host.Run("step 8");
         Assert.Contains("\"Let's get a free hat. Tap the shop button.\"", host.Run("show " + Message + "Message"));
@@ -71,9 +77,9 @@ public class GuideTests
         Assert.Equal(1, PlayerPrefs.GetInt("guide_over"));
         Assert.Empty(Engine.Errors);
 
-        // A guide after that shows the skip button; skip drops the step to its floor.
-        host.Run("open MainGame");
-        ui.StartGuide();
+        // The next run on the account shows the skip button; skip drops the step to its floor.
+        host = new GameHost(account);
+        ui = Singleton<UIMainManager>.Instance;
         host.Run("step 8");
         host.Run("click " + Message + "Button");
         host.Run("step 5");
@@ -125,6 +131,10 @@ public class GuideTests
         host.Run("click " + Panel + "RightTopButton");
         host.Run("step 8");
         Assert.Contains("\"Your pet now fights beside you.\"", host.Run("show " + Message + "Message"));
+        host.Run("click " + Message + "Button");
+        host.Run("step 8");
+        Assert.False(ui.guideIsPlaying());
+        Assert.NotNull(GameHost.Find("UIMainManager/Camera/MainPanel/MapPanel(Clone)"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -261,7 +261,7 @@ public class ItemsJobsTests
         host.Run("step 2");
         Assert.Equal("PopUpWindowBasePanel_test(Clone)\n  TitleParent\n    UILabel \"Not enough orbs\"\n  TextPanel\n    UILabel \"You do not have enough orbs.\"\n    Button\n      Label \"OK\"\n", host.Run("show " + Test));
         Assert.Equal(2, Singleton<OrbManager>.Instance.OrbNum);
-        Assert.Contains("FavoriteWarpPoint \"\"", host.Run("show"));
+        Assert.Contains("FavoriteWarpPoint \"Favourite warp points: 3\"", host.Run("show"));
         host.Run("click " + Test + "/TextPanel/Button");
         Assert.Null(GameHost.Find(Test));
     }

@@ -15,17 +15,14 @@ public class PetBagTests
 
     private static ItemManager Items { get { return PlayerDataManager.GetPlayerDataManager().ItemManager; } }
 
-    /// <summary>The pet bag screen on the sample account, or on a copy that change alters.</summary>
+    /// <summary>The pet bag screen on a copy of the sample account, which change (if any) alters.</summary>
     private static GameHost Open(Action<JsonNode> change = null)
     {
-        string path = Path.Combine(AppContext.BaseDirectory, "account.json");
+        JsonNode account = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "account.json")));
         if (change != null)
-        {
-            JsonNode account = JsonNode.Parse(File.ReadAllText(path));
             change(account);
-            path = Path.Combine(Path.GetTempPath(), "petbag-" + Guid.NewGuid() + ".json");
-            File.WriteAllText(path, account.ToJsonString());
-        }
+        string path = Path.Combine(Path.GetTempPath(), "petbag-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(path, account.ToJsonString());
         GameHost host = new GameHost(path);
         host.Run("open PetBagView");
         host.Run("step 2");
@@ -55,15 +52,16 @@ public class PetBagTests
         return string.Join(" ", slots);
     }
 
-    /// <summary>The command buttons shown (their anchors slid out by 1000).</summary>
+    /// <summary>The command buttons shown: those that show does not mark away (their anchors slid in by 1000).</summary>
     private static string Commands(GameHost host)
     {
         host.Run("step");
         List<string> shown = new List<string>();
         foreach (UIIruna2Anchor anchor in GameHost.Find(Bag).GetComponentsInChildren<UIIruna2Anchor>())
         {
-            if (anchor.transform.localPosition.x > 500f)
-                shown.Add(anchor.name.Replace("ButtonAnchor", ""));
+            string name = anchor.name.Replace("Anchor", "");
+            if (anchor.transform.Find(name) != null && !host.Show(Bag + anchor.name + "/" + name).Split('\n')[0].EndsWith("(away)"))
+                shown.Add(name.Replace("Button", ""));
         }
         return string.Join(" ", shown);
     }

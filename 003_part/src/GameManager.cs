@@ -212,6 +212,9 @@ public class GameManager : Singleton<GameManager>
         Singleton<OrbManager>.Instance.SetLoginData(response);
         Singleton<FunctionLimitManager>.Instance.SetLimits(response.SystemFlag);
         UIMapServerManager.UpdateWarpPointCapacity(response.FavoriteWarpPoints);
+        UIMapMainPanelManager map = FindObjectOfType<UIMapMainPanelManager>();
+        if (map != null)
+            map.ChangeFavoriteWarpPoint();
         EnterField();
         if (PlayerDataManager.GetPlayerDataManager().CurrentPet != null)
             StartCoroutine(ShowPetInBattle(PlayerDataManager.GetPlayerDataManager().CurrentPet));

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The UI root. Its main panel holds the open screen (at most one panel a state, loaded from the
 /// view registered at PanelPath + the state's name), the two top buttons, whose clicks go to the
-/// open panel, the shop button and the chat window. It runs the new-player guide, which the
-/// highlighted controls' taps move on.
+/// open panel (back to MainGame from a state with no screen), the shop button and the chat
+/// window. It runs the new-player guide, which the highlighted controls' taps move on.
 /// </summary>
 public class UIMainManager : Singleton<UIMainManager>
 {
@@ -101,6 +101,8 @@ public class UIMainManager : Singleton<UIMainManager>
         UIBasePanel panel = ActiveManager != null ? ActiveManager.GetComponent<UIBasePanel>() : null;
         if (panel != null)
             panel.OnLeftTopButton();
+        else if (ActiveManager == null)
+            ChangePanelLaod(UIActiveState.MainGame);
         if (guideIsPlaying())
             notifyGuideMove();
     }
@@ -110,6 +112,8 @@ public class UIMainManager : Singleton<UIMainManager>
         UIBasePanel panel = ActiveManager != null ? ActiveManager.GetComponent<UIBasePanel>() : null;
         if (panel != null)
             panel.OnRightTopButton();
+        else if (ActiveManager == null)
+            ChangePanelLaod(UIActiveState.MainGame);
         if (guideIsPlaying())
             notifyGuideMove();
     }
@@ -151,10 +155,12 @@ public class UIMainManager : Singleton<UIMainManager>
         guide.setHighLightObj(target);
     }
 
-    /// <summary>The guide has ended: its view goes and no guide plays.</summary>
+    /// <summary>The guide has ended: its view goes, no guide plays and the screen goes back to MainGame.</summary>
     public void clearGuide()
     {
         Destroy(guide.gameObject);
         guide = null;
+        if (ActiveState != UIActiveState.MainGame)
+            ChangePanelLaod(UIActiveState.MainGame);
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The pet bag screen (state PetBagView): UIPetItemBagManager with the pet's name and arrows
 /// (OnChangePet 0/1), the put in / take out toggle, four side bag icons, the lock panel, the command
-/// anchors with their buttons (shown at Vector3.right * 1000 from their place), and the templates the
+/// anchors with their buttons (their place off the screen, 1000 to the left; shown at Vector3.right
+/// * 1000 from it), and the templates the
 /// popups copy: the sort check box and icon and the two buttons of the new-slot choice
 /// (PopUpSelectWindowData 0: orb shop, 1: buy the slot).
 /// </summary>
@@ -76,6 +77,7 @@ public static class PetBagView
     private static GameObject AnchorButton(UIPetItemBagManager bag, string field, string name, string functionName)
     {
         GameObject anchor = Anchor(bag.gameObject, name + "ButtonAnchor");
+        anchor.transform.localPosition = Vector3.left * 1000f;
         ViewUtil.Set(bag, field, anchor);
         return ViewUtil.Button(anchor, name + "Button", bag.gameObject, functionName);
     }

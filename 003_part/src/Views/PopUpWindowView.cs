@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The popup window (UIPopBaseWindow.Path): a Window, shut until opened, with its Background,
-/// TitleParent and MessageParent.
+/// TitleParent and MessageParent (200 above the centre, so that the contents, placed down to
+/// -400 from it, stay on the screen).
 /// </summary>
 public static class PopUpWindowView
 {
@@ -20,7 +21,9 @@ public static class PopUpWindowView
         ViewUtil.Child(window, "Background").AddComponent<UISprite>().spriteName = "popup_window";
         ViewUtil.Set(popUp, "window", window);
         ViewUtil.Set(popUp, "titleParent", ViewUtil.Child(window, "TitleParent").transform);
-        ViewUtil.Set(popUp, "messageParent", ViewUtil.Child(window, "MessageParent").transform);
+        GameObject message = ViewUtil.Child(window, "MessageParent");
+        message.transform.localPosition = new Vector3(0f, 200f, 0f);
+        ViewUtil.Set(popUp, "messageParent", message.transform);
         return root;
     }
 }

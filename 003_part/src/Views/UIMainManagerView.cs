@@ -18,7 +18,8 @@ public static class UIMainManagerView
         GameObject root = new GameObject("UIMainManager");
         UIMainManager manager = root.AddComponent<UIMainManager>();
         GameObject camera = ViewUtil.Child(root, "Camera");
-        camera.AddComponent<Camera>();
+        // The UI camera draws all but the lists' rows, which their own cameras draw.
+        camera.AddComponent<Camera>().cullingMask = ~(1 << LayerMask.NameToLayer("UIScroll"));
         GameObject panel = ViewUtil.Child(camera, "MainPanel");
         ViewUtil.Set(manager, "mainPanel", panel.transform);
         ViewUtil.Set(manager, "leftTopButton", ViewUtil.Button(panel, "LeftTopButton", root, "OnLeftTopButton").AddComponent<UISprite>());

@@ -27,7 +27,6 @@ public static class VipPrivilegeView
         GameObject row = ViewUtil.Child(root, "ScrollButton");
         row.AddComponent<UIIcon>();
         UIImageButton button = ViewUtil.Child(row, "Button").AddComponent<UIImageButton>();
-        button.gameObject.AddComponent<BoxCollider>();
         button.target = ViewUtil.Child(button.gameObject, "Background").AddComponent<UISprite>();
         button.target.spriteName = button.normalSprite = "flex_butt01";
         ViewUtil.Set(manager, "scrollLabelButton", new[] { RankingView.Label(row, "Left", null), RankingView.Label(row, "Center", null), RankingView.Label(row, "Right", null) });
