@@ -216,8 +216,9 @@ public class GameManager : Singleton<GameManager>
         if (map != null)
             map.ChangeFavoriteWarpPoint();
         EnterField();
-        if (PlayerDataManager.GetPlayerDataManager().CurrentPet != null)
-            StartCoroutine(ShowPetInBattle(PlayerDataManager.GetPlayerDataManager().CurrentPet));
+        PetData pet = PlayerDataManager.GetPlayerDataManager().CurrentPet;
+        if (pet != null)
+            StartCoroutine(ShowPetInBattle(pet));
         if (response.NewPlayer)
             Singleton<UIMainManager>.Instance.StartGuide();
     }
