@@ -88,6 +88,7 @@ public class PetBagTests
         Assert.Equal("Take out", Text(Bag + "PutInOutButton/Label"));
         Assert.Equal("Put in", Text(Bag + "MoveButtonAnchor/MoveButton/Label"));
         Assert.Equal("10001 30001 20002 40001 90001x12 60001 - - - - - - - - - - - - - -", Slots());
+        Assert.DoesNotContain("(away)", host.Show(List + "Buttons"));
         Assert.Equal(127 / 255f, GameHost.Find(List + "ListPanel").GetComponent<UISprite>().color.a, 3);
         Click(host, List + "RightButton");
         Assert.Equal("Bag B", Text(List + "BagName"));

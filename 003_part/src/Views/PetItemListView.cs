@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The slot grid of the pet bag ("UI/Menu/Item/UIItemPetList"): UIPetItemListManager with the bag
 /// name, the list's back sprite, the bag arrows (OnLeftButtonClick / OnRightButtonClick), the slot
-/// template ItemButton under Buttons (icon, count, equip and lock marks, select frame and mark), and
-/// the details panel: Top with name, count and icon, the ChangeButton (OnChangeClick), Background,
-/// TextBar, scroll bars and the ScrollCamera that looks at the Property text aside at 2000.
+/// template ItemButton under Buttons (icon, count, equip and lock marks, select frame and mark;
+/// Buttons sits so that a bag's 4 by 5 grid, 122 apart, is centred on the screen), and the details
+/// panel: Top with name, count and icon, the ChangeButton (OnChangeClick), Background, TextBar,
+/// scroll bars and the ScrollCamera that looks at the Property text aside at 2000.
 /// </summary>
 public static class PetItemListView
 {
@@ -23,7 +24,9 @@ public static class PetItemListView
         ViewUtil.Button(root, "LeftButton", root, "OnLeftButtonClick");
         ViewUtil.Button(root, "RightButton", root, "OnRightButtonClick");
 
-        GameObject button = ViewUtil.Child(ViewUtil.Child(root, "Buttons"), "ItemButton");
+        GameObject buttons = ViewUtil.Child(root, "Buttons");
+        buttons.transform.localPosition = new Vector3(-183f, 244f, 0f);
+        GameObject button = ViewUtil.Child(buttons, "ItemButton");
         button.AddComponent<BoxCollider>();
         UIItemPanelButton slot = button.AddComponent<UIItemPanelButton>();
         ViewUtil.Set(slot, "icon", Icon(button, "Icon"));
