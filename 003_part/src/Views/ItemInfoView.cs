@@ -28,17 +28,7 @@ public static class ItemInfoView
         ViewUtil.Set(uiIcon, "baseIcon", ViewUtil.Child(icon, "BaseIcon").AddComponent<UISprite>());
         ViewUtil.Set(info, "propertyPanelItemIcon", uiIcon);
 
-        GameObject button = ViewUtil.Button(root, "ChangeButton", root, "OnChangeClick");
-        ViewUtil.Set(info, "propertyPanelButton", button);
-        ViewUtil.Set(info, "propertyPanelButtonIcon", ViewUtil.Child(button, "Icon").AddComponent<UISprite>());
-        ViewUtil.Set(info, "propertyPanelButtonLabel", ViewUtil.Child(button, "Label").AddComponent<UILabel>());
-        ViewUtil.Set(info, "propertyPanelBackground", ViewUtil.Child(root, "Background"));
-        ViewUtil.Set(info, "propertyPanelTopObject", ViewUtil.Child(root, "TopObject"));
-
-        UIScrollBar bar = ViewUtil.Child(root, "TextBar").AddComponent<UIScrollBar>();
-        bar.background = ViewUtil.Child(bar.gameObject, "Background").AddComponent<UISprite>();
-        bar.foreground = ViewUtil.Child(bar.gameObject, "Foreground").AddComponent<UISprite>();
-        ViewUtil.Set(info, "propertyPanelTextBar", bar);
+        ViewUtil.PropertyPanel(info, root, root);
         ViewUtil.Set(info, "scrollTopBar", ViewUtil.Child(root, "ScrollTopBar").transform);
         ViewUtil.Set(info, "scrollBottomBar", ViewUtil.Child(root, "ScrollBottomBar").transform);
 

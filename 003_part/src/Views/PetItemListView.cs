@@ -43,17 +43,7 @@ public static class PetItemListView
         ViewUtil.Set(list, "propertyPanelNumLabel", RankingView.Label(top, "NumLabel", null));
         ViewUtil.Set(list, "propertyPanelItemIcon", Icon(top, "ItemIcon"));
 
-        GameObject change = ViewUtil.Button(root, "ChangeButton", root, "OnChangeClick");
-        ViewUtil.Set(list, "propertyPanelButton", change);
-        ViewUtil.Set(list, "propertyPanelButtonIcon", ViewUtil.Child(change, "Icon").AddComponent<UISprite>());
-        ViewUtil.Set(list, "propertyPanelButtonLabel", RankingView.Label(change, "Label", null));
-        ViewUtil.Set(list, "propertyPanelBackground", ViewUtil.Child(root, "Background"));
-        ViewUtil.Set(list, "propertyPanelTopObject", ViewUtil.Child(root, "TopObject"));
-
-        UIScrollBar bar = ViewUtil.Child(root, "TextBar").AddComponent<UIScrollBar>();
-        bar.background = ViewUtil.Child(bar.gameObject, "Background").AddComponent<UISprite>();
-        bar.foreground = ViewUtil.Child(bar.gameObject, "Foreground").AddComponent<UISprite>();
-        ViewUtil.Set(list, "propertyPanelTextBar", bar);
+        ViewUtil.PropertyPanel(list, root, root);
         ViewUtil.Set(list, "scrollTopBar", ViewUtil.Child(root, "ScrollTopBar").transform);
         ViewUtil.Set(list, "scrollBottomBar", ViewUtil.Child(root, "ScrollBottomBar").transform);
 

@@ -73,17 +73,7 @@ public static class PetMenuView
         GameObject top = ViewUtil.Child(details, "Top");
         ViewUtil.Set(list, "propertyPanelTop", top);
         ViewUtil.Set(list, "propertyPanelItemLabel", Label(top, "ItemLabel"));
-        GameObject button = ViewUtil.Button(details, "ChangeButton", itemList, "OnChangeClick");
-        ViewUtil.Set(list, "propertyPanelButton", button);
-        ViewUtil.Set(list, "propertyPanelButtonIcon", ViewUtil.Child(button, "Icon").AddComponent<UISprite>());
-        ViewUtil.Set(list, "propertyPanelButtonLabel", Label(button, "Label"));
-        ViewUtil.Set(list, "propertyPanelBackground", ViewUtil.Child(details, "Background"));
-        ViewUtil.Set(list, "propertyPanelTopObject", ViewUtil.Child(details, "TopObject"));
-        GameObject bar = ViewUtil.Child(details, "TextBar");
-        UIScrollBar scrollBar = bar.AddComponent<UIScrollBar>();
-        scrollBar.background = ViewUtil.Child(bar, "Background").AddComponent<UISprite>();
-        scrollBar.foreground = ViewUtil.Child(bar, "Foreground").AddComponent<UISprite>();
-        ViewUtil.Set(list, "propertyPanelTextBar", scrollBar);
+        ViewUtil.PropertyPanel(list, details, itemList);
         GameObject camera = ViewUtil.Child(details, "TextCamera");
         camera.AddComponent<UIIruna2Viewport>().topLeft = ViewUtil.Child(camera, "TopLeft").transform;
         ViewUtil.Set(list, "scrollCamera", camera.AddComponent<Camera>());
