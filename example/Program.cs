@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The start: dotnet run --project example -- ACCOUNT.json, then one command a line on standard
@@ -17,6 +18,8 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             Console.Write(host.Run(line));
+        // The game ends as on quitting Unity: the scene's objects are destroyed.
+        Engine.Reset();
         return 0;
     }
 }

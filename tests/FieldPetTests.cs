@@ -61,9 +61,13 @@ public class FieldPetTests
         Transform player = PlayerDataManager.FindPlayer().transform;
         StepUntil(host, "Pet_50010");
         Pets.DestoryPet();
+        // A pet dismissed while its model loads is not placed when the load ends.
+        Pets.ShowPet(new PetData { Id = 50020, Model = 12 });
+        Pets.DestoryPet();
         Pets.ShowPet(new PetData { Id = 50800, Model = 11 });
         GameObject pet = StepUntil(host, "Pet_50800");
         Assert.NotNull(pet);
+        Assert.Null(GameHost.Find("Pet_50020"));
         Assert.Equal(player.position - player.forward * 2f, pet.transform.position);
         Assert.Equal(Vector3.one * 1.5f, pet.transform.localScale);
         Assert.Equal((Color)MathUtil.Int32RGBToColor32(0x808080), BodyMaterial(pet).GetColor("_RColor"));

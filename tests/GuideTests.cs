@@ -57,6 +57,7 @@ public class GuideTests
                 host.Run("step");
                 ui.notifyGuideMove();
                 host.Run("step 20");
+                Assert.NotNull(GameHost.Find("Shop/Control4"));
                 continue;
             }
             host.Run("step 19");
@@ -141,12 +142,16 @@ public class GuideTests
     [Fact]
     public void StepsTheAccountHasDoneArePassedOverAndTheEndRestoresTheOption()
     {
-        GameHost host = Start(WornHat, "{ \"index\": 1, \"id\": 50800, \"model\": 11, \"flag\": 2 }");
+        string account = Account(WornHat, "{ \"index\": 1, \"id\": 50800, \"model\": 11, \"flag\": 2 }");
+        GameHost host = new GameHost(account);
         OptionsSystem options = Singleton<OptionManager>.Instance.OptionsSystem;
         options.setReverseTopButton(true);
         host.Run("step");
         Assert.False(options.ReverseTopButton);
-        host.Run("step 8");
+        // The run ends before the guide does; the next run's guide ends and gives the option back.
+        host = new GameHost(account);
+        options = Singleton<OptionManager>.Instance.OptionsSystem;
+        host.Run("step 9");
         Assert.False(Singleton<UIMainManager>.Instance.guideIsPlaying());
         Assert.Equal(UIActiveState.MainGame, Singleton<UIMainManager>.Instance.ActiveState);
         Assert.Null(GameHost.Find("GuideMgr"));

@@ -193,6 +193,10 @@ public class ItemsJobsTests
         host.Run("touch ended");
         host.Run("step 4");
         Assert.Equal(new Vector3(800f, 0f, 0f), GameHost.Find("UIMainManager/DropInfoWindow/MainView").transform.localPosition);
+        // NGUI's release reaching the icon after the touch's end leaves the info hidden.
+        UICamera.Press(item, false);
+        host.Run("step 4");
+        Assert.Equal(new Vector3(800f, 0f, 0f), GameHost.Find("UIMainManager/DropInfoWindow/MainView").transform.localPosition);
         Assert.Empty(Engine.Errors);
     }
 
@@ -240,6 +244,11 @@ public class ItemsJobsTests
         Assert.Equal("PopUpWindowBasePanel_test(Clone)\n  TitleParent\n    UILabel \"\"\n  TextPanel\n    UILabel \"The warp point was added.\"\n    Button\n      Label \"OK\"\n", host.Run("show " + Test));
         Assert.Equal(35, Singleton<OrbManager>.Instance.OrbNum);
         Assert.Contains("FavoriteWarpPoint \"Favourite warp points: 4\"", host.Run("show"));
+        host.Run("click " + Test + "/TextPanel/Button");
+        Assert.Null(GameHost.Find(Test));
+
+        TestPopUp(UIPopBaseWindowTestButton.PopBaseWindowState.Cancel);
+        Assert.Contains("Label \"Cancel\"", host.Run("show " + Test));
         host.Run("click " + Test + "/TextPanel/Button");
         Assert.Null(GameHost.Find(Test));
 

@@ -200,13 +200,24 @@ public class PetScreenTests
     }
 
     [Fact]
-    public void TheRecycleLimitStopsTheReleaseWithItsMessage()
+    public void TheRecycleLimitAndTheGoldLimitStopTheReleaseWithTheirMessages()
     {
-        GameHost host = Open("{ \"limits\": [\"PetRecycle\"], \"pets\": [ { \"index\": 2, \"id\": 50800, \"model\": 11, \"flag\": 1 } ],"
-            + " \"petRewards\": { \"2\": [ { \"type\": 0, \"value\": 10, \"num\": 1 } ] } }");
+        const string Pet = "\"pets\": [ { \"index\": 2, \"id\": 50800, \"model\": 11, \"flag\": 1 } ], \"petRewards\": { \"2\": [ { \"type\": 0, \"value\": 10, \"num\": 1 } ] } }";
+        GameHost host = Open("{ \"limits\": [\"PetRecycle\"], " + Pet);
         Select(host, "50800");
         Release(host);
         Assert.Contains("\"This function is locked for now.\"", host.Run("show UIMainManager/PopUpWindowBasePanel(Clone)"));
+        Assert.NotNull(Player.GetPetDataByPetIndex(2));
+        Assert.Contains("ReleaseButton\n", host.Run("show " + List + "/Button"));
+        Assert.Empty(Engine.Errors);
+
+        // At 2,100,000,000 gold the notice's OK ends the release too.
+        host = Open("{ \"gold\": 2100000000, " + Pet);
+        Select(host, "50800");
+        Assert.Contains("\"You cannot hold more gold.\"", Release(host));
+        host.Run("click " + Answer);
+        host.Run("step 72");
+        Assert.Null(GameHost.Find(Window));
         Assert.NotNull(Player.GetPetDataByPetIndex(2));
         Assert.Contains("ReleaseButton\n", host.Run("show " + List + "/Button"));
         Assert.Empty(Engine.Errors);

@@ -86,6 +86,21 @@ public class SkinMergeTests
         Assert.Equal((Color)new Color32(16, 32, 48, 255), mesh.colors[8]);
         Assert.Equal(Vector3.one * 1.1f, merge.transform.localScale);
 
+        // A weapon whose material has no texture, loaded twice: one material on two parts.
+        Resources.Register("Avatar/arms/arms1/arms150", () =>
+        {
+            GameObject bare = (GameObject)PlaceholderArt.Build("Avatar/arms/arms1", "arms150");
+            bare.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.mainTexture = null;
+            return bare;
+        });
+        merge.StartCoroutine(merge.LoadExternalWeapon(150, Color.white, Color.white, Color.white));
+        merge.StartCoroutine(merge.LoadExternalWeapon(150, Color.white, Color.white, Color.white));
+        Engine.Step(5);
+        template = null;
+        merge.ModelMerge(0, 0, 0, 100, 0, 0, t => template = t);
+        StepUntil(() => template != null);
+        Assert.Equal(9, Model(template).sharedMesh.vertexCount);
+
         merge.StartCoroutine(merge.LoadExternalFace(2, 1));
         Engine.Step(5);
         int templates = Array.FindAll(Engine.Roots(), r => r.name == "Player(Clone)").Length;

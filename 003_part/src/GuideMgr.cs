@@ -16,7 +16,7 @@ public class GuideMgr : MonoBehaviour
     /// <summary>
     /// Holds the player's ReverseTopButton option from Start. Start forces the option off so the
     /// LeftTopButton/RightTopButton paths below point at the expected buttons, and guideStart
-    /// restores the saved value when the guide ends.
+    /// restores the saved value when the guide ends (OnDestroy when it goes before its end).
     /// </summary>
     private bool   ReverseTopButton;
     private readonly int [] free_hat_ids = { 34025, 34034, 34037, 34041, 34053 };
@@ -110,8 +110,12 @@ public class GuideMgr : MonoBehaviour
         uiMainManager = Singleton<UIMainManager>.Instance;
         ReverseTopButton = Singleton<OptionManager>.Instance.OptionsSystem.ReverseTopButton;
         // Forced off for the length of the guide. guideStart writes the saved value back at the
-        // end.
+        // end, and OnDestroy when the guide goes before its end.
         Singleton<OptionManager>.Instance.OptionsSystem.setReverseTopButton(false);
+    }
+    void OnDestroy()
+    {
+        Singleton<OptionManager>.Instance.OptionsSystem.setReverseTopButton(ReverseTopButton);
     }
     /// <summary>
     /// Integer division maps a value in a step's band to that step, for example 47 / 20 = 2, which
@@ -180,7 +184,8 @@ public class GuideMgr : MonoBehaviour
         if (highLightObj != null)
         {
             // oldTrans set means the target was borrowed from another panel and is returned there.
-            // Otherwise the target is destroyed.
+            // Otherwise a target of the guide's own is destroyed; a control that was not lifted
+            // yet stays where it is.
             if (oldTrans != null)
             {
                 highLightObj.transform.parent = oldTrans;
@@ -206,7 +211,7 @@ public class GuideMgr : MonoBehaviour
                     StartCoroutine(resumeHighLightObjScaleOneFrame(highLightObj));
                 }
             }
-            else
+            else if (highLightObj.transform.IsChildOf(transform))
             {
                 Destroy(highLightObj);
             }

@@ -25,13 +25,13 @@ public class OtherPetMobSymbolAI : OtherPetMobAIBase
 	{
 		if(o_CharaMove.IsMove == true)
 		{
-			// A move is checked only after it has run for more than 1 second; under 0.1 units of
-			// travel since the last frame (sqrMagnitude 0.01) counts as stuck and stops it.
+			// A move is checked only after it has run for more than 1 second; travel since the last
+			// frame at under 0.1 units a second counts as stuck and stops it.
 			if(Time.realtimeSinceStartup - o_MoveTime > 1.0f)
 			{
 				Vector3 moveVec = o_LastPos - o_PetMobTransform.position;
 
-				if(moveVec.sqrMagnitude < 0.01f)
+				if(moveVec.sqrMagnitude < 0.01f * Time.deltaTime * Time.deltaTime)
 				{
 					o_CharaMove.MoveStop();
 				}

@@ -165,6 +165,8 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 		// isSuccess is set by the loader but never read here; a failed load is caught only by the
 		// null check on the cached object below.
 		yield return StartCoroutine(LoadPetResources(petData.Model, (x) => isSuccess = x));
+		// A pet dismissed or replaced while its model loaded is not placed.
+		if(m_CurrentPetId != petData.Id) yield break;
 
 		if(playerPetRenderEnabled)
 		{

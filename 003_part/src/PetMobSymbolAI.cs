@@ -24,13 +24,13 @@ public class PetMobSymbolAI : PetMobAIBase
 	{
 		if(m_CharaMove.IsMove == true)
 		{
-			// After more than 1 second of moving, travel under 0.1 units per frame (sqrMagnitude
-			// 0.01) counts as stuck and the move stops.
+			// After more than 1 second of moving, travel since the last frame at under 0.1 units a
+			// second counts as stuck and the move stops.
 			if(Time.realtimeSinceStartup - m_MoveTime > 1.0f)
 			{
 				Vector3 moveVec = m_LastPos - m_PetMobTransform.position;
 
-				if(moveVec.sqrMagnitude < 0.01f)
+				if(moveVec.sqrMagnitude < 0.01f * Time.deltaTime * Time.deltaTime)
 				{
 					m_CharaMove.MoveStop();
 				}

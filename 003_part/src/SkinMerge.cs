@@ -281,6 +281,16 @@ public class SkinMerge : MonoBehaviour
             }));
         }
 
+        // Without a template nothing is merged: the loaded parts go and the caller gets null.
+        if (playerTemplate == null)
+        {
+            ModelCear();
+            isMerging = false;
+            if (callback != null)
+                callback(null);
+            yield break;
+        }
+
         // The merged renderer is rooted at "Hips" when the template has that child, so skinning
         // bounds follow the hips bone.
         SkinnedMeshRenderer templateSkin = playerTemplate.GetComponentInChildren<SkinnedMeshRenderer>();
@@ -404,6 +414,14 @@ public class SkinMerge : MonoBehaviour
         {
             playerTemplate = x;
         }));
+
+        // Without a template nothing is merged and the loaded parts go.
+        if (playerTemplate == null)
+        {
+            ModelCear();
+            isMerging = false;
+            yield break;
+        }
 
 
         // The smallest height, 0.95, gives about 1.053. The largest, 1.1, gives about 0.909. Both
@@ -745,7 +763,10 @@ public class SkinMerge : MonoBehaviour
                     if (material.mainTexture == null)
                     {
                         // A material without a main texture is mapped to atlas rect 0.
-                        materialTable.Add(material, 0);
+                        if (!materialTable.ContainsKey(material))
+                        {
+                            materialTable.Add(material, 0);
+                        }
                     }
                     else
                     {
@@ -1656,11 +1677,11 @@ public class SkinMerge : MonoBehaviour
 
     public IEnumerator LoadExternalAvatarBody(int costumeId, int sex, Color32 rColor, Color32 gColor, Color32 bColor)
     {
-        // Strips one digit here, and the bundle divides by 10 again. For example, 12345 becomes
-        // cos1234 in bundle cos123.
+        // Strips one digit here; costumes are grouped 100 ids per bundle. For example, 12345
+        // becomes cos1234 in bundle cos12.
         costumeId = costumeId / 10;
 
-        string assetPath = "Avatar/costume/cos" + costumeId / 10;
+        string assetPath = "Avatar/costume/cos" + costumeId / 100;
         string filePath = "cos" + costumeId + "_" + sex;
 
         yield return StartCoroutine(loadExternalParts(assetPath, filePath, rColor, gColor, bColor));

@@ -82,11 +82,12 @@ public class UIItemIconClick : MonoBehaviour
     }
 	
 	/// <summary>
-	/// No parameter, so a release reported the same way also sets isPress to true.
+	/// A press starts the drop info; the release leaves it to the end of the touch in Update.
 	/// </summary>
-	public void OnPress()
+	public void OnPress(bool isPressed)
 	{
 		// もし押している最中だったら
-		isPress = true;
+		if (isPressed)
+			isPress = true;
 	}
 }

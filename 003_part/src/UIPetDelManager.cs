@@ -193,9 +193,9 @@ public class UIPetDelManager : UIEquipBasePanel
             if (flg == 2)
             {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
-                PopWindowClose();
-                yield break;
             }
+            PopWindowClose();
+            yield break;
         }
 
         //リサイクルしますか？

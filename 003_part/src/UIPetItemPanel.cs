@@ -488,9 +488,9 @@ public class UIPetItemPanel : UIPetBasePanel
             if (message == 2)
             {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
-                PopWindowClose();
-                yield break;
             }
+            PopWindowClose();
+            yield break;
         }
 
         //本当にリサイクルしますかのウィンドウ表示

@@ -590,7 +590,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         if( proState == PropertyPanelState.Close ){
             proState = PropertyPanelState.Open;
         }
-        if( proState == PropertyPanelState.Open ){
+        else if( proState == PropertyPanelState.Open ){
             proState = PropertyPanelState.FullOpen;
         }else if( proState == PropertyPanelState.FullOpen ){
             proState = PropertyPanelState.Check;

@@ -145,7 +145,7 @@ public class UIPopBaseWindowTestButton : Singleton<UIPopBaseWindowTestButton>
 		}
 
 		//元祖を作る加算OKボタンを押した場合
-		else if (popWindowState == PopBaseWindowState.OK)
+		else if (popWindowState == PopBaseWindowState.OK || popWindowState == PopBaseWindowState.Cancel)
 		{
 			//画面削除
 			Destroy(GameObject.Find("PopUpWindowBasePanel_test(Clone)"));
