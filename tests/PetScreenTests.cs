@@ -280,6 +280,22 @@ public class PetScreenTests
         Assert.Empty(Engine.Errors);
     }
 
+    private const string DelWindow = "PopUpWindowBasePanel(Clone)/Window";
+    private const string DelAnswer = DelWindow + "/MessageParent/UIButton(Clone)";
+
+    /// <summary>The UIPetDel dialog opened over the pet screen, its row standing for Smithing Ore of pet 2: asks, then the check list.</summary>
+    private static UIOptionButton PetDel(GameHost host, out UIPetDelManager dialog)
+    {
+        host.Run("open " + PetMenuView.PetDelPath);
+        GameObject row = GameHost.Find("UIPetDel(Clone)/Row");
+        row.name = "25001";
+        row.GetComponent<UIOptionButton>().Initialize("Smithing Ore", "", "", 2);
+        dialog = GameHost.Find("UIPetDel(Clone)").GetComponent<UIPetDelManager>();
+        dialog.PetRecycle(row.GetComponent<UIOptionButton>());
+        host.Run("step 2");
+        return row.GetComponent<UIOptionButton>();
+    }
+
     [Fact]
     public void PetDelDialogRunsToTheRewardsAndBacksOutUnlocked()
     {
@@ -287,29 +303,55 @@ public class PetScreenTests
         Select(host, "50800");
         Release(host);
         host.Run("click " + Answer);
-        host.Run("open " + PetMenuView.PetDelPath);
-        GameObject row = GameHost.Find("UIPetDel(Clone)/Row");
-        row.name = "25001";
-        row.GetComponent<UIOptionButton>().Initialize("Smithing Ore", "", "", 2);
-        UIPetDelManager dialog = GameHost.Find("UIPetDel(Clone)").GetComponent<UIPetDelManager>();
-        const string DelWindow = "PopUpWindowBasePanel(Clone)/Window";
-
-        dialog.PetRecycle(row.GetComponent<UIOptionButton>());
-        host.Run("step 2");
+        UIPetDelManager dialog;
+        UIOptionButton row = PetDel(host, out dialog);
         Assert.Contains("SetButton (off)", host.Run("show UIPetDel(Clone)"));
         GameHost.Find("PopUpWindowBasePanel(Clone)").GetComponent<UIPopBaseWindow>().MessageAction(2);
         host.Run("step 4");
         Assert.DoesNotContain("(off)", host.Run("show UIPetDel(Clone)"));
 
-        dialog.PetRecycle(row.GetComponent<UIOptionButton>());
+        dialog.PetRecycle(row);
         host.Run("step 2");
-        host.Run("click " + DelWindow + "/MessageParent/UIButton(Clone)");
+        host.Run("click " + DelAnswer);
         host.Run("step 2");
-        host.Run("click " + DelWindow + "/MessageParent/UIButton(Clone)");
+        host.Run("click " + DelAnswer);
         host.Run("step 72");
         Assert.Contains("\"Smithing Ore was recycled. You got Spina   5,000s", host.Run("show " + DelWindow));
-        host.Run("click " + DelWindow + "/MessageParent/UIButton(Clone)");
+        host.Run("click " + DelAnswer);
         host.Run("step 2");
+        Assert.DoesNotContain("(off)", host.Run("show UIPetDel(Clone)"));
+        Assert.Empty(Engine.Errors);
+
+        // Backed out of the check list.
+        host = Open();
+        PetDel(host, out dialog);
+        host.Run("click " + DelAnswer);
+        host.Run("step 2");
+        GameHost.Find("PopUpWindowBasePanel(Clone)").GetComponent<UIPopBaseWindow>().MessageAction(2);
+        host.Run("step 4");
+        Assert.DoesNotContain("(off)", host.Run("show UIPetDel(Clone)"));
+
+        // OK on the gold notice ends it.
+        host = Open("{ \"gold\": 2100000000 }");
+        PetDel(host, out dialog);
+        host.Run("click " + DelAnswer);
+        host.Run("step 2");
+        host.Run("click " + DelAnswer);
+        host.Run("step 4");
+        Assert.Contains("\"You cannot hold more gold.\"", host.Run("show " + DelWindow));
+        host.Run("click " + DelAnswer);
+        host.Run("step 72");
+        Assert.Null(GameHost.Find(DelWindow));
+        Assert.DoesNotContain("(off)", host.Run("show UIPetDel(Clone)"));
+
+        // A locked Metia ends it with the lock's message.
+        host = Open("{ \"limits\": [\"Metia\"] }");
+        PetDel(host, out dialog);
+        host.Run("click " + DelAnswer);
+        host.Run("step 2");
+        host.Run("click " + DelAnswer);
+        host.Run("step 72");
+        Assert.Contains("\"This function is locked for now.\"", host.Run("show UIMainManager/PopUpWindowBasePanel(Clone)"));
         Assert.DoesNotContain("(off)", host.Run("show UIPetDel(Clone)"));
         Assert.Empty(Engine.Errors);
     }
