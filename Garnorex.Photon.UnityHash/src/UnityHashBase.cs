@@ -137,12 +137,12 @@ namespace Garnorex.Photon.UnityHash
 			// Each value must be a Dictionary<object, object>, or the cast throws
 			// InvalidCastException. Items come back in the table's enumeration order, not sorted
 			// by key.
-			foreach (Dictionary<object, object> temp in unityHash.Values)
+			foreach (Dictionary<object, object> itemHash in unityHash.Values)
 			{
 				T t = new T();
 				// The SetValue result and IsValid are not checked here, so an item that failed to
 				// parse is still added to the array.
-				t.SetValue(temp);
+				t.SetValue(itemHash);
 				list.Add(t);
 			}
 			return list.ToArray();
@@ -165,17 +165,17 @@ namespace Garnorex.Photon.UnityHash
 			if (array.Length < 255)
 			{
 				byte count = 0;
-				foreach (T temp in array)
+				foreach (T item in array)
 				{
-					resultHash.Add(count++, temp.GetValue());
+					resultHash.Add(count++, item.GetValue());
 				}
 			}
 			else
 			{
 				int count = 0;
-				foreach (T temp in array)
+				foreach (T item in array)
 				{
-					resultHash.Add(count++, temp.GetValue());
+					resultHash.Add(count++, item.GetValue());
 				}
 			}
 			return resultHash;
