@@ -8,7 +8,7 @@ public class RankBaseItem
 	//イベント名
 	private string strLabel1_;
 	//リストイベント報酬
-	private string strLabe12_;
+	private string strLabel2_;
 	//マルチリストイベント報酬
 	private string strLabel3_;
 	//マルチイベント報酬
@@ -30,14 +30,14 @@ public class RankBaseItem
 		}
 	}
 	/// <summary>
-	/// This property reads and writes the field spelled strLabe12_.
+	/// This property reads and writes the field strLabel2_.
 	/// </summary>
 	public string strLabel2{
 		get{
-			return strLabe12_;
+			return strLabel2_;
 		}
 		set{
-			strLabe12_ = value;
+			strLabel2_ = value;
 		}
 	}
 	public string strLabel3{
