@@ -35,7 +35,7 @@ public class FoundationTests
         GameHost host = Start();
         GameObject go = new GameObject("Map");
         UIWorldMapTransmit transmit = go.AddComponent<UIWorldMapTransmit>();
-        Assert.Equal(UIWorldMapTransmit.TransmitButtonState.SetTransmit, transmit.ButtonSate);
+        Assert.Equal(UIWorldMapTransmit.TransmitButtonState.SetTransmit, transmit.ButtonState);
         Assert.Equal(-1, transmit.FieldId);
         UIFavoriteWarpSetButton favourite = go.AddComponent<UIFavoriteWarpSetButton>();
         favourite.State = UIFavoriteWarpSetButton.setButtonState.Clear;
@@ -45,7 +45,7 @@ public class FoundationTests
         WarpPointManager.UpdateWarpPointNum(4);
         UIMapServerManager.UpdateWarpPointCapacity(6);
         Assert.Equal(4, WarpPointManager.WarpPointNum);
-        Assert.Equal(6, UIMapServerManager.WarpPintNum);
+        Assert.Equal(6, UIMapServerManager.WarpPointNum);
     }
 
     [Fact]

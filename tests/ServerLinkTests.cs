@@ -36,7 +36,7 @@ public class ServerLinkTests
         Assert.Equal(new[] { 50010, 50800, 50020 }, player.PetList.ConvertAll(p => p.Id));
         Assert.Equal(50010, player.CurrentPet.Id);
         Assert.Equal(40, Singleton<OrbManager>.Instance.OrbNum);
-        Assert.Equal(3, UIMapServerManager.WarpPintNum);
+        Assert.Equal(3, UIMapServerManager.WarpPointNum);
         Assert.False(Singleton<FunctionLimitManager>.Instance.IsLimited(Toram.Common.Systems.GameSystemFlag.Shop));
         Assert.True(Singleton<GameManager>.Instance.IsFieldEntered);
         Assert.Empty(Engine.Errors);

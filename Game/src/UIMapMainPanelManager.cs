@@ -15,6 +15,6 @@ public class UIMapMainPanelManager : MonoBehaviour
     public void ChangeFavoriteWarpPoint()
     {
         SystemTextManager text = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
-        favoriteWarpPointLabel.text = string.Format(text.Get("MapPanelFavoriteWarpPoint"), UIMapServerManager.WarpPintNum);
+        favoriteWarpPointLabel.text = string.Format(text.Get("MapPanelFavoriteWarpPoint"), UIMapServerManager.WarpPointNum);
     }
 }

@@ -6,12 +6,12 @@ using UnityEngine;
 public class UIMapServerManager
 {
     //ワープポイントの個数
-    private static int warpPintNum = 0;
-    public static int WarpPintNum { get { return warpPintNum; } set { warpPintNum = value; } }
+    private static int warpPointNum = 0;
+    public static int WarpPointNum { get { return warpPointNum; } set { warpPointNum = value; } }
 
     //ワープポイントの個数を変更する
     public static void UpdateWarpPointCapacity(int warpPointNum)
     {
-        WarpPintNum = warpPointNum;
+        WarpPointNum = warpPointNum;
     }
 }

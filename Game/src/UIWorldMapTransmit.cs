@@ -12,7 +12,7 @@ public class UIWorldMapTransmit : MonoBehaviour {
     /// </summary>
     private int fieldId = -1;
 
-    public TransmitButtonState ButtonSate
+    public TransmitButtonState ButtonState
     {
         get { return buttonState; }
         set { buttonState = value; }
@@ -29,7 +29,7 @@ public class UIWorldMapTransmit : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        // Set in Awake, which runs before any Start, so other scripts reading ButtonSate in their
+        // Set in Awake, which runs before any Start, so other scripts reading ButtonState in their
         // Start already see SetTransmit.
         buttonState = TransmitButtonState.SetTransmit;
     }
