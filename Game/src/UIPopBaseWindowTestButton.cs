@@ -36,7 +36,7 @@ public class UIPopBaseWindowTestButton : Singleton<UIPopBaseWindowTestButton>
 
 	//PopWindowのラベル
 	[SerializeField]
-	UILabel messgaeLabel;
+	UILabel messageLabel;
 
 	//タイトルのラベル
 	[SerializeField]
@@ -127,16 +127,16 @@ public class UIPopBaseWindowTestButton : Singleton<UIPopBaseWindowTestButton>
 				// window.
 				titleLabel.text = systemManager.Get("OrbServiceErrorTitle");
 				buttonLabel.text = systemManager.Get("PopUpWindowOK");
-				messgaeLabel.text = systemManager.Get("OrbServiceErrorText");
+				messageLabel.text = systemManager.Get("OrbServiceErrorText");
 			}
 			else
 			{
 				//画面構築
 				popWindowState = PopBaseWindowState.OK;
 				buttonLabel.text = systemManager.Get("PopUpWindowOK");
-				messgaeLabel.text = systemManager.Get("MapPanelWindowSuccessMessage");
+				messageLabel.text = systemManager.Get("MapPanelWindowSuccessMessage");
 				// The success message is drawn at half scale.
-				messgaeLabel.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
+				messageLabel.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
 				
 				// The map panel is told to refresh its favourite warp points only after the server
 				// reports no error.
@@ -201,12 +201,12 @@ public class UIPopBaseWindowTestButton : Singleton<UIPopBaseWindowTestButton>
 
 		// This expects the map panel clone to exist under the root; if it is missing, Find returns
 		// null and the call throws.
-		manager = (UIMapMainPanelManager)transform.root.Find("Camera/MainPanel/MapPanel(Clone)").GetComponent<UIMapMainPanelManager>();
+		manager = transform.root.Find("Camera/MainPanel/MapPanel(Clone)").GetComponent<UIMapMainPanelManager>();
 
 		buttonLabel = GetComponentInChildren<UILabel>();
 	
 		//WindowBasePanel_testの子供であるLabelを取得
-		messgaeLabel = transform.parent.Find("UILabel").GetComponent<UILabel>();
+		messageLabel = transform.parent.Find("UILabel").GetComponent<UILabel>();
 
 		//親を辿ってPopUpWindowBasePanelTextPanelを取得
 		titleLabel = transform.parent.parent.FindChild("TitleParent/UILabel").GetComponent<UILabel>();
