@@ -33,7 +33,7 @@ public class UIRanking : UIBaseMenuPanel {
     private int difficult = -1;
 
     List<RankBaseItem> ranklist = new List<RankBaseItem>();
-    private bool flage =false;
+    private bool isGuildRanking =false;
 
     private void Awake()
     {
@@ -73,8 +73,7 @@ public class UIRanking : UIBaseMenuPanel {
             // Row i sits at y = -(i + 0.5) * scrollHeight, so with 50 the rows centre at -25, -75,
             // -125.
             newitem.transform.localPosition = Vector3.down * scrollHeight * i + Vector3.down * scrollHeight * 0.5f + Vector3.right * 1.0f;
-            UIRankItem uirankitem = newitem.GetComponent<UIRankItem>();
-            uirankitem.SetLabel(ranklist[i].strLabel1, ranklist[i].strLabel2, ranklist[i].strLabel3, ranklist[i].strLabel4);
+            newitem.GetComponent<UIRankItem>().SetLabel(ranklist[i].strLabel1, ranklist[i].strLabel2, ranklist[i].strLabel3, ranklist[i].strLabel4);
             scrollWindow.AddButton(newitem);
         }
 
@@ -88,16 +87,16 @@ public class UIRanking : UIBaseMenuPanel {
     private void OnSelect(int index)
     {
         // Cycles difficult through -1..4, wrapping both ways; from -1 with index -1 this gives
-        // index2 = 5, so difficult becomes 4.
-        var index2 = (6 + difficult + index + 1) % 6;
-        difficult = index2 - 1;
+        // choice = 5, so difficult becomes 4.
+        var choice = (6 + difficult + index + 1) % 6;
+        difficult = choice - 1;
 
 
-        // The text key uses index2, which is difficult + 1, so keys run DungeonChoose0..5.
-        rankText.text = bbr.Get("DungeonChoose"+(index2));
+        // The text key uses choice, which is difficult + 1, so keys run DungeonChoose0..5.
+        rankText.text = bbr.Get("DungeonChoose"+(choice));
 
-        // flage selects which ranking is re-requested: guild when true, personal when false.
-        if (flage)
+        // isGuildRanking selects which ranking is re-requested: guild when true, personal when false.
+        if (isGuildRanking)
         {
             Singleton<GameManager>.Instance.send_GetGhRank(difficult);
         }
@@ -131,29 +130,25 @@ public class UIRanking : UIBaseMenuPanel {
     {
         // Mode switches keep the current difficulty and relabel the second and third column
         // headers.
-        flage = false;
+        isGuildRanking = false;
         Singleton<GameManager>.Instance.send_GetPersonalRank(difficult);
 
         
         
-        LocalizeText lz2 = rankLabel2.GetComponent<LocalizeText>();
-        lz2.setKey("PlayNick");
+        rankLabel2.GetComponent<LocalizeText>().setKey("PlayNick");
 
-        LocalizeText lz3 = rankLabel3.GetComponent<LocalizeText>();
-        lz3.setKey("GuildName");
+        rankLabel3.GetComponent<LocalizeText>().setKey("GuildName");
 
     }
 
     private void OnGhRanking()
     {
-        flage = true;
+        isGuildRanking = true;
         Singleton<GameManager>.Instance.send_GetGhRank(difficult);
 
-        LocalizeText lz2 = rankLabel2.GetComponent<LocalizeText>();
-        lz2.setKey("GuildName");
+        rankLabel2.GetComponent<LocalizeText>().setKey("GuildName");
 
-        LocalizeText lz3 = rankLabel3.GetComponent<LocalizeText>();
-        lz3.setKey("GuildMember");
+        rankLabel3.GetComponent<LocalizeText>().setKey("GuildMember");
     }
 
     /// <summary>
@@ -161,7 +156,7 @@ public class UIRanking : UIBaseMenuPanel {
     /// </summary>
     private void setMyRank()
     {
-        if (flage)
+        if (isGuildRanking)
         {
             myRankText.text = bbr.Get("MyGuildRank")+ nMyRank;
             myBestRankText.text = bbr.Get("BestRank") + nMyBestRank;
