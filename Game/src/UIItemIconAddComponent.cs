@@ -31,7 +31,7 @@ public class UIItemIconAddComponent : MonoBehaviour {
     public List<GameObject> GetAllItemIcon()
     {
         //ItemListで渡す用のList
-        List<GameObject> testItemIcon = new List<GameObject>();
+        List<GameObject> itemIcons = new List<GameObject>();
         
         //子供がいるかいないか判定
         if (transform.childCount != 0)
@@ -45,13 +45,13 @@ public class UIItemIconAddComponent : MonoBehaviour {
                     transform.GetChild(i).GetComponent<UIItemIconID>() != null)
                 {
                     //見つけたらListに代入
-                    testItemIcon.Add(transform.GetChild(i).gameObject);
+                    itemIcons.Add(transform.GetChild(i).gameObject);
                 }
             }
         }
         // Only active children that have both UIIcon and UIItemIconID are returned; the list is
         // never null.
-        return testItemIcon;
+        return itemIcons;
     }
 
     //アイコンにClick判定を付けるメソッド

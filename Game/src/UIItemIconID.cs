@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the item id that UIItemIconClick reads; it stays 0 until ID is called.
+/// Holds the item id that UIItemIconClick reads; it stays 0 until SetId is called.
 /// </summary>
 public class UIItemIconID : MonoBehaviour
 {
@@ -18,7 +18,7 @@ public class UIItemIconID : MonoBehaviour
 	}
 
 	// アイテムのIDをセットしてドロップ情報を取得できるようにする際に最初に呼ぶべき
-	public void ID(int itemId)
+	public void SetId(int itemId)
 	{
 		id = itemId;
 	}

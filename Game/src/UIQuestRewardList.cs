@@ -26,7 +26,7 @@ public class UIQuestRewardList : MonoBehaviour
         ItemTextManager items = (ItemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.Item);
         Show(null, items.Get<ItemTextManagerData>(itemId).GetName(), string.Format(Text.Get("Nums"), num * times));
         icon.ItemIcon(itemId);
-        icon.GetComponent<UIItemIconID>().ID(itemId);
+        icon.GetComponent<UIItemIconID>().SetId(itemId);
     }
 
     public void RewardExp(int exp, int times)
