@@ -106,10 +106,10 @@ public class EventQuestRewardPopWindow : PopBaseWindow
             TweenPosition.Begin(window.ScrollCamera.gameObject, 0.1f, pos);
         }
 
-        GameObject questPrefab = (GameObject)Object.Instantiate(rewardObject);
-        questPrefab.transform.position = pos;
+        GameObject rewardRow = (GameObject)Object.Instantiate(rewardObject);
+        rewardRow.transform.position = pos;
 
-        UIQuestRewardList rewardList = questPrefab.GetComponent<UIQuestRewardList>();
+        UIQuestRewardList rewardList = rewardRow.GetComponent<UIQuestRewardList>();
         switch (rewardData.Type)
         {
             //Gold
@@ -143,7 +143,7 @@ public class EventQuestRewardPopWindow : PopBaseWindow
                 return;
         }
 
-        window.AddButton(questPrefab, false,  false);
+        window.AddButton(rewardRow, false,  false);
 
         // Each reward row is 100 units tall; the one-second delay spaces out the reveals.
         y -= 100;

@@ -10,8 +10,7 @@ public class UIOrbShopPetButton : MonoBehaviour {
 
     void Start()
     {
-        var componet = gameObject;
-        UIEventListener.Get(componet).onPress = Click;
+        UIEventListener.Get(gameObject).onPress = Click;
     }
 
     /// <summary>

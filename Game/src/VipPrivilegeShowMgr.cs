@@ -47,11 +47,10 @@ public class VipPrivilegeShowMgr : UIBasePanel
 
         // byte.Parse throws on an empty entry, a value above 255 or non-digits, so a malformed
         // list stops Start before the UI is built.
-        string vipList = systemTextManager.Get("VipList");
-        string[] ids = vipList.Split(',');
+        string[] ids = systemTextManager.Get("VipList").Split(',');
         foreach (string id in ids)
         {
-            this.vipList.Add(new VipData(byte.Parse(id)));
+            vipList.Add(new VipData(byte.Parse(id)));
         }
         initializeUI();
     }
@@ -138,9 +137,9 @@ public class VipPrivilegeShowMgr : UIBasePanel
             uiButtoncolor.defaultColor = Color.green;
             uiButtoncolor.pressed = Color.white;
             uiButtoncolor.hover = Color.white;
-            UISprite buttonColor = button.target;
-            buttonColor.spriteName = "flex_butt02";
-            buttonColor.color = Color.green;
+            UISprite buttonSprite = button.target;
+            buttonSprite.spriteName = "flex_butt02";
+            buttonSprite.color = Color.green;
         }
 
         // A duplicate id overwrites the earlier entry, leaving the first button out of highlight
