@@ -36,10 +36,10 @@ public abstract class PopBaseWindow
     /// <summary>A copy of original under parent, at pos and scale.</summary>
     protected GameObject SettingObject(GameObject original, Vector2 pos, float scale, Transform parent)
     {
-        GameObject obj = (GameObject)Object.Instantiate(original, parent);
-        obj.transform.localPosition = pos;
-        obj.transform.localScale = Vector3.one * scale;
-        return obj;
+        GameObject copy = (GameObject)Object.Instantiate(original, parent);
+        copy.transform.localPosition = pos;
+        copy.transform.localScale = Vector3.one * scale;
+        return copy;
     }
 
     /// <summary>A click on button answers id.</summary>
