@@ -14,8 +14,7 @@ public static class MobModelView
     {
         foreach (int model in Models)
         {
-            int id = model;
-            Resources.Register("Mob/MobModel/Mob_" + id + "/mob_" + id, () => BuildModel(id));
+            Resources.Register("Mob/MobModel/Mob_" + model + "/mob_" + model, () => BuildModel(model));
         }
         Resources.Register("Mob/MobMotion/MobMotion_0/MobMotion_0", BuildMotion);
     }
