@@ -83,8 +83,7 @@ public class ItemProperty
         text += ItemText(itemId);
 
         //アイテム付与テキスト
-        string text2 = ItemDBPropertyStringForShap(itemId);
-        text += text2;
+        text += ItemDBPropertyStringForShap(itemId);
 
         return text;
     }
