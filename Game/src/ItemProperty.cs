@@ -116,48 +116,48 @@ public class ItemProperty
     private string ItemText(int itemId)
     {
         string text = string.Empty;
-        string text2 = itemTextManager.Get<ItemTextManagerData>(itemId).GetDescription();
-        if (text2 != null && text2 != string.Empty)
+        string description = itemTextManager.Get<ItemTextManagerData>(itemId).GetDescription();
+        if (description != null && description != string.Empty)
         {
             // At most 10 chunks are wrapped. Any text left after that is appended unwrapped.
             for (int i = 0; i < 10; i++)
             {
                 // The 32-character window is not tied to widthWord.
-                if (text2.Length >= 32)
+                if (description.Length >= 32)
                 {
-                    string text3 = text2.Substring(0, 32);
+                    string chunk = description.Substring(0, 32);
                     // The break goes at the last newline inside the 32-character window, or else
                     // at the last space, which is then turned into a newline. A break at index 0
                     // counts as none found, and wrapping stops.
-                    int num = text3.LastIndexOf("\n");
-                    if (num > 0)
+                    int breakIndex = chunk.LastIndexOf("\n");
+                    if (breakIndex > 0)
                     {
                         // The chunk keeps the newline, and the rest resumes after it.
-                        num += 1;
-                        text3 = text3.Substring(0, num);
+                        breakIndex += 1;
+                        chunk = chunk.Substring(0, breakIndex);
                     }
                     else
                     {
-                        num = text3.LastIndexOf(" ");
-                        if (num > 0)
+                        breakIndex = chunk.LastIndexOf(" ");
+                        if (breakIndex > 0)
                         {
-                            text3 = text3.Substring(0, num) + "\n";
+                            chunk = chunk.Substring(0, breakIndex) + "\n";
                             // The replaced space is skipped, so the next chunk does not begin with
                             // it.
-                            num++;
+                            breakIndex++;
                         }
                     }
-                    if (num <= 0)
+                    if (breakIndex <= 0)
                     {
                         break;
                     }
-                    text += text3;
-                    text2 = text2.Substring(num);
+                    text += chunk;
+                    description = description.Substring(breakIndex);
                 }
             }
             // The unwrapped remainder, which is shorter than 32 characters or has no break point,
             // is appended with a blank line after it. An empty or null description adds nothing.
-            text = text + text2 + "\n\n";
+            text = text + description + "\n\n";
         }
         return text;
     }
