@@ -170,7 +170,7 @@ public class ItemProperty
         string text2 = string.Empty;
         // The ten cap slots pair up by index: CapIdN is a property id and CapValN is its value. An
         // id of 0 or less means an empty slot.
-        short[] array = new short[]
+        short[] capIds = new short[]
         {
             item.CapId1,
             item.CapId2,
@@ -183,7 +183,7 @@ public class ItemProperty
             item.CapId9,
             item.CapId10
         };
-        short[] array2 = new short[]
+        short[] capValues = new short[]
         {
             item.CapVal1,
             item.CapVal2,
@@ -196,79 +196,79 @@ public class ItemProperty
             item.CapVal9,
             item.CapVal10
         };
-        int num = 0;
-        int num2 = 0;
+        int lineAllowance = 0;
+        int requirementCount = 0;
         // The requirement ids are counted first, so the loop below knows which one is last.
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < capIds.Length; i++)
         {
-            if (97 <= array[i] && array[i] <= 104)
+            if (97 <= capIds[i] && capIds[i] <= 104)
             {
-                num2++;
+                requirementCount++;
             }
         }
-        int num3 = 0;
-        string text3 = string.Empty;
-        for (int j = 0; j < array.Length; j++)
+        int requirementsSeen = 0;
+        string alternatives = string.Empty;
+        for (int j = 0; j < capIds.Length; j++)
         {
-            if (array[j] > 0)
+            if (capIds[j] > 0)
             {
-                string text4 = string.Empty;
+                string entry = string.Empty;
                 // Ids 303 and 304 print nothing, but they still count toward the width allowance
                 // below.
-                if (array[j] == 304)
+                if (capIds[j] == 304)
                 {
                 }
-                else if (array[j] == 303)
+                else if (capIds[j] == 303)
                 {
                 }
                 else
                 {
-                    if (97 <= array[j] && array[j] <= 104)
+                    if (97 <= capIds[j] && capIds[j] <= 104)
                     {
-                        num3++;
+                        requirementsSeen++;
                         // Only the last requirement id (97..104) closes the list. The earlier ones
-                        // are gathered in text3, each joined by "或", so the requirement prints
+                        // are gathered in alternatives, each joined by "或", so the requirement prints
                         // once as "需要A或B或C". The pending bonus line is flushed before it.
-                        if (num3 >= num2)
+                        if (requirementsSeen >= requirementCount)
                         {
                             // Substring(2) drops the first two characters of the localized
                             // requirement text. A text shorter than two characters throws here.
-                            text4 = "[ff8888]需要" + text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2);
-                            text2 = text2 + text + text4 + "\n";
+                            entry = "[ff8888]需要" + alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2);
+                            text2 = text2 + text + entry + "\n";
                             text = string.Empty;
-                            num = 0;
+                            lineAllowance = 0;
                         }
                         else
                         {
-                            text3 = text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2) + "或";
+                            alternatives = alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2) + "或";
                         }
                         continue;
                     }
                     // Once the item has any requirement id, bonuses are shown only after the last
                     // requirement has been printed. Bonuses listed before it are skipped without
                     // output.
-                    if (num3 != num2)
+                    if (requirementsSeen != requirementCount)
                     {
                         continue;
                     }
-                    text4 = AddCapMagicProperty(array[j], array2[j], itemPropertyTextManager, systemTextManager);
+                    entry = AddCapMagicProperty(capIds[j], capValues[j], itemPropertyTextManager, systemTextManager);
                 }
                 // The allowance grows before the width check, so the entry being added is counted
                 // in it.
-                num += 16;
+                lineAllowance += 16;
                 // A line is broken once its text is longer than widthWord plus 16 per entry placed
                 // since the last break. The 16 is an allowance for the colour tags each entry
                 // carries. Example: with widthWord 20, the third entry on a line is compared
                 // against 20 + 48 = 68 characters.
-                if (text.Length + text4.Length > this.widthWord + num)
+                if (text.Length + entry.Length > this.widthWord + lineAllowance)
                 {
                     text2 = text2 + text + "\n";
                     text = string.Empty;
-                    num = 0;
+                    lineAllowance = 0;
                 }
-                if (text4.Length > 0)
+                if (entry.Length > 0)
                 {
-                    text = text + text4 + string.Empty;
+                    text = text + entry + string.Empty;
                 }
             }
         }
@@ -284,17 +284,17 @@ public class ItemProperty
             return text2;
         }
         Dictionary<int, int> skillID = cristaMapById.skillID;
-        bool flag = false;
+        bool hasResonance = false;
         // skillID must hold keys 1 to 7, or the indexer throws KeyNotFoundException. The resonance
         // header is written only when at least one level has a skill.
         for (int k = 1; k <= 7; k++)
         {
             if (skillID[k] != 0)
             {
-                flag = true;
+                hasResonance = true;
             }
         }
-        if (!flag)
+        if (!hasResonance)
         {
             return text2;
         }
@@ -313,19 +313,19 @@ public class ItemProperty
             dictionary.Add("Acc", string.Empty);
             dictionary.Add("Condition2", string.Empty);
             dictionary.Add("Damage", string.Empty);
-            bool flag2 = false;
-            int num4 = skillID[l];
-            if (num4 != 0)
+            bool hasCondition2 = false;
+            int skillId = skillID[l];
+            if (skillId != 0)
             {
-                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(num4);
+                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(skillId);
                 for (int m = 0; m < masterItemDataById.capId.Length; m++)
                 {
-                    int num5 = masterItemDataById.capId[m];
+                    int propertyId = masterItemDataById.capId[m];
                     // Id 65 formats the element name instead of a number. Other ids from 1 to 255
                     // are numeric stats, and several of them add together into Attr.
-                    if (num5 == 65)
+                    if (propertyId == 65)
                     {
-                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
                         if (textManagerDataSingle == null)
                         {
                             continue;
@@ -338,9 +338,9 @@ public class ItemProperty
                             dictionary["Attr"] += text5;
                         }
                     }
-                    else if (num5 >= 1 && num5 <= 255)
+                    else if (propertyId >= 1 && propertyId <= 255)
                     {
-                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
                         if (textManagerDataSingle2 == null)
                         {
                             continue;
@@ -359,46 +359,46 @@ public class ItemProperty
                             dictionary["Attr"] += text6;
                         }
                     }
-                    else if (num5 == 404)
+                    else if (propertyId == 404)
                     {
                         dictionary["probability"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 403)
+                    else if (propertyId == 403)
                     {
                         dictionary["Time"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 402)
+                    else if (propertyId == 402)
                     {
                         dictionary["CD"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 401)
+                    else if (propertyId == 401)
                     {
                         dictionary["Acc"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 406)
+                    else if (propertyId == 406)
                     {
                         // Ids 406 and 408 both fill Condition, so whichever comes later in capId
                         // wins.
                         dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 407)
+                    else if (propertyId == 407)
                     {
                         dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
                         // Ids 407 and 409 mark a second condition. The skill text is then
                         // formatted twice, once with Condition and once with Condition2, and the
                         // other arguments are shared.
-                        flag2 = true;
+                        hasCondition2 = true;
                     }
-                    else if (num5 == 408)
+                    else if (propertyId == 408)
                     {
                         dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 409)
+                    else if (propertyId == 409)
                     {
                         dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
-                        flag2 = true;
+                        hasCondition2 = true;
                     }
-                    else if (num5 == 410)
+                    else if (propertyId == 410)
                     {
                         dictionary["Damage"] = masterItemDataById.capVal[m].ToString();
                     }
@@ -416,8 +416,8 @@ public class ItemProperty
                 list.Add(dictionary["Damage"]);
                 // A skill id with no crista text entry gives null here and throws when GetText is
                 // called below.
-                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(num4);
-                if (flag2)
+                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(skillId);
+                if (hasCondition2)
                 {
                     List<string> list2 = new List<string>();
                     list2.Add(dictionary["Condition2"]);
@@ -489,7 +489,7 @@ public class ItemProperty
         ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
         string text = string.Empty;
         string text2 = string.Empty;
-        short[] array = new short[]
+        short[] capIds = new short[]
         {
             item.CapId1,
             item.CapId2,
@@ -502,7 +502,7 @@ public class ItemProperty
             item.CapId9,
             item.CapId10
         };
-        short[] array2 = new short[]
+        short[] capValues = new short[]
         {
             item.CapVal1,
             item.CapVal2,
@@ -515,62 +515,62 @@ public class ItemProperty
             item.CapVal9,
             item.CapVal10
         };
-        int num = 0;
-        int num2 = 0;
-        for (int i = 0; i < array.Length; i++)
+        int lineAllowance = 0;
+        int requirementCount = 0;
+        for (int i = 0; i < capIds.Length; i++)
         {
-            if (97 <= array[i] && array[i] <= 104)
+            if (97 <= capIds[i] && capIds[i] <= 104)
             {
-                num2++;
+                requirementCount++;
             }
         }
-        int num3 = 0;
-        string text3 = string.Empty;
-        for (int j = 0; j < array.Length; j++)
+        int requirementsSeen = 0;
+        string alternatives = string.Empty;
+        for (int j = 0; j < capIds.Length; j++)
         {
-            if (array[j] > 0)
+            if (capIds[j] > 0)
             {
-                string text4 = string.Empty;
-                if (array[j] == 304)
+                string entry = string.Empty;
+                if (capIds[j] == 304)
                 {
                 }
-                else if (array[j] == 303)
+                else if (capIds[j] == 303)
                 {
                 }
                 else
                 {
-                    if (97 <= array[j] && array[j] <= 104)
+                    if (97 <= capIds[j] && capIds[j] <= 104)
                     {
-                        num3++;
-                        if (num3 >= num2)
+                        requirementsSeen++;
+                        if (requirementsSeen >= requirementCount)
                         {
-                            text4 = "需要" + text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2);
-                            text2 = text2 + text + text4 + "\n";
+                            entry = "需要" + alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2);
+                            text2 = text2 + text + entry + "\n";
                             text = string.Empty;
-                            num = 0;
+                            lineAllowance = 0;
                         }
                         else
                         {
-                            text3 = text3 + itemPropertyTextManager.Get<TextManagerDataSingle>((int)array[j]).GetText().Substring(2) + "或";
+                            alternatives = alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2) + "或";
                         }
                         continue;
                     }
-                    if (num3 != num2)
+                    if (requirementsSeen != requirementCount)
                     {
                         continue;
                     }
-                    text4 = AddCapMagicProperty(array[j], array2[j], itemPropertyTextManager, systemTextManager);
+                    entry = AddCapMagicProperty(capIds[j], capValues[j], itemPropertyTextManager, systemTextManager);
                 }
-                num += 16;
-                if (text.Length + text4.Length > this.widthWord + num)
+                lineAllowance += 16;
+                if (text.Length + entry.Length > this.widthWord + lineAllowance)
                 {
                     text2 = text2 + text + "\n";
                     text = string.Empty;
-                    num = 0;
+                    lineAllowance = 0;
                 }
-                if (text4.Length > 0)
+                if (entry.Length > 0)
                 {
-                    text = text + text4 + string.Empty;
+                    text = text + entry + string.Empty;
                 }
             }
         }
@@ -585,15 +585,15 @@ public class ItemProperty
             return text2;
         }
         Dictionary<int, int> skillID = cristaMapById.skillID;
-        bool flag = false;
+        bool hasResonance = false;
         for (int k = 1; k <= 7; k++)
         {
             if (skillID[k] != 0)
             {
-                flag = true;
+                hasResonance = true;
             }
         }
-        if (!flag)
+        if (!hasResonance)
         {
             return text2;
         }
@@ -610,17 +610,17 @@ public class ItemProperty
             dictionary.Add("Acc", string.Empty);
             dictionary.Add("Condition2", string.Empty);
             dictionary.Add("Damage", string.Empty);
-            bool flag2 = false;
-            int num4 = skillID[l];
-            if (num4 != 0)
+            bool hasCondition2 = false;
+            int skillId = skillID[l];
+            if (skillId != 0)
             {
-                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(num4);
+                CristaSkillData masterItemDataById = Singleton<MasterSkillDataManager>.Instance.GetMasterItemDataById(skillId);
                 for (int m = 0; m < masterItemDataById.capId.Length; m++)
                 {
-                    int num5 = masterItemDataById.capId[m];
-                    if (num5 == 65)
+                    int propertyId = masterItemDataById.capId[m];
+                    if (propertyId == 65)
                     {
-                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        TextManagerDataSingle textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
                         if (textManagerDataSingle == null)
                         {
                             continue;
@@ -633,9 +633,9 @@ public class ItemProperty
                             dictionary["Attr"] += text5;
                         }
                     }
-                    else if (num5 >= 1 && num5 <= 255)
+                    else if (propertyId >= 1 && propertyId <= 255)
                     {
-                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(num5);
+                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
                         if (textManagerDataSingle2 == null)
                         {
                             continue;
@@ -651,41 +651,41 @@ public class ItemProperty
                             dictionary["Attr"] += text6;
                         }
                     }
-                    else if (num5 == 404)
+                    else if (propertyId == 404)
                     {
                         dictionary["probability"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 403)
+                    else if (propertyId == 403)
                     {
                         dictionary["Time"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 402)
+                    else if (propertyId == 402)
                     {
                         dictionary["CD"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 401)
+                    else if (propertyId == 401)
                     {
                         dictionary["Acc"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 406)
+                    else if (propertyId == 406)
                     {
                         dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 407)
+                    else if (propertyId == 407)
                     {
                         dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
-                        flag2 = true;
+                        hasCondition2 = true;
                     }
-                    else if (num5 == 408)
+                    else if (propertyId == 408)
                     {
                         dictionary["Condition"] = masterItemDataById.capVal[m].ToString();
                     }
-                    else if (num5 == 409)
+                    else if (propertyId == 409)
                     {
                         dictionary["Condition2"] = masterItemDataById.capVal[m].ToString();
-                        flag2 = true;
+                        hasCondition2 = true;
                     }
-                    else if (num5 == 410)
+                    else if (propertyId == 410)
                     {
                         dictionary["Damage"] = masterItemDataById.capVal[m].ToString();
                     }
@@ -699,8 +699,8 @@ public class ItemProperty
                 list.Add(dictionary["CD"]);
                 list.Add(dictionary["Acc"]);
                 list.Add(dictionary["Damage"]);
-                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(num4);
-                if (flag2)
+                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(skillId);
+                if (hasCondition2)
                 {
                     List<string> list2 = new List<string>();
                     list2.Add(dictionary["Condition2"]);
