@@ -774,27 +774,27 @@ public class ItemProperty
         }
         // Worked example: for id 12 with val 3 and a bonus multiplier of 1, the value becomes 30.
         // For id 190 with val 25 and a multiplier of 1, integer division gives 2.
-        int num = (int)val;
+        int value = val;
         if (id == 12)
         {
-            num *= 10;
+            value *= 10;
         }
         if (id == 110)
         {
-            num *= 10;
+            value *= 10;
         }
         // The scaling to ×10 happens before the bonus multiplier, and id 190 is divided after it,
         // so this order changes the result through integer truncation.
-        num *= BonusManager.GetBounsTime((BonusType)((int)id));
+        value *= BonusManager.GetBounsTime((BonusType)id);
         if (id == 190)
         {
-            num /= 10;
+            value /= 10;
         }
         TextManagerDataSingle textManagerDataSingle = null;
         string text = string.Empty;
         if (id == 65)
         {
-            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(id);
             if (textManagerDataSingle == null)
             {
                 return string.Empty;
@@ -802,18 +802,18 @@ public class ItemProperty
             text = textManagerDataSingle.GetText();
             // For id 65 the scaled value is read as an ElementType, and its name is looked up as a
             // system text key.
-            ElementType elementType = (ElementType)num;
+            ElementType elementType = (ElementType)value;
             text = "[ffffff]" + string.Format(text, systemManager.Get(elementType.ToString()));
         }
         else
         {
-            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(id);
             if (textManagerDataSingle == null)
             {
                 return string.Empty;
             }
             text = textManagerDataSingle.GetText();
-            if (num < 0)
+            if (value < 0)
             {
                 // A negative value is shown in red, except for id 62, which stays white. Zero is
                 // grey, and positive values are white.
@@ -826,7 +826,7 @@ public class ItemProperty
                     text = "[ff8888]" + text.Replace("+", string.Empty);
                 }
             }
-            else if (num == 0)
+            else if (value == 0)
             {
                 text = "[888888]" + text;
             }
@@ -834,7 +834,7 @@ public class ItemProperty
             {
                 text = "[ffffff]" + text;
             }
-            text = string.Format(text, num);
+            text = string.Format(text, value);
         }
         // The closing "[ffffff]" resets the colour for any text that follows.
         return text + "[ffffff]";
@@ -849,42 +849,42 @@ public class ItemProperty
         {
             return string.Empty;
         }
-        int num = (int)val;
+        int value = val;
         if (id == 12)
         {
-            num *= 10;
+            value *= 10;
         }
         if (id == 110)
         {
-            num *= 10;
+            value *= 10;
         }
-        num *= BonusManager.GetBounsTime((BonusType)((int)id));
+        value *= BonusManager.GetBounsTime((BonusType)id);
         if (id == 190)
         {
-            num /= 10;
+            value /= 10;
         }
         TextManagerDataSingle textManagerDataSingle = null;
         string text = string.Empty;
         if (id == 65)
         {
-            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(id);
             if (textManagerDataSingle == null)
             {
                 return string.Empty;
             }
             text = textManagerDataSingle.GetText();
-            ElementType elementType = (ElementType)num;
+            ElementType elementType = (ElementType)value;
             text = "[ffffff]" + string.Format(text, systemManager.Get(elementType.ToString()));
         }
         else
         {
-            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>((int)id);
+            textManagerDataSingle = itemPropertyTextManager.Get<TextManagerDataSingle>(id);
             if (textManagerDataSingle == null)
             {
                 return string.Empty;
             }
             text = textManagerDataSingle.GetText();
-            if (num < 0)
+            if (value < 0)
             {
                 if (id == 62)
                 {
@@ -895,7 +895,7 @@ public class ItemProperty
                     text = "[ff8888]" + text.Replace("+", string.Empty);
                 }
             }
-            else if (num == 0)
+            else if (value == 0)
             {
                 text = "[888888]" + text;
             }
@@ -903,7 +903,7 @@ public class ItemProperty
             {
                 text = "[ffffff]" + text;
             }
-            text = string.Format(text, num);
+            text = string.Format(text, value);
         }
         return text + "[ffffff]";
     }
