@@ -180,7 +180,7 @@ public class UIItemInfo : MonoBehaviour
         }
         panelState = state;
         /* Modify for targeting - 2013/03/19 */
-        var visible = (int)panelState < (int)PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
+        var visible = panelState < PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
         /* Up to here - 2013/03/19 */
         var xaxis = panelState == PropertyPanelState.Close ? -800 : 0;
         /* Modify for targeting - 2013/03/19 */
@@ -233,11 +233,11 @@ public class UIItemInfo : MonoBehaviour
         TweenPosition.Begin(propertyPanelTopObject, 0.1f, new Vector3(-270, visible * 0.5f, 0f));
 
         // Indexed by state like y; Non and Close get an empty label.
-        string[] i = { string.Empty, string.Empty, "DetailsOpen", "DetailsOpen", "DetailsClose" };
+        string[] labelKeys = { string.Empty, string.Empty, "DetailsOpen", "DetailsOpen", "DetailsClose" };
         if (systemTextManager == null)
             ButtonLabel(string.Empty);
         else
-            ButtonLabel(systemTextManager.Get(i[(int)panelState]));
+            ButtonLabel(systemTextManager.Get(labelKeys[(int)panelState]));
     }
 
     public void ButtonLabel(string text)
@@ -267,27 +267,27 @@ public class UIItemInfo : MonoBehaviour
             propertyPanel = propertyPanelObject.GetComponent<UIItemProperty>();
         }
 
-        TextManagerDataSingle text = petNameTextManager.Get<TextManagerDataSingle>(petID);
+        TextManagerDataSingle petName = petNameTextManager.Get<TextManagerDataSingle>(petID);
 
-        propertyPanelItemLabel.text = text.GetText();
+        propertyPanelItemLabel.text = petName.GetText();
         propertyPanelItemLabel.transform.localScale = Vector3.one;
         propertyPanelItemIcon.PetIcon(petID);
-        var Text = string.Empty;
+        var info = string.Empty;
 
         // Each key and value pair becomes one line, with both narrowed to short.
-        var hash = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetParameters(petID);
-        Text = string.Format(systemTextManager.Get("ItemPanelPropertyPETEquip"), systemTextManager.Get("ItemlType37"), 2);
+        var parameters = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetParameters(petID);
+        info = string.Format(systemTextManager.Get("ItemPanelPropertyPETEquip"), systemTextManager.Get("ItemlType37"), 2);
 
         var propertyText = string.Empty;
-        foreach (KeyValuePair<int, int> pair in hash)
+        foreach (KeyValuePair<int, int> pair in parameters)
         {
             propertyText = propertyText + "\n" + UIItemProperty.AddCapProperty((short)pair.Key, (short)pair.Value, itemPropertyTextManager, systemTextManager);
         }
-	    Text += propertyText;
+	    info += propertyText;
 
-        scrollHeight = propertyPanel.setPetInfo(Text);
+        scrollHeight = propertyPanel.setPetInfo(info);
         // Uses the state from before the flags were cleared, since LateUpdate has not run yet.
-        var visible = (int)panelState < (int)PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
+        var visible = panelState < PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
         if (scrollHeight > visible)
         {
             visible = (int)scrollHeight;
@@ -339,7 +339,7 @@ public class UIItemInfo : MonoBehaviour
         propertyPanelItemIcon.ItemIcon(ItemID);
         scrollHeight = propertyPanel.CristaDBPropertys(ItemID, level);
 
-        var visible = (int)panelState < (int)PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
+        var visible = panelState < PropertyPanelState.Open ? 0 : (panelState == PropertyPanelState.Open ? 200 : 450);
         if (scrollHeight > visible)
         {
             visible = (int)scrollHeight;
