@@ -38,8 +38,7 @@ public class CristaMapData
         // on one instance throws on the duplicate keys.
         for (int i = 1; i <= 7; i++)
         {
-            int skillid = (int)reader.ReadInt16();
-            skillID.Add(i, skillid);
+            skillID.Add(i, reader.ReadInt16());
         }
     }
 }
@@ -270,7 +269,6 @@ public static class CirstaUitily
     private static List<CristatData> ChechCommLevel(List<int> list_crista)
     {
         List<CristatData> list_return = new List<CristatData>();
-        List<CristatData> list_return2 = new List<CristatData>();
         List<int> list_src = new List<int>();       //走过的点集合
         List<int> end_list = new List<int>();            //完成走过的集合
         List<int> list_trigger_ = new List<int>();     //当前级别激活trigger
@@ -296,7 +294,6 @@ public static class CirstaUitily
         int level = 0;
         while (trigger.Count > 0)
         {
-            int inttrigeer = trigger[0];
             // list_src grows during this pass, so a later triangle in the same pass can join
             // through one just added.
             for (int i = 0; i < trigger.Count; i++)
@@ -323,7 +320,7 @@ public static class CirstaUitily
                 data.level = level;
                 data.m_Trigger = new List<int>(list_trigger_);
 
-                list_return2.Add(data);
+                list_return.Add(data);
                 list_trigger_.Clear();
                 level = 0;
             }
@@ -338,7 +335,7 @@ public static class CirstaUitily
             end_list.Clear();
         }
 
-        foreach (CristatData v in list_return2)
+        foreach (CristatData v in list_return)
         {
             for (int i = 0; i < v.m_Trigger.Count; i++)
             {
@@ -360,8 +357,7 @@ public static class CirstaUitily
             }
         }
 
-        list_return = new List<CristatData>(list_return2);
-        return list_return;
+        return new List<CristatData>(list_return);
     }
 
 
