@@ -497,7 +497,7 @@ public class GuideMgr : MonoBehaviour
                             UIEquipMainManager equipMainManager = FindObjectOfType<UIEquipMainManager>();
                             if (equipMainManager != null)
                             {
-                                highLightObj = equipMainManager.getequipSlotButtonObject()[6];
+                                highLightObj = equipMainManager.getequipSlotButtonObject()[(int)ItemDBData.EquipType.Decoration];
                             }
                         }
                         else if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_DRESS_HAT) - 5)
@@ -856,8 +856,7 @@ public class GuideMgr : MonoBehaviour
                         UIEquipMainManager equipMainManager = FindObjectOfType<UIEquipMainManager>();
                         if (equipMainManager != null)
                         {
-                            var t = equipMainManager.getequipSlotButtonBody();
-                            highLightObj = t.gameObject;
+                            highLightObj = equipMainManager.getequipSlotButtonBody().gameObject;
                         }
                     }
                     else if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_SMITHING_ARMOR) - 7)
@@ -919,8 +918,7 @@ public class GuideMgr : MonoBehaviour
     {
         // && binds tighter than ||, so this is true when either the Decoration or the
         // AvatarDecoration slot holds an item with Slot1 equal to 0.
-        bool tmp_res = playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.Decoration) != null && playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.Decoration).Slot1 == 0 || playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.AvatarDecoration) != null && playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.AvatarDecoration).Slot1 == 0;
-        return tmp_res;
+        return playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.Decoration) != null && playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.Decoration).Slot1 == 0 || playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.AvatarDecoration) != null && playerDataManager.ItemManager.GetEquipData(ItemDBData.EquipType.AvatarDecoration).Slot1 == 0;
     }
     bool hasSmithingHatMat()
     {
@@ -984,7 +982,7 @@ public class GuideMgr : MonoBehaviour
                         UIEquipMainManager equipMainManager = FindObjectOfType<UIEquipMainManager>();
                         if (equipMainManager != null)
                         {
-                            highLightObj = equipMainManager.getequipSlotButtonObject()[6];
+                            highLightObj = equipMainManager.getequipSlotButtonObject()[(int)ItemDBData.EquipType.Decoration];
                         }
                     }
                     else if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_SMITHING_HAT) - 2)
