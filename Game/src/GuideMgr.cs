@@ -437,9 +437,9 @@ public class GuideMgr : MonoBehaviour
         List<ItemData> itemList = playerDataManager.ItemManager.GetItemTypeList(itemTypes);
         var orbEquipItemList = Singleton<OrbManager>.Instance.OrbEquipItemManager.GetItemTypeList(itemTypes).ToArray();
         itemList.AddRange(orbEquipItemList);
-        foreach (ItemData tmp_equip in itemList)
+        foreach (ItemData item in itemList)
         {
-            if (isFreeHat(tmp_equip.Id))
+            if (isFreeHat(item.Id))
             {
                 return true;
             }
@@ -657,10 +657,10 @@ public class GuideMgr : MonoBehaviour
                     {
                         if (progress == curGuideFirstProgress(GUIDE_STEP.GUIDE_ACTIVE_PET) - 4)
                         {
-                            UIPetMainManager uIPetMainManager = FindObjectOfType<UIPetMainManager>();
-                            if (uIPetMainManager != null)
+                            UIPetMainManager petMainManager = FindObjectOfType<UIPetMainManager>();
+                            if (petMainManager != null)
                             {
-                                highLightObj = uIPetMainManager.activeBtn;
+                                highLightObj = petMainManager.activeBtn;
                             }
                         }
                     }
@@ -681,9 +681,9 @@ public class GuideMgr : MonoBehaviour
     }
     bool isHasArmor()
     {
-        foreach (ItemData tmp_equip in playerDataManager.ItemManager.BagItemList)
+        foreach (ItemData item in playerDataManager.ItemManager.BagItemList)
         {
-            if (tmp_equip.Id == 20002)
+            if (item.Id == 20002)
             {
                 return true;
             }
@@ -764,9 +764,9 @@ public class GuideMgr : MonoBehaviour
     }
     bool hasSmithingBodyMat()
     {
-        foreach (ItemData tmp_equip in playerDataManager.ItemManager.BagItemList)
+        foreach (ItemData item in playerDataManager.ItemManager.BagItemList)
         {
-            if (tmp_equip.Id == smith_armor_id)
+            if (item.Id == smith_armor_id)
             {
                 return true;
             }
@@ -922,9 +922,9 @@ public class GuideMgr : MonoBehaviour
     }
     bool hasSmithingHatMat()
     {
-        foreach (ItemData tmp_equip in playerDataManager.ItemManager.BagItemList)
+        foreach (ItemData item in playerDataManager.ItemManager.BagItemList)
         {
-            if (tmp_equip.Id == smith_hat_id)
+            if (item.Id == smith_hat_id)
             {
                 return true;
             }
