@@ -326,7 +326,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         }
     }
 
-    private void setListText(int id, short stroageNum)
+    private void setListText(int id, short storageNum)
     {
         if( systemTextManager == null ){
             systemTextManager = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
@@ -338,12 +338,12 @@ public class UIPetListManager : Singleton<UIPetListManager>
         }
 
         // Each status parameter is added on its own line under the storage header.
-        Dictionary<int, int> dic = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetParameters(id);
-        TextListLabel.text = string.Format(systemTextManager.Get("ItemPanelPropertyPETEquip"), systemTextManager.Get("ItemlType37"), stroageNum);
+        Dictionary<int, int> parameters = TargetableListManagerBase<PetMobManager>.Instance.PetStatusManager.GetParameters(id);
+        TextListLabel.text = string.Format(systemTextManager.Get("ItemPanelPropertyPETEquip"), systemTextManager.Get("ItemlType37"), storageNum);
         string text = string.Empty;
-        foreach (KeyValuePair<int, int> data in dic)
+        foreach (KeyValuePair<int, int> parameter in parameters)
         {
-            text = text + "\n" + UIItemProperty.AddCapProperty((short)data.Key, (short)data.Value, itemPropertyManager, systemTextManager);
+            text = text + "\n" + UIItemProperty.AddCapProperty((short)parameter.Key, (short)parameter.Value, itemPropertyManager, systemTextManager);
         }
         TextListLabel.text += text;
         scrollHeight = TextListLabel.height;
@@ -381,14 +381,14 @@ public class UIPetListManager : Singleton<UIPetListManager>
         }
     }
 
-    public void OnPetDelItemResponse(RewardResponseData rewardResponseDat, int petIndex)
+    public void OnPetDelItemResponse(RewardResponseData rewardResponse, int petIndex)
     {
         // Stores the latest reward for each pet index and replaces any earlier one. GetRewardData
         // returns null for an index that has none.
         if( rewardData.ContainsKey( petIndex) ){
-            rewardData[petIndex] = rewardResponseDat.RewardItem;
+            rewardData[petIndex] = rewardResponse.RewardItem;
         }else{
-            rewardData.Add(petIndex, rewardResponseDat.RewardItem);
+            rewardData.Add(petIndex, rewardResponse.RewardItem);
         }
 
         // Must run before lastMoveObject is reused. It shifts the rows below the removed item up
@@ -416,7 +416,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         {
             if ((petlist[i].Flag & (2)) != 0)
             {
-                PetData pData = playerdata.GetPetDataByPetIndex((byte)petlist[i].Index);
+                PetData pData = playerdata.GetPetDataByPetIndex(petlist[i].Index);
                 playerdata.CurrentPet = pData;
                 PetVector3 = PetPostion;
                 PetVector3.x += 1;
@@ -627,7 +627,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         {
             int petCount = petArry.Length;
             PetData petData = null;
-            bool fFlag = false;
+            bool guidePetAdded = false;
 
             if (Singleton<UIMainManager>.Instance.guideIsPlaying())
             {
@@ -637,9 +637,9 @@ public class UIPetListManager : Singleton<UIPetListManager>
                     {
                         if (petArry[i].Id == 50010 || petArry[i].Id == 50800)
                         {
-                            if (!fFlag)
+                            if (!guidePetAdded)
                             {
-                                fFlag = true;
+                                guidePetAdded = true;
                                 AddPetItem(petArry[i], true);
                             }
                             else
@@ -737,9 +737,9 @@ public class UIPetListManager : Singleton<UIPetListManager>
             }
         }
         posObj.SetActive(false);
-        Vector3 tmpVec = addPetButtonObj.transform.localPosition;
-        tmpVec.y += 100;
-        addPetButtonObj.transform.localPosition = new Vector3(tmpVec.x,tmpVec.y,tmpVec.z);
+        Vector3 addButtonPosition = addPetButtonObj.transform.localPosition;
+        addButtonPosition.y += 100;
+        addPetButtonObj.transform.localPosition = new Vector3(addButtonPosition.x,addButtonPosition.y,addButtonPosition.z);
     }
     protected UIOptionButton AddPetItem(PetData petData, bool first = false)
     {
@@ -835,9 +835,9 @@ public class UIPetListManager : Singleton<UIPetListManager>
         yield return new WaitForSeconds(0.01f);
         addPetButtonObj = UnityEngine.Object.Instantiate(addPetButton);
         addPetButtonObj.SetActive(true);
-        Vector3 tempPostion = position;
-        tempPostion.x -= 100;
-        addPetButtonObj.transform.localPosition = tempPostion;
+        Vector3 buttonPosition = position;
+        buttonPosition.x -= 100;
+        addPetButtonObj.transform.localPosition = buttonPosition;
         addPetButtonObj.transform.localScale = Vector3.one;
         scrollListWindow.AddButton(addPetButtonObj);
         yield return null;
