@@ -86,14 +86,14 @@ public class UIPetListManager : Singleton<UIPetListManager>
     private Transform playerView;
     [SerializeField]
     private UILabel changeLabel;
-    private bool changeBattleAcviteFlag;
+    private bool changeBattleActiveFlag;
     private Vector3 position = Vector3.zero;
     private GameObject lastMoveObject = null;
 
     [SerializeField]
     private GameObject windowPanel;
     private OptionChat optionChat;
-    public Vector3 PetPostion { get; set; }
+    public Vector3 PetPosition { get; set; }
     public Quaternion PetQuaternion { get; set; }
     public Transform PetParent { get; set; }
     private int lastPetIndex = 0;
@@ -139,7 +139,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         //@ ペット一覧画面が表示していることを通知
         playerDataManager.isUIPetListOpen = true;
 
-        changeLabel.enabled = changeBattleAcviteFlag;
+        changeLabel.enabled = changeBattleActiveFlag;
 		scrollView = scrollCamera.GetComponent<UIIruna2Viewport>();
 
         PropertyTopLableName(systemTextManager.Get("PetPanelSelect"));
@@ -151,10 +151,10 @@ public class UIPetListManager : Singleton<UIPetListManager>
     {
         // Polls the player's battle state and refreshes the buttons when it changes, because the
         // battle button has to lock during combat even while the screen stays open.
-        if (changeBattleAcviteFlag != playerDataManager.PlayerActionManager.IsBattleActive)
+        if (changeBattleActiveFlag != playerDataManager.PlayerActionManager.IsBattleActive)
         {
-            changeBattleAcviteFlag = playerDataManager.PlayerActionManager.IsBattleActive;
-            changeLabel.enabled = changeBattleAcviteFlag;
+            changeBattleActiveFlag = playerDataManager.PlayerActionManager.IsBattleActive;
+            changeLabel.enabled = changeBattleActiveFlag;
             SetPetButtonEnable(lastFlag, lastHome);
         }
     }
@@ -252,9 +252,9 @@ public class UIPetListManager : Singleton<UIPetListManager>
         }
         setListText(petData.Id, storageNum);
 
-        // The preview is offset by 1 on x from PetPostion. The same offset is used in AddPetItem
+        // The preview is offset by 1 on x from PetPosition. The same offset is used in AddPetItem
         // and OnPetDelItemResponse so the preview always sits in the same place.
-        Vector3 petVector3 = PetPostion;
+        Vector3 petVector3 = PetPosition;
         petVector3.x += 1;
         // The preview is rebuilt only when a different pet is chosen. The coroutine waits for it
         // to load before windowPanel is hidden again.
@@ -418,7 +418,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             {
                 PetData pData = playerdata.GetPetDataByPetIndex(petlist[i].Index);
                 playerdata.CurrentPet = pData;
-                PetVector3 = PetPostion;
+                PetVector3 = PetPosition;
                 PetVector3.x += 1;
                 TargetableListManagerBase<PetMobManager>.Instance.ShowPetPreview(pData.Id, pData.Model, PetVector3, PetQuaternion, PetParent, gameObject.transform);
                 break;
@@ -491,7 +491,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         lastSelectPetItem = selectPetItem;
     }
 
-    public void HidBattleLabelText()
+    public void HideBattleLabelText()
     {
         selectPetItem.GetOptionText.text = string.Empty;
     }
@@ -663,7 +663,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
 
         // The add-pet button is rebuilt after the list so it sits below the last row, using the
         // position that AddPetItem advanced.
-        StartCoroutine(UpdateAddPetButtonObjPostion(0.3f));
+        StartCoroutine(UpdateAddPetButtonObjPosition(0.3f));
 
         if (petArry != null && petArry.Length > 0)
         {
@@ -717,7 +717,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             // current pet goes back to flag 1, seen but not in battle.
             Singleton<GameManager>.Instance.ClearPetBonus(0);
             PlayerDataManager.GetPlayerDataManager().ChangePetFlag(PlayerDataManager.GetPlayerDataManager().CurrentPet.Index, 1);
-            HidBattleLabelText();
+            HideBattleLabelText();
             SetPetButtonEnable(1);
             TargetableListManagerBase<PetMobManager>.Instance.DestoryPet();
         }
@@ -796,7 +796,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             SetLastSelectPetItem(button, petName);
             SetPetButtonEnable(0);
             TargetableListManagerBase<PetMobManager>.Instance.DestroyPetPreview();
-            Vector3 petVector3 = PetPostion;
+            Vector3 petVector3 = PetPosition;
             petVector3.x += 1;
 
             TargetableListManagerBase<PetMobManager>.Instance.ShowPetPreview(petData.Id, petData.Model, petVector3, PetQuaternion, PetParent, gameObject.transform);
@@ -824,7 +824,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         return null;
     }
 
-    IEnumerator UpdateAddPetButtonObjPostion(float sec)
+    IEnumerator UpdateAddPetButtonObjPosition(float sec)
     {
         if( addPetButtonObj != null ){
             // DestroyImmediate with true allows asset destruction. The short wait before

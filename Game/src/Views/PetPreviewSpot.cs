@@ -12,7 +12,7 @@ public class PetPreviewSpot : MonoBehaviour
     void Awake()
     {
         list.PetParent = transform;
-        list.PetPostion = Vector3.zero;
+        list.PetPosition = Vector3.zero;
         list.PetQuaternion = transform.rotation;
     }
 }
