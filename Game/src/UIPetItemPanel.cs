@@ -157,7 +157,7 @@ public class UIPetItemPanel : UIPetBasePanel
         var subWeapon = playerDataManager.PlayerStatus.GetEquip(ItemDBData.EquipType.SubWeapon);
         subWeaponType = (ItemDBData.ItemType)(subWeapon == null ? 0 : subWeapon.Type);
         // The sex idle starts first so something is playing before the first AnimationCheck call.
-        modelManager.PlayAnimation((int)sex);
+        modelManager.PlayAnimation(sex);
         AnimationCheck();
 		
     }
@@ -181,7 +181,7 @@ public class UIPetItemPanel : UIPetBasePanel
             popUpWindow = false;
             return true;
         }
-        else if (!Claer())
+        else if (!Clear())
         {
             return false;
         }
@@ -218,7 +218,7 @@ public class UIPetItemPanel : UIPetBasePanel
     #region リストボタン処理・アップデート
 
 
-    private bool Claer()
+    private bool Clear()
     {
         if (selectedEquipType == ItemDBData.EquipType.None)
         {
@@ -288,7 +288,7 @@ public class UIPetItemPanel : UIPetBasePanel
                 }
                 else
                 {
-                    modelManager.ChangeBodyModel(equipID, (short)equipItem.Ability, color1, color2, color3);
+                    modelManager.ChangeBodyModel(equipID, equipItem.Ability, color1, color2, color3);
                 }
                 break;
         }
@@ -417,18 +417,16 @@ public class UIPetItemPanel : UIPetBasePanel
         lastHome = Singleton<UIPetListManager>.Instance.lastHome;
         popUpWindow = true;
         PopWindowOpen();
-        string strName = selectPetItem.transform.name;
         // The option button's object name must be a numeric pet name id; int.Parse throws
         // otherwise.
-        int listId = int.Parse(strName);
+        int petId = int.Parse(selectPetItem.transform.name);
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Warring, SoundManager.SEType.System);
-        TextManagerDataSingle namelLabel = petNameTextManager.Get<TextManagerDataSingle>(listId);
+        TextManagerDataSingle petNameText = petNameTextManager.Get<TextManagerDataSingle>(petId);
         var Window = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
         List<string> textList = new List<string>();
         textList.Add(String.Format(systemTextManager.Get("PetPanelDeleteWindowMessage"), selectPetItem.GetOptionName));
-        PopUpMessageWindow popUpMessageWindow = new PopUpMessageWindow(systemTextManager.Get("PetPanelDeleteWindowLabel"), textList.ToArray(), 1.0f, mes => { }, systemTextManager.Get("PetPanelPopUpPetRecycleButton"));
-        Window.Initialize(popUpMessageWindow);
+        Window.Initialize(new PopUpMessageWindow(systemTextManager.Get("PetPanelDeleteWindowLabel"), textList.ToArray(), 1.0f, mes => { }, systemTextManager.Get("PetPanelPopUpPetRecycleButton")));
 
         int message = 0;
         yield return StartCoroutine(PopWindow(Window, true, mes => message = mes));
@@ -538,29 +536,29 @@ public class UIPetItemPanel : UIPetBasePanel
         // This waits while CheckPetRecycle returns true, that is, until the server reply arrives.
         yield return StartCoroutine(ConnectWait(() => Singleton<UIPetListManager>.Instance.CheckPetRecycle(), null));
 
-        var strList = string.Empty;
+        var resultMessage = string.Empty;
 
         //リサイクルウィンドウ表示
-        var rewardDatas = Singleton<UIPetListManager>.Instance.GetRewardData(selectPetItem.GetOptionId);
+        var rewards = Singleton<UIPetListManager>.Instance.GetRewardData(selectPetItem.GetOptionId);
         // A missing reward list is shown as the same error as a reported failure.
-        if (Singleton<UIPetListManager>.Instance.RecycleFailure || (rewardDatas == null))
+        if (Singleton<UIPetListManager>.Instance.RecycleFailure || (rewards == null))
         {
-            strList = systemTextManager.Get("EquipPanelAvatarRecycleErr");
+            resultMessage = systemTextManager.Get("EquipPanelAvatarRecycleErr");
         }
         else
         {
             //報酬の内容を生成して、画面に表示する
             var rewardStr = string.Empty;
-            for (int rewardCount = 0; rewardCount < rewardDatas.Length; rewardCount++)
+            for (int rewardCount = 0; rewardCount < rewards.Length; rewardCount++)
             {
-                rewardStr += getRewardName((RewardType)rewardDatas[rewardCount].Type, rewardDatas[rewardCount].Value, rewardDatas[rewardCount].Num);
+                rewardStr += getRewardName((RewardType)rewards[rewardCount].Type, rewards[rewardCount].Value, rewards[rewardCount].Num);
             }
 
-            strList = string.Format(systemTextManager.Get("EquipPanelAvatarRecycleSuccess"), namelLabel.GetText(), rewardStr);
+            resultMessage = string.Format(systemTextManager.Get("EquipPanelAvatarRecycleSuccess"), petNameText.GetText(), rewardStr);
         }
 
         Window = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
-        Window.Initialize(new PopUpMessageWindow(popMessage, strList, 1.0f));
+        Window.Initialize(new PopUpMessageWindow(popMessage, resultMessage, 1.0f));
         yield return StartCoroutine(PopWindow(Window, true, null));
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
