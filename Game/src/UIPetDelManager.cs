@@ -108,31 +108,29 @@ public class UIPetDelManager : UIEquipBasePanel
         PopWindowOpen();
 
         //選択しているアイテム名の表示
-        string isindex = selectPetItem.transform.name;
         // The button's GameObject name must be the numeric item id. Otherwise int.Parse throws.
-        int index = int.Parse(isindex);
+        int itemId = int.Parse(selectPetItem.transform.name);
         Singleton<SoundManager>.Instance.PlaySE(SEId.Warring, SoundManager.SEType.System);
-        ItemTextManagerData data = itemTextManager.Get<ItemTextManagerData>(index);
+        ItemTextManagerData itemText = itemTextManager.Get<ItemTextManagerData>(itemId);
         UIPopBaseWindow popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
 
         List<string> closeMessage = new List<string>();
         closeMessage.Add(string.Format(systemTextManager.Get("PetPanelDeleteWindowMessage"), selectPetItem.GetOptionName));
 
-        PopUpMessageWindow warinigMessageWindow = new PopUpMessageWindow(systemTextManager.Get("PetPanelDeleteWindowLabel"),
+        popUp.Initialize(new PopUpMessageWindow(systemTextManager.Get("PetPanelDeleteWindowLabel"),
         closeMessage.ToArray(),
         1f,
         mes => { },
-        systemTextManager.Get("ItemPanelDelete"));
+        systemTextManager.Get("ItemPanelDelete")));
 
-        popUp.Initialize(warinigMessageWindow);
-        int flg = 0;
+        int message = 0;
         // In each check below, a result of 2 means the user backed out.
-        yield return StartCoroutine(PopWindow(popUp, true, mes => flg = mes));
+        yield return StartCoroutine(PopWindow(popUp, true, mes => message = mes));
 
 
 
         //選択された場合は何もせずに終了する
-        if (flg == 2)
+        if (message == 2)
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
             PopWindowClose();
@@ -140,14 +138,14 @@ public class UIPetDelManager : UIEquipBasePanel
         }
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
-        string messaage = systemTextManager.Get("EquipPanelPopUpAvatarRecycleLabel");
+        string popMessage = systemTextManager.Get("EquipPanelPopUpAvatarRecycleLabel");
 
 
 
 
 
         popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
-        popUp.Initialize(new PopUpMessageWindow(messaage, systemTextManager.Get("PopUpWindowOK"),
+        popUp.Initialize(new PopUpMessageWindow(popMessage, systemTextManager.Get("PopUpWindowOK"),
             new PopUpMessageWindow.MessageData[] { new PopUpMessageWindow.MessageData(Vector2.zero, 1f, systemTextManager.Get("EquipPanelAvatarRecycleItemCheckText"), UIWidget.Pivot.Top) }));
 
 
@@ -163,8 +161,8 @@ public class UIPetDelManager : UIEquipBasePanel
         // The scroll height matches the label height so the whole checklist can be scrolled.
         scrollWindow.ScrollArea(Vector3.zero, new Vector2(0, scrollLabel.height));
 
-        flg = 0;
-        yield return StartCoroutine(PopWindow(popUp, false, mes => flg = mes));
+        message = 0;
+        yield return StartCoroutine(PopWindow(popUp, false, mes => message = mes));
 
         scrollWindowObject.transform.parent = this.transform.parent;
         scrollWindowObject.SetActive(false);
@@ -175,7 +173,7 @@ public class UIPetDelManager : UIEquipBasePanel
 
 
 
-        if (flg == 2)
+        if (message == 2)
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
             PopWindowClose();
@@ -187,10 +185,10 @@ public class UIPetDelManager : UIEquipBasePanel
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.Warring, SoundManager.SEType.System);
             popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
-            popUp.Initialize(new PopUpMessageWindow(messaage, systemTextManager.Get("EquipPanelRecycleGoldOverMessage"), 1f));
-            flg = 0;
-            yield return StartCoroutine(PopWindow(popUp, true, mes => flg = mes));
-            if (flg == 2)
+            popUp.Initialize(new PopUpMessageWindow(popMessage, systemTextManager.Get("EquipPanelRecycleGoldOverMessage"), 1f));
+            message = 0;
+            yield return StartCoroutine(PopWindow(popUp, true, mes => message = mes));
+            if (message == 2)
             {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
             }
@@ -200,18 +198,18 @@ public class UIPetDelManager : UIEquipBasePanel
 
         //リサイクルしますか？
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
-        flg = 0;
+        message = 0;
         popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
         // Waiting popup with a 4-second value. A result of 2 means it was cancelled, and a
         // cancellation notice is shown.
-        popUp.Initialize(new PopUpLoadingWaitWindow(messaage, systemTextManager.Get("EquipPanelAvatarRecycleWaitText"), 4f));
-        yield return StartCoroutine(WaitPopWindow(popUp, mes => flg = mes));
+        popUp.Initialize(new PopUpLoadingWaitWindow(popMessage, systemTextManager.Get("EquipPanelAvatarRecycleWaitText"), 4f));
+        yield return StartCoroutine(WaitPopWindow(popUp, mes => message = mes));
 
-        if (flg == 2)
+        if (message == 2)
         {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
             popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
-            popUp.Initialize(new PopUpMessageWindow(messaage, systemTextManager.Get("EquipPanelAvatarRecycleCancel"), 1f));
+            popUp.Initialize(new PopUpMessageWindow(popMessage, systemTextManager.Get("EquipPanelAvatarRecycleCancel"), 1f));
             yield return StartCoroutine(PopWindow(popUp, true, null));
 
             Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
@@ -233,24 +231,24 @@ public class UIPetDelManager : UIEquipBasePanel
         yield return StartCoroutine(ConnectWait(() => Singleton<OrbManager>.Instance.CheckConnectFlag(OrbManager.ConnectFlag.Recycle), null));
 
         string returnMessage = string.Empty;
-        RewardData[] data2 = Singleton<UIPetListManager>.Instance.GetRewardData(selectPetItem.GetOptionId);
+        RewardData[] rewards = Singleton<UIPetListManager>.Instance.GetRewardData(selectPetItem.GetOptionId);
 
-        if (Singleton<OrbManager>.Instance.ConnectErrCheck(OrbManager.ConnectFlag.Recycle) != 0 || data2 == null)
+        if (Singleton<OrbManager>.Instance.ConnectErrCheck(OrbManager.ConnectFlag.Recycle) != 0 || rewards == null)
         {
             returnMessage = systemTextManager.Get("EquipPanelAvatarRecycleErr");
         }
         else
         {
-            string item = string.Empty;
-            for (int i = 0; i < data2.Length; i++)
+            string rewardStr = string.Empty;
+            for (int i = 0; i < rewards.Length; i++)
             {
-                item += getRewardName((RewardType)data2[i].Type, data2[i].Value, data2[i].Num);
+                rewardStr += getRewardName((RewardType)rewards[i].Type, rewards[i].Value, rewards[i].Num);
             }
-            returnMessage = string.Format(systemTextManager.Get("EquipPanelAvatarRecycleSuccess"), data.GetName(), item);
+            returnMessage = string.Format(systemTextManager.Get("EquipPanelAvatarRecycleSuccess"), itemText.GetName(), rewardStr);
         }
 
         popUp = UIPopBaseWindow.CreatePopUpWindow(transform.parent);
-        popUp.Initialize(new PopUpMessageWindow(messaage, returnMessage, 1f));
+        popUp.Initialize(new PopUpMessageWindow(popMessage, returnMessage, 1f));
         yield return StartCoroutine(PopWindow(popUp, true, null));
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
