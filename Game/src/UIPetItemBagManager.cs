@@ -510,7 +510,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// Start処理.
     /// </summary>
     void Start() {
-        bbr = Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System) as SystemTextManager;
+        systemTextManager = Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System) as SystemTextManager;
         Singleton<UIMainManager>.Instance.SetRightTopButtonType(UITopButtonBase.ActionSystemType.Close);
         Singleton<UIMainManager>.Instance.SetLeftTopButtonType(UITopButtonBase.ActionSystemType.Retrun);
         Singleton<UIMainManager>.Instance.ElicitMainUI(UIMainManager.UIElicitFlag.InputFadeOut, 5);
@@ -522,7 +522,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         m_UIPetItemListManager = input.GetComponent<UIPetItemListManager>();
         m_UIPetItemListManager.Initialize(this);
         m_UIPetItemListManager.Close = true;
-        m_UIPetItemListManager.TopLabel(bbr.Get("ItemPanelSelect"));
+        m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
 
         IsTakeOut = false;
 
@@ -533,7 +533,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         OnChangePet(-1);
         OnPutInOutChange();
         ChangeButtonCommand(UIPetItemBagManager.CommandPanelType.BasePanel);
-        putInOutLable.text = bbr.Get("WarehouseSelectedPutIn");
+        putInOutLable.text = systemTextManager.Get("WarehouseSelectedPutIn");
         //====== 寄存機能で追加 ======
     }
 
@@ -670,7 +670,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             bagItemList = m_PlayerDataManager.ItemManager.GetBagItemList(m_CurrentBagId);
         }
 
-        m_UIPetItemListManager.SetBagName(string.Format(bbr.Get("ItemPanelBagLabel"), (char)('A' + m_CurrentBagId)));
+        m_UIPetItemListManager.SetBagName(string.Format(systemTextManager.Get("ItemPanelBagLabel"), (char)('A' + m_CurrentBagId)));
         int addCapacity = capacity;
         // Once this bag is full to BagSize, the new-slot button belongs to a later bag, so it is
         // dropped here.
@@ -745,7 +745,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             }
             bagItemList = m_PlayerDataManager.ItemManager.GetBagItemList(m_CurrentBagId);
         }
-        m_UIPetItemListManager.SetBagName(string.Format(bbr.Get("ItemPanelBagLabel"), (char)('A' + m_CurrentBagId)));
+        m_UIPetItemListManager.SetBagName(string.Format(systemTextManager.Get("ItemPanelBagLabel"), (char)('A' + m_CurrentBagId)));
         m_UIPetItemListManager.SetBagListPanelColor(new Color32(
             UIIruna2SpriteColor.PanelColor.r,
             UIIruna2SpriteColor.PanelColor.g,
@@ -908,8 +908,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         IsTakeOut = !IsTakeOut;
         string petItemString = string.Empty;
         if( IsTakeOut ) {
-            petItemString = bbr.Get("WarehouseSelectedPutIn");
-            moveButtonLabel.text = bbr.Get("WarehouseSelectedPickUp");
+            petItemString = systemTextManager.Get("WarehouseSelectedPutIn");
+            moveButtonLabel.text = systemTextManager.Get("WarehouseSelectedPickUp");
             
             //施設中に呼び出しても問題がないように 
             m_UIPetItemListManager.ButtonActiveLimit(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Storage);
@@ -922,8 +922,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
                 64 / 255.0f,
                 0.0f, 0.5f));
         } else {
-            petItemString = bbr.Get("WarehouseSelectedPickUp");
-            moveButtonLabel.text = bbr.Get("WarehouseSelectedPutIn");
+            petItemString = systemTextManager.Get("WarehouseSelectedPickUp");
+            moveButtonLabel.text = systemTextManager.Get("WarehouseSelectedPutIn");
             ItemList(false, false);
             m_UIPetItemListManager.SetBagListPanelColor(new Color32(
             UIIruna2SpriteColor.PanelColor.r,
@@ -956,12 +956,12 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
         if ( IsTakeOut ) {
             DebugLog.Log("OnMovePutInOutAction:提領");
-            titleMessage = bbr.Get("ItemPanelPopUpPickUpLabel");
-            contentsMessage = string.Format(bbr.Get("ItemPanelPopUpPickUpText"), data.GetName());
+            titleMessage = systemTextManager.Get("ItemPanelPopUpPickUpLabel");
+            contentsMessage = string.Format(systemTextManager.Get("ItemPanelPopUpPickUpText"), data.GetName());
         } else {
             DebugLog.Log("OnMovePutInOutAction:寄存");
-            titleMessage = bbr.Get("ItemPanelPopUpPutInLabel");
-            contentsMessage = string.Format(bbr.Get("PetPanelPopUpPutInText"), data.GetName());
+            titleMessage = systemTextManager.Get("ItemPanelPopUpPutInLabel");
+            contentsMessage = string.Format(systemTextManager.Get("PetPanelPopUpPutInText"), data.GetName());
         }
 
         BagPanelAnchor.TweenPosition(Vector3.zero, 0.05f);
@@ -979,7 +979,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         Singleton<SoundManager>.Instance.PlaySE(SEId.Warring, SoundManager.SEType.System);
         popUpWindowInactiveTimer.Clear();
         popUpWindow.gameObject.SetActive(true);
-        popUpWindow.Initialize(new PopUpItemWindow(titleMessage, contentsMessage, string.Empty, bbr.Get("PopUpWindowOK")));
+        popUpWindow.Initialize(new PopUpItemWindow(titleMessage, contentsMessage, string.Empty, systemTextManager.Get("PopUpWindowOK")));
         
         StartCoroutine(PopUpWindow(CallBackMoveItem));
     }
@@ -999,7 +999,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
         popUpWindowInactiveTimer.Clear();
         popUpWindow.gameObject.SetActive(true);
-        popUpWindow.Initialize(new PopUpItemWindow(titleMessage, contentsMessage, string.Empty, bbr.Get("PopUpWindowOK")));
+        popUpWindow.Initialize(new PopUpItemWindow(titleMessage, contentsMessage, string.Empty, systemTextManager.Get("PopUpWindowOK")));
         StartCoroutine(PopUpWindow(()=> { return; }));
     }
 
@@ -1024,7 +1024,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         if (m_ActiveButton.ItemData != null) {
             m_UIPetItemListManager.SelectItem(m_ActiveButton.ItemData);
         } else {
-            m_UIPetItemListManager.TopLabel(bbr.Get("ItemPanelSelect"));
+            m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
         }
 
         BagPanelAnchor.TweenPosition(Vector3.zero, 0.05f);
@@ -1208,10 +1208,10 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         }
         // The lock label offers the opposite of the pressed item's current lock state.
         if (!select.IsLock) {
-            lockButtonLabel.text = bbr.Get("ItemPanelLock");
+            lockButtonLabel.text = systemTextManager.Get("ItemPanelLock");
             lockButtonIcon.spriteName = "sys_10";
         } else {
-            lockButtonLabel.text = bbr.Get("ItemPanelUnLock");
+            lockButtonLabel.text = systemTextManager.Get("ItemPanelUnLock");
             lockButtonIcon.spriteName = "sys_09";
         }
 
@@ -1223,7 +1223,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             m_UIPetItemListManager.Close = true;
             m_UIPetItemListManager.Check = false;
             m_UIPetItemListManager.Full = false;
-            m_UIPetItemListManager.TopLabel(bbr.Get("ItemPanelSelect"));
+            m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
         }
     }
 
@@ -1297,7 +1297,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// </summary>
     /// <param name="add">追加するページ　基本は1本.</param>
     void BagChange(int add) {
-        m_UIPetItemListManager.TopLabel(bbr.Get("ItemPanelSelect"));
+        m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
         // Up to five steps in the given direction, wrapping through bags A to E, until ItemList
         // accepts a bag. The +5 keeps the modulo non-negative when going left.
         for (int loop = 0; loop < 5; loop++) {
@@ -1363,7 +1363,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             Singleton<SoundManager>.Instance.PlaySE(SEId.Error, SoundManager.SEType.System);
             popUpWindowInactiveTimer.Clear();
             popUpWindow.gameObject.SetActive(true);
-            popUpWindow.Initialize(new PopUpMessageWindow(bbr.Get("ItemPanelPopUpEquipLabel"), bbr.Get("ItemPanelBattleChangeErrLabel"), 1.2f));
+            popUpWindow.Initialize(new PopUpMessageWindow(systemTextManager.Get("ItemPanelPopUpEquipLabel"), systemTextManager.Get("ItemPanelBattleChangeErrLabel"), 1.2f));
             
             StartCoroutine(PopUpWindow(null));
             return;
@@ -1465,7 +1465,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // Reset before the popup. If the box never reports a value, CallBackSortItem finds 0 and
         // does nothing.
         sortBitFlag = 0;
-        PopUpBitCheckBoxWindow popUpWindowData = new PopUpBitCheckBoxWindow(bbr.Get("ItemPanelPopUpSortLabel"), bbr.Get("ItemPanelPopUpSortText"), bitFlag, OnGetBitFlag, sortLabel, sortLabelPosition, sortCheckBox);
+        PopUpBitCheckBoxWindow popUpWindowData = new PopUpBitCheckBoxWindow(systemTextManager.Get("ItemPanelPopUpSortLabel"), systemTextManager.Get("ItemPanelPopUpSortText"), bitFlag, OnGetBitFlag, sortLabel, sortLabelPosition, sortCheckBox);
         popUpWindow.Initialize(popUpWindowData);
 
         popUpWindowData.AddTitlePanel(sortIconObject, new Vector3(-110.0f, -30.0f), 0.8f);
@@ -1536,13 +1536,13 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // The equip check applies only to own bags. Indefeasible items and locked items always
         // block deletion.
         if ( m_PlayerDataManager.ItemManager.CheckEquipItem(m_ActiveButton.ItemData.Uuid) && !IsTakeOut ) {
-            errorMessage = bbr.Get("ItemPanelPopUpDeleteEquipMessage");
+            errorMessage = systemTextManager.Get("ItemPanelPopUpDeleteEquipMessage");
             deleteError = true;
         } else if (m_ActiveButton.ItemData.IsIndefeasible) {
-            errorMessage = string.Format(bbr.Get("ItemPanelPopUpDeleteIndefeasibleMessage"), data.GetName());
+            errorMessage = string.Format(systemTextManager.Get("ItemPanelPopUpDeleteIndefeasibleMessage"), data.GetName());
             deleteError = true;
         } else if (m_ActiveButton.IsLock) {
-            errorMessage = string.Format(bbr.Get("ItemPanelPopUpDeleteLockMessage"), data.GetName());
+            errorMessage = string.Format(systemTextManager.Get("ItemPanelPopUpDeleteLockMessage"), data.GetName());
             deleteError = true;
         }
 
@@ -1551,7 +1551,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             popUpWindowInactiveTimer.Clear();
 
             popUpWindow.gameObject.SetActive(true);
-            popUpWindow.Initialize(new PopUpMessageWindow(bbr.Get("ItemPanelPopUpDeleteLabel"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -160.0f), 1.0f, errorMessage, UIWidget.Pivot.Center)));
+            popUpWindow.Initialize(new PopUpMessageWindow(systemTextManager.Get("ItemPanelPopUpDeleteLabel"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -160.0f), 1.0f, errorMessage, UIWidget.Pivot.Center)));
             
             StartCoroutine(PopUpWindow(null));
             return;
@@ -1645,15 +1645,15 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             string errorMessage = string.Empty;
             bool deleteError = false;
             if ( m_PlayerDataManager.ItemManager.CheckEquipItem(itemData.Uuid) && !IsTakeOut) {
-                errorMessage = bbr.Get("ItemPanelPopUpDeleteEquipMessage");
+                errorMessage = systemTextManager.Get("ItemPanelPopUpDeleteEquipMessage");
                 deleteError = true;
             } else if (itemData.IsIndefeasible) {
                 ItemTextManagerData data = itemTextManager.Get<ItemTextManagerData>(itemData.Id);
-                errorMessage = string.Format(bbr.Get("ItemPanelPopUpDeleteIndefeasibleMessage"), data.GetName());
+                errorMessage = string.Format(systemTextManager.Get("ItemPanelPopUpDeleteIndefeasibleMessage"), data.GetName());
                 deleteError = true;
             } else if (itemData.IsLock) {
                 ItemTextManagerData data = itemTextManager.Get<ItemTextManagerData>(itemData.Id);
-                errorMessage = string.Format(bbr.Get("ItemPanelPopUpDeleteLockMessage"), data.GetName());
+                errorMessage = string.Format(systemTextManager.Get("ItemPanelPopUpDeleteLockMessage"), data.GetName());
                 deleteError = true;
             }
 
@@ -1661,7 +1661,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.Error, SoundManager.SEType.System);
                 popUpWindowInactiveTimer.Clear();
                 popUpWindow.gameObject.SetActive(true);
-                popUpWindow.Initialize(new PopUpMessageWindow(bbr.Get("ItemPanelPopUpDeleteLabel"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -160.0f), 1.0f, errorMessage, UIWidget.Pivot.Center)));
+                popUpWindow.Initialize(new PopUpMessageWindow(systemTextManager.Get("ItemPanelPopUpDeleteLabel"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -160.0f), 1.0f, errorMessage, UIWidget.Pivot.Center)));
                 
                 StartCoroutine(PopUpWindow(null));
                 return;
@@ -1748,11 +1748,11 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         string title = string.Empty;
         string message = string.Empty;
         if (!m_ActiveButton.IsLock) {
-            title = bbr.Get("ItemPanelPopUpLockLabel");
-            message = bbr.Get("ItemPanelPopUpLockMessage");
+            title = systemTextManager.Get("ItemPanelPopUpLockLabel");
+            message = systemTextManager.Get("ItemPanelPopUpLockMessage");
         } else {
-            title = bbr.Get("ItemPanelPopUpUnLockLabel");
-            message = bbr.Get("ItemPanelPopUpUnLockMessage");
+            title = systemTextManager.Get("ItemPanelPopUpUnLockLabel");
+            message = systemTextManager.Get("ItemPanelPopUpUnLockMessage");
         }
         ItemTextManagerData data;
         data = itemTextManager.Get<ItemTextManagerData>(m_ActiveButton.ItemData.Id);
@@ -1805,7 +1805,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     IEnumerator BuyNewSlot() {
         popUpWindowInactiveTimer.Clear();
         popUpWindow.gameObject.SetActive(true);
-        PopUpMessageWindow popUpWindowData = new PopUpMessageWindow(bbr.Get("BuyNewItemSlot"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -100.0f), 1.2f, bbr.Get("BagPanelAddSlotMaxSelectText"), UIWidget.Pivot.Top));
+        PopUpMessageWindow popUpWindowData = new PopUpMessageWindow(systemTextManager.Get("BuyNewItemSlot"), new PopUpMessageWindow.MessageData(new Vector2(0.0f, -100.0f), 1.2f, systemTextManager.Get("BagPanelAddSlotMaxSelectText"), UIWidget.Pivot.Top));
         popUpWindow.Initialize(popUpWindowData);
 
         popUpWindowData.AddMainPanel(buyNewSlotOrbButton, new Vector3(0.0f, -200.0f), 1.0f);
@@ -1835,7 +1835,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
 
-        string titleMessage = bbr.Get("BuyNewItemSlot");
+        string titleMessage = systemTextManager.Get("BuyNewItemSlot");
         string buttonMessage = string.Empty;
         string bodyMessage = string.Empty;
         bool pushCheck = false;
@@ -1855,18 +1855,18 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // A price of -1 means no more slots can be bought, so the confirm button is disabled
         // because pushCheck stays false.
         if( servicePrice == -1 ) {
-            bodyMessage = bbr.Get("BagPanelAddSlotMaxText");
-            buttonMessage = bbr.Get("BagPanelAddSlotWindowButtonErr");
+            bodyMessage = systemTextManager.Get("BagPanelAddSlotMaxText");
+            buttonMessage = systemTextManager.Get("BagPanelAddSlotWindowButtonErr");
         } else {
             // When orbs are short, confirming opens the orb purchase screen instead of buying.
             buyOrb = servicePrice > orbManager.OrbNum;
             pushCheck = true;
             if ( buyOrb ) {
-                buttonMessage = bbr.Get("MapPanelRestItemAddBuyOrbNum");
+                buttonMessage = systemTextManager.Get("MapPanelRestItemAddBuyOrbNum");
             } else {
-                buttonMessage = string.Format(bbr.Get("StatusPanelRestItemNum"), bbr.Get("Coin"), servicePrice);
+                buttonMessage = string.Format(systemTextManager.Get("StatusPanelRestItemNum"), systemTextManager.Get("Coin"), servicePrice);
             }
-            bodyMessage = string.Format(bbr.Get("BuyNewItemBagSlotText"), servicePrice, orbManager.OrbNum);
+            bodyMessage = string.Format(systemTextManager.Get("BuyNewItemBagSlotText"), servicePrice, orbManager.OrbNum);
         }
 
         popUpWindowInactiveTimer.Clear();
@@ -1897,7 +1897,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         cancelCheck = true;
         popUpWindowInactiveTimer.Clear();
         popUpWindow.gameObject.SetActive(true);
-        popUpWindow.Initialize(new PopUpLoadingWaitWindow(titleMessage, bbr.Get("StatusPanelConnectionWait"), 4.0f));
+        popUpWindow.Initialize(new PopUpLoadingWaitWindow(titleMessage, systemTextManager.Get("StatusPanelConnectionWait"), 4.0f));
         popUpWindow.Open();
 
         int popMessage = popUpWindow.MessageCheck();
@@ -1916,7 +1916,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
             popUpWindowInactiveTimer.Clear();
             popUpWindow.gameObject.SetActive(true);
-            popUpWindow.Initialize(new PopUpMessageWindow(titleMessage, bbr.Get("StatusPanelConnectionCancel"), 1.2f));
+            popUpWindow.Initialize(new PopUpMessageWindow(titleMessage, systemTextManager.Get("StatusPanelConnectionCancel"), 1.2f));
 
             StartCoroutine(PopUpWindow(()=> {
                 Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
@@ -1937,16 +1937,16 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         string textMessage = string.Empty;
         // スロット開放試みる
         if( !orbManager.ServiceBuyItemBagSlot(servicePrice)) {
-            textMessage = bbr.Get("BuyNewItemSlotTextErr");
+            textMessage = systemTextManager.Get("BuyNewItemSlotTextErr");
         } else {
             // 購入ルートに入る場合
             yield return StartCoroutine(ConnectWait(() => {
                 return Singleton<OrbManager>.Instance.CheckConnectFlag(OrbManager.ConnectFlag.ServicePriceBuy);
             }));
             if( Singleton<OrbManager>.Instance.ConnectErrCheck(OrbManager.ConnectFlag.ServicePriceBuy) != 0) {
-                textMessage = bbr.Get("BuyNewItemSlotTextErr");
+                textMessage = systemTextManager.Get("BuyNewItemSlotTextErr");
             } else {
-                textMessage = bbr.Get("BuyNewItemSlotText");
+                textMessage = systemTextManager.Get("BuyNewItemSlotText");
             }
         }
         popUpWindowInactiveTimer.Clear();
@@ -1975,7 +1975,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             button.DeSelect();
         }
         m_ActiveButtonList.Clear();
-        m_UIPetItemListManager.TopLabel(bbr.Get("ItemPanelSelect"));
+        m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
     }
     
     /// <summary>
