@@ -515,11 +515,11 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         Singleton<UIMainManager>.Instance.SetLeftTopButtonType(UITopButtonBase.ActionSystemType.Retrun);
         Singleton<UIMainManager>.Instance.ElicitMainUI(UIMainManager.UIElicitFlag.InputFadeOut, 5);
         Singleton<UIMainManager>.Instance.PlayerStatsClose( true );
-        GameObject input = Instantiate(Resources.Load("UI/Menu/Item/UIItemPetList")) as GameObject;
-        input.transform.parent = transform;
-        input.transform.localScale = Vector3.one;
+        GameObject itemList = Instantiate(Resources.Load("UI/Menu/Item/UIItemPetList")) as GameObject;
+        itemList.transform.parent = transform;
+        itemList.transform.localScale = Vector3.one;
         m_PlayerDataManager = PlayerDataManager.GetPlayerDataManager();
-        m_UIPetItemListManager = input.GetComponent<UIPetItemListManager>();
+        m_UIPetItemListManager = itemList.GetComponent<UIPetItemListManager>();
         m_UIPetItemListManager.Initialize(this);
         m_UIPetItemListManager.Close = true;
         m_UIPetItemListManager.TopLabel(systemTextManager.Get("ItemPanelSelect"));
@@ -1011,10 +1011,10 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             return;
         }
         
-        ItemData tempItemData = m_ActiveButton.ItemData;
+        ItemData itemToMove = m_ActiveButton.ItemData;
 
         // When taking out, the button is refreshed from the player's own item lookup before the
-        // request is sent. tempItemData keeps the item to send.
+        // request is sent. itemToMove keeps the item to send.
         if (IsTakeOut) {
             m_ActiveButton.ItemUpdateCheck(m_PlayerDataManager.ItemManager.GetItemDataFromUuid(
                 m_ActiveButton.ItemData.Uuid));
@@ -1036,9 +1036,9 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // only its Uuid, to the selected pet.
         if (IsTakeOut) {
             Singleton<GameManager>.Instance.PetStorageTake(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index,
-                (byte)m_CurrentBagId, StorageManager.CreatePetStorageData(tempItemData));
+                (byte)m_CurrentBagId, StorageManager.CreatePetStorageData(itemToMove));
         } else {
-            Singleton<GameManager>.Instance.PetStoragePut(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, tempItemData.Uuid);
+            Singleton<GameManager>.Instance.PetStoragePut(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, itemToMove.Uuid);
         }
     }
 
@@ -1052,15 +1052,15 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// <summary>
     /// 操作ボタン一覧を閉じる.
     /// </summary>
-    void CloseButtonListEx(bool cloasSort) {
+    void CloseButtonListEx(bool closeSort) {
         MoveButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
         EquipButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
-        SortButtonAnchor.TweenPosition(cloasSort ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
+        SortButtonAnchor.TweenPosition(closeSort ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
         DeleteButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
         BagButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
         ChangeButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
         LockButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
-        SelectButtonAnchor.TweenPosition(cloasSort ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
+        SelectButtonAnchor.TweenPosition(closeSort ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
     }
 
     /// <summary>
@@ -1084,14 +1084,14 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // out, that is the player's bags; when putting in, it is the pet box, where CapacityNum
         // equals ItemNum.
         if (commandPanelPage == CommandPanelType.BasePanel && !m_IsMultiSelect) {
-            bool moveButtonActive = false;
+            bool destinationFull = false;
             if ( IsTakeOut ) {
-                moveButtonActive = m_PlayerDataManager.ItemManager.BagRestCount <= 0;
+                destinationFull = m_PlayerDataManager.ItemManager.BagRestCount <= 0;
             } else {
-                 moveButtonActive = m_CurrentPetStorageBoxData.CapacityNum == m_CurrentPetStorageBoxData.ItemNum;
+                 destinationFull = m_CurrentPetStorageBoxData.CapacityNum == m_CurrentPetStorageBoxData.ItemNum;
             }
 
-            MoveButtonAnchor.TweenPosition(moveButtonActive ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
+            MoveButtonAnchor.TweenPosition(destinationFull ? Vector3.zero : Vector3.right * 1000.0f, 0.05f);
         } else {
             MoveButtonAnchor.TweenPosition(Vector3.zero, 0.05f);
         }
@@ -1569,7 +1569,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// アイテム一個分削除コールバック.
     /// </summary>
     void CallBackDeleteItem() {
-        ItemData tempItemData = null;
+        ItemData itemData = null;
         ItemManager.ItemConnectFlag connectFlag = ItemManager.ItemConnectFlag.Non;
 
         if (m_ActiveButton == null || m_ActiveButton.ItemData == null) {
@@ -1577,7 +1577,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         }
 
         //削除後でも帰るように
-        tempItemData = m_PlayerDataManager.ItemManager.GetItemDataFromUuid(m_ActiveButton.ItemData.Uuid);
+        itemData = m_PlayerDataManager.ItemManager.GetItemDataFromUuid(m_ActiveButton.ItemData.Uuid);
 
         if( IsTakeOut ) {
             if( !m_PlayerDataManager.DiscardPetStorageItem(
@@ -1600,8 +1600,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
 		// The button is refreshed from the player's own item lookup after the discard request. An
 		// item that is gone leaves an empty button.
-		tempItemData = m_PlayerDataManager.ItemManager.GetItemDataFromUuid(m_ActiveButton.ItemData.Uuid);
-		m_ActiveButton.ItemUpdateCheck( tempItemData );
+		itemData = m_PlayerDataManager.ItemManager.GetItemDataFromUuid(m_ActiveButton.ItemData.Uuid);
+		m_ActiveButton.ItemUpdateCheck( itemData );
 		
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
 
@@ -1770,14 +1770,14 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
             return;
         }
 
-        ItemData temp = m_ActiveButton.ItemData;
+        ItemData itemData = m_ActiveButton.ItemData;
         // The lock flag is flipped on the local ItemData before sending, and its UserFlag goes
         // with the request.
-        temp.SetItemLock(!m_ActiveButton.IsLock);
+        itemData.SetItemLock(!m_ActiveButton.IsLock);
 
-        byte stateFlags = temp.UserFlag;
+        byte stateFlags = itemData.UserFlag;
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
-        Singleton<GameManager>.Instance.PetStorageItemFlagChange(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, StorageManager.CreatePetStorageData(temp), stateFlags);
+        Singleton<GameManager>.Instance.PetStorageItemFlagChange(m_PlayerDataManager.GetPetDataByIndex(m_SelectPetListIndex).Index, StorageManager.CreatePetStorageData(itemData), stateFlags);
 
         //ユーザー状態変更を待っています
         StartCoroutine(ConnectWait(() => {
