@@ -563,8 +563,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     ItemManager.ItemConnectFlag petItemConnectFlag;
 
     bool PetCheckConnect() {
-        bool connect = m_PlayerDataManager.ItemManager.CheckConnectFlag(petItemConnectFlag);
-        return connect;
+        return m_PlayerDataManager.ItemManager.CheckConnectFlag(petItemConnectFlag);
     }
     
     /// <summary>
@@ -656,8 +655,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         }
 
         // A single bag page shows at most 20 buttons, whatever capacity remains beyond this bag.
-        if( capacity >= 20 ) {
-            capacity = 20;
+        if( capacity >= ItemManager.BagSize ) {
+            capacity = ItemManager.BagSize;
         }
 
         m_UIPetItemListManager.ButtonActiveLimit(capacity);
@@ -1713,12 +1712,9 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
 
         connectFlag = ItemManager.ItemConnectFlag.DiscardItem;
 
-        ItemData tempItemData = null;
-        
         PetStorageItemData[] connectData = new PetStorageItemData[m_ActiveButtonList.Count];
         foreach (UIItemPanelButton button in m_ActiveButtonList) {
-			tempItemData = m_PlayerDataManager.ItemManager.GetItemDataFromUuid(button.ItemData.Uuid);
-            button.ItemUpdateCheck( tempItemData );
+            button.ItemUpdateCheck( m_PlayerDataManager.ItemManager.GetItemDataFromUuid(button.ItemData.Uuid) );
         }
         
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
@@ -1732,7 +1728,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// 操作コマンド変更のコールバック.
     /// </summary>
     void OnChangeCommand() {
-        ChangeButtonCommand((UIPetItemBagManager.CommandPanelType)(commandPanelPage + 1));
+        ChangeButtonCommand(commandPanelPage + 1);
     }
 
     /// <summary>
