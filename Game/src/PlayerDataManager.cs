@@ -171,7 +171,7 @@ public class PlayerDataManager : MonoBehaviour
         if (operation == ItemOperationCode.ItemBagSort)
             ItemManager.ClearConnectFlag(ItemManager.ItemConnectFlag.ItemBagSort);
         else if (operation == ItemOperationCode.DiscardItem && UIPetItemBagManager.Instance != null)
-            UIPetItemBagManager.Instance.DelSucessResponse();
+            UIPetItemBagManager.Instance.DelSuccessResponse();
         else if (operation == ItemOperationCode.DiscardItem)
             ItemManager.ClearConnectFlag(ItemManager.ItemConnectFlag.DiscardItem);
     }

@@ -146,7 +146,7 @@ public class StorageManager : Singleton<StorageManager>
                 panel.OnLockResponse();
                 break;
             case StorageOperationCode.Discard:
-                panel.DelSucessResponse();
+                panel.DelSuccessResponse();
                 break;
         }
     }

@@ -1613,7 +1613,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     /// The list is rebuilt for the side on screen, and then the discard flag is cleared for the
     /// next request.
     /// </summary>
-    public void DelSucessResponse() {
+    public void DelSuccessResponse() {
         OnCallBackPutInOutChange();
 
         m_PlayerDataManager.ItemManager.ClearConnectFlag(ItemManager.ItemConnectFlag.DiscardItem);
