@@ -169,17 +169,17 @@ public class UIPetItemListManager : MonoBehaviour
 		scrollView = scrollCamera.GetComponent<UIIruna2Viewport>();
 	}
 	
-	public void ItemPanelVacancyButton(int num)
+	public void ItemPanelVacancyButton(int visibleSlots)
 	{
 		if (buttonListS == null)
 		{
 			ItemListButtonCreate();
 		}
-		// Slots with index below num are shown and emptied; the rest are hidden.
+		// Slots with index below visibleSlots are shown and emptied; the rest are hidden.
 		for(int a = 0; a < itemPanelNum; a++)
 		{
 			buttonListS[a].Clear();
-			buttonListS[a].gameObject.SetActive(num > a);
+			buttonListS[a].gameObject.SetActive(visibleSlots > a);
 			buttonListS[a].SetEnable(true);
 		}
 	}
@@ -270,7 +270,7 @@ public class UIPetItemListManager : MonoBehaviour
 		Transform parent = baseButton.transform.parent;
 		for (int a = 0; a < itemPanelNum; a++)
 		{
-			GameObject button = Instantiate(baseButton) as GameObject;
+			GameObject button = Instantiate(baseButton);
 			button.transform.parent = parent;
 			button.transform.localScale = Vector3.one;
 			// Four columns spaced 122 units apart: slot 5 sits at (122, -122).
@@ -287,10 +287,10 @@ public class UIPetItemListManager : MonoBehaviour
 		return buttonListS;
 	}
 	
-	public void ItemPanelButtonEquipCheck(int locationId, bool flag)
+	public void ItemPanelButtonEquipCheck(int locationId, bool equipped)
 	{
 		locationId = locationId % itemPanelNum;
-		buttonListS[locationId].EquipCheck(flag);
+		buttonListS[locationId].EquipCheck(equipped);
 	}
 	
 	//アイテムのパネルを個数制限するメソッド
@@ -373,13 +373,13 @@ public class UIPetItemListManager : MonoBehaviour
 		// Panel height by state: 0 for Non, Close and Check; 200 for Open; 450 for FullOpen.
 		int target = panelState < PropertyPanelState.Open ? 0 : panelState == PropertyPanelState.Open ? 200 : 450;
 		// When closed, the expand button slides 800 units to the left.
-		int button = panelState != PropertyPanelState.Close ? 0 : 800;
+		int buttonOffset = panelState != PropertyPanelState.Close ? 0 : 800;
 
 		// 配列内の値にはリスト上端までの距離を示す。
 		int[] itemPanelPositionYs = {0, 0, 45, 245, 495};
 
 		TweenPosition.Begin(propertyPanelTop, 0.1f, Vector3.up * itemPanelPositionYs[(int)panelState]);
-		TweenPosition.Begin(propertyPanelButton, 0.1f, new Vector3(-button, 0, 0));
+		TweenPosition.Begin(propertyPanelButton, 0.1f, new Vector3(-buttonOffset, 0, 0));
 		TweenScale.Begin(propertyPanelBackground, 0.1f, new Vector3(1, target, 0));
 		
 		propertyPanelButtonIcon.spriteName = panelState == PropertyPanelState.FullOpen ? "scrol_bar3_minus" : "scrol_bar3_plas";
@@ -397,19 +397,19 @@ public class UIPetItemListManager : MonoBehaviour
 
 		// The scroll area is the larger of the content height and the panel height, so short
 		// content still fills the view.
-		int pos = 0;
+		int scrollAreaHeight = 0;
 		if (scrollHeight > target)
 		{
-			pos = (int)scrollHeight;
+			scrollAreaHeight = (int)scrollHeight;
 		}
 		else
 		{
-			pos = target;
+			scrollAreaHeight = target;
 		}
 
 		if (scrollView != null)
 		{
-			scrollView.ScrollArea(Vector3.zero, new Vector2(0, pos));
+			scrollView.ScrollArea(Vector3.zero, new Vector2(0, scrollAreaHeight));
 		}
 
 		scrollTopBar.localPosition = Vector3.up * 10;
