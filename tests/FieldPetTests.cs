@@ -60,10 +60,10 @@ public class FieldPetTests
         GameHost host = FoundationTests.Start();
         Transform player = PlayerDataManager.FindPlayer().transform;
         StepUntil(host, "Pet_50010");
-        Pets.DestoryPet();
+        Pets.DestroyPet();
         // A pet dismissed while its model loads is not placed when the load ends.
         Pets.ShowPet(new PetData { Id = 50020, Model = 12 });
-        Pets.DestoryPet();
+        Pets.DestroyPet();
         Pets.ShowPet(new PetData { Id = 50800, Model = 11 });
         GameObject pet = StepUntil(host, "Pet_50800");
         Assert.NotNull(pet);
@@ -93,7 +93,7 @@ public class FieldPetTests
         host.Run("step");
         Assert.Equal(LayerMask.NameToLayer("ClippingLayer"), pet.layer);
 
-        Pets.DestoryPet();
+        Pets.DestroyPet();
         host.Run("step");
         Assert.Null(GameHost.Find("Pet_50800"));
         Assert.Equal(0, Pets.CurrentPetId);

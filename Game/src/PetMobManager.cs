@@ -506,7 +506,7 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 	// ペットを動かしたい時に
 	public void ShowPet(PetData petData)
 	{
-		// Showing the same pet twice does nothing. DestoryPet resets the id to 0 so the same pet
+		// Showing the same pet twice does nothing. DestroyPet resets the id to 0 so the same pet
 		// can be shown again.
 		if(m_CurrentPetId == petData.Id) return;
 		m_CurrentPetId = petData.Id;
@@ -515,7 +515,7 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 	}
 
 	// ペットを消したい時に
-	public void DestoryPet()
+	public void DestroyPet()
 	{
 		if(m_PetObject != null)
 		{

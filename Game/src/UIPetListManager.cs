@@ -705,7 +705,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             SetPetButtonEnable(2, 1);
             ShowBattleLabelText();
 
-            TargetableListManagerBase<PetMobManager>.Instance.DestoryPet();
+            TargetableListManagerBase<PetMobManager>.Instance.DestroyPet();
             TargetableListManagerBase<PetMobManager>.Instance.ShowPet(pData);
 
             Singleton<GameManager>.Instance.SetPetBonus(0, pData.Id);
@@ -719,7 +719,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             PlayerDataManager.GetPlayerDataManager().ChangePetFlag(PlayerDataManager.GetPlayerDataManager().CurrentPet.Index, 1);
             HideBattleLabelText();
             SetPetButtonEnable(1);
-            TargetableListManagerBase<PetMobManager>.Instance.DestoryPet();
+            TargetableListManagerBase<PetMobManager>.Instance.DestroyPet();
         }
         PlayerDataManager.GetPlayerDataManager().UpdateStatusEquip(false);
     }
