@@ -226,9 +226,9 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 
 
 		// 色を反映
-		int color1 = (int)m_PetMobStatusManager.GetColor1(petId);
-		int color2 = (int)m_PetMobStatusManager.GetColor2(petId);
-		int color3 = (int)m_PetMobStatusManager.GetColor3(petId);
+		int color1 = m_PetMobStatusManager.GetColor1(petId);
+		int color2 = m_PetMobStatusManager.GetColor2(petId);
+		int color3 = m_PetMobStatusManager.GetColor3(petId);
 
 		// Tinting is skipped when all three colours are 0, leaving the model's own materials
 		// untouched. A 0 in a single channel keeps that channel's shader colour unchanged.
@@ -318,9 +318,9 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 		m_PreviewPetActionManager.SetPetAI<PetMobPreviewSymbolAI>();
 
 
-		int color1 = (int)m_PetMobStatusManager.GetColor1(petId);
-		int color2 = (int)m_PetMobStatusManager.GetColor2(petId);
-		int color3 = (int)m_PetMobStatusManager.GetColor3(petId);
+		int color1 = m_PetMobStatusManager.GetColor1(petId);
+		int color2 = m_PetMobStatusManager.GetColor2(petId);
+		int color3 = m_PetMobStatusManager.GetColor3(petId);
 
 		if(color1 != 0 || color2 != 0 || color3 != 0)
 		{
@@ -749,9 +749,9 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 
 
 		// 色を反映
-		int color1 = (int)o_PetMobStatusManager.GetColor1(otherPlayerPetId);
-		int color2 = (int)o_PetMobStatusManager.GetColor2(otherPlayerPetId);
-		int color3 = (int)o_PetMobStatusManager.GetColor3(otherPlayerPetId);
+		int color1 = o_PetMobStatusManager.GetColor1(otherPlayerPetId);
+		int color2 = o_PetMobStatusManager.GetColor2(otherPlayerPetId);
+		int color3 = o_PetMobStatusManager.GetColor3(otherPlayerPetId);
 
 		if(color1 != 0 || color2 != 0 || color3 != 0)
 		{
