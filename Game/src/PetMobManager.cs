@@ -244,11 +244,11 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 			if(color2 != 0) green = MathUtil.Int32RGBToColor32(color2);
 			if(color3 != 0) blue = MathUtil.Int32RGBToColor32(color3);
 		
-			var skinListS = m_PetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+			var skins = m_PetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-			if(skinListS != null)
+			if(skins != null)
 			{
-				foreach(var skin in skinListS)
+				foreach(var skin in skins)
 				{
 					if(skin == null) continue;
 
@@ -332,11 +332,11 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 			if(color2 != 0) green = MathUtil.Int32RGBToColor32(color2);
 			if(color3 != 0) blue = MathUtil.Int32RGBToColor32(color3);
 		
-			var skinListS = m_PreviewPetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+			var skins = m_PreviewPetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-			if(skinListS != null)
+			if(skins != null)
 			{
-				foreach(var skin in skinListS)
+				foreach(var skin in skins)
 				{
 					if(skin == null) continue;
 
@@ -763,11 +763,11 @@ public class PetMobManager : TargetableListManagerBase<PetMobManager>, ISceneCha
 			if(color2 != 0) green = MathUtil.Int32RGBToColor32(color2);
 			if(color3 != 0) blue = MathUtil.Int32RGBToColor32(color3);
 		
-			var skinListS = o_PetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+			var skins = o_PetObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-			if(skinListS != null)
+			if(skins != null)
 			{
-				foreach(var skin in skinListS)
+				foreach(var skin in skins)
 				{
 					if(skin == null) continue;
 
