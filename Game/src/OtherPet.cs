@@ -139,23 +139,23 @@ public class OtherPet : MonoBehaviour
 		if (RChannel != 0 || GChannel != 0 || BChannel != 0)
 		{
 			
-			Color32 RChanelColor = Color.white;
-			Color32 GChanelColor = Color.white;
-			Color32 BChanelColor = Color.white;
+			Color32 RChannelColor = Color.white;
+			Color32 BChannelColor = Color.white;
+			Color32 GChannelColor = Color.white;
 
 			if (RChannel != 0)
 			{
-				RChanelColor = MathUtil.Int32RGBToColor32(RChannel);
+				RChannelColor = MathUtil.Int32RGBToColor32(RChannel);
 			}
 
 			if (GChannel != 0)
 			{
-				 BChanelColor = MathUtil.Int32RGBToColor32(GChannel);
+				 GChannelColor = MathUtil.Int32RGBToColor32(GChannel);
 			}
 		
 			if (BChannel != 0)
 			{
-				GChanelColor = MathUtil.Int32RGBToColor32(BChannel);
+				BChannelColor = MathUtil.Int32RGBToColor32(BChannel);
 			}
 			
 
@@ -171,24 +171,24 @@ public class OtherPet : MonoBehaviour
 					}
 					// mesh.materials gives per-renderer instances, so each pet's colours do not
 					// change other objects that share the material.
-					foreach (Material renderMateria in mesh.materials)
+					foreach (Material renderMaterial in mesh.materials)
 					{
-						if (renderMateria == null)
+						if (renderMaterial == null)
 						{
 							continue;
 						}
 
 						if (RChannel != 0)
 						{
-							renderMateria.SetColor("_RColor", RChanelColor);
+							renderMaterial.SetColor("_RColor", RChannelColor);
 						}
 						if (GChannel != 0)
 						{
-							renderMateria.SetColor("_GColor", BChanelColor);
+							renderMaterial.SetColor("_GColor", GChannelColor);
 						}
 						if (BChannel != 0)
 						{
-							renderMateria.SetColor("_BColor", GChanelColor);
+							renderMaterial.SetColor("_BColor", BChannelColor);
 						}
 					}
 				}
