@@ -281,10 +281,10 @@ public class PetMobStatusManager{
 		List<int>retList = new List<int>();
 		// Models come back in the same order as GetPetIdList, so index i in both lists refers to
 		// the same pet. Duplicate models are not removed.
-		List<int>models = GetPetIdList();
+		List<int>petIds = GetPetIdList();
 		if(petStatusDic.Count > 0){
 			for(int i = 0;i < petStatusDic.Count;i++){
-				retList.Add(petStatusDic[models[i]].Model);
+				retList.Add(petStatusDic[petIds[i]].Model);
 			}
 		}
 		return retList;
@@ -342,9 +342,9 @@ public class PetMobStatusManager{
 			using(var r = new System.IO.BinaryReader(stream)){
 				// This byte is read only to move the stream past it. Its value is never used.
 				byte key   = r.ReadByte();
-				byte bindNum = r.ReadByte();
+				byte recordCount = r.ReadByte();
 
-				for( int i = 0; i < bindNum; i++){
+				for( int i = 0; i < recordCount; i++){
 					int id = r.ReadInt32();
 					int model = r.ReadInt32();
 					int scale = r.ReadInt32();
@@ -358,7 +358,7 @@ public class PetMobStatusManager{
 					// Each record takes 41 bytes before its parameters and 8 more per pair. A
 					// record with 3 pairs takes 41 + 24 = 65 bytes.
 					byte paramNum = r.ReadByte();
-					PetMobStatusData struc = new PetMobStatusData(id,
+					PetMobStatusData entry = new PetMobStatusData(id,
 					                                              model,
 					                                              scale,
 					                                              color1,
@@ -372,12 +372,12 @@ public class PetMobStatusManager{
 						for(int j = 0;j < paramNum;j++){
 							int paramKey = r.ReadInt32();
 							int paramValue = r.ReadInt32();
-							struc.SetParameter(paramKey, paramValue);
+							entry.SetParameter(paramKey, paramValue);
 						}
 					}
 					// A repeated id replaces the earlier record, along with its parameters and
 					// bonus lines.
-					this.petStatusDic[id] = struc;
+					this.petStatusDic[id] = entry;
 				}
 			}
 		}
