@@ -20,7 +20,6 @@ public class OtherPetMobFollowAI : OtherPetMobAIBase
 	
 	public override void AIUpdate()
 	{
-        Vector3 a = transform.position - GetComponent<OtherPetMobManager>().OtherPetMasterPosition;
         Vector3 petMasterPos = GetComponent<OtherPetMobManager>().OtherPetMasterPosition;
 
         // Uses a fixed speed of 10 rather than the pet's own move speed, so a pet that has fallen

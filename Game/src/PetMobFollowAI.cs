@@ -20,7 +20,6 @@ public class PetMobFollowAI : PetMobAIBase
 	
 	public override void AIUpdate()
 	{
-		Vector3 a = transform.position - TargetableListManagerBase<PetMobManager>.Instance.PetMasterPosition;
 		Vector3	petMasterPos = TargetableListManagerBase<PetMobManager>.Instance.PetMasterPosition;
 
 		// Uses a fixed speed of 10 rather than the pet's move speed, to close the distance to the
