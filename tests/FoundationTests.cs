@@ -19,14 +19,14 @@ public class FoundationTests
     [Fact]
     public void ElementAdvantageFollowsTheCycle()
     {
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Fire, ElementType.Earth));
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Earth, ElementType.Wind));
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Wind, ElementType.Water));
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Water, ElementType.Fire));
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Light, ElementType.Dark));
-        Assert.True(PlayDataUtil.CheckWeakElemet(ElementType.Dark, ElementType.Light));
-        Assert.False(PlayDataUtil.CheckWeakElemet(ElementType.Earth, ElementType.Fire));
-        Assert.False(PlayDataUtil.CheckWeakElemet(ElementType.None, ElementType.Fire));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Fire, ElementType.Earth));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Earth, ElementType.Wind));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Wind, ElementType.Water));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Water, ElementType.Fire));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Light, ElementType.Dark));
+        Assert.True(PlayDataUtil.CheckWeakElement(ElementType.Dark, ElementType.Light));
+        Assert.False(PlayDataUtil.CheckWeakElement(ElementType.Earth, ElementType.Fire));
+        Assert.False(PlayDataUtil.CheckWeakElement(ElementType.None, ElementType.Fire));
     }
 
     [Fact]

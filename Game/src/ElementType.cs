@@ -1,5 +1,5 @@
 /// <summary>
-/// Element of an attack or a target; PlayDataUtil.CheckWeakElemet compares two of them. The names
+/// Element of an attack or a target; PlayDataUtil.CheckWeakElement compares two of them. The names
 /// double as System text keys.
 /// </summary>
 public enum ElementType

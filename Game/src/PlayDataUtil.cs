@@ -5,7 +5,7 @@ public static class PlayDataUtil
 	/// beats Water and Water beats Fire, while Light and Dark beat each other. Any other element
 	/// gives false.
 	/// </summary>
-	public static bool CheckWeakElemet(ElementType useType, ElementType targetType)
+	public static bool CheckWeakElement(ElementType useType, ElementType targetType)
 	{
 		switch(useType)
 		{
