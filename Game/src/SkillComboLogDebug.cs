@@ -7,7 +7,7 @@ using Toram.Common;
 /// </summary>
 public class SkillComboLogDebug : SkillComboLogBase {
 
-    private SkillComboState curentState;
+    private SkillComboState currentState;
 
     public SkillComboLogDebug()
         : base()
