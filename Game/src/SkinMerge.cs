@@ -40,7 +40,7 @@ public class SkinMerge : MonoBehaviour
 
     /// <summary>
     /// Every part loaded for the current merge, in load order. mainModelMerge appends their
-    /// vertices in this same order, and ModelCear empties the list afterwards.
+    /// vertices in this same order, and ModelClear empties the list afterwards.
     /// </summary>
     private List<MeshData> meshDataList = new List<MeshData>();
 
@@ -242,11 +242,11 @@ public class SkinMerge : MonoBehaviour
         // For example, 0x02FFCC99 selects "Skin2".
         int skinTexId = (int)(skin & 0xFF000000) >> 24;
         int eyeTexId = (int)(eye & 0xFF000000) >> 24;
-        int hearTexId = (int)(hair & 0xFF000000) >> 24;
+        int hairTexId = (int)(hair & 0xFF000000) >> 24;
 
         // The array order here (skin, face, hair) is the order read back from objs on the next
         // lines.
-        UnityEngine.Object[] objs = resManager.GetAssetObjects("CommonAssetBundle", new string[] { "Skin" + skinTexId, "Face" + eyeTexId, "HairTex" + hearTexId }
+        UnityEngine.Object[] objs = resManager.GetAssetObjects("CommonAssetBundle", new string[] { "Skin" + skinTexId, "Face" + eyeTexId, "HairTex" + hairTexId }
                                                 , new CacheObjectFlag[3]
                                                 , cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
 
@@ -284,7 +284,7 @@ public class SkinMerge : MonoBehaviour
         // Without a template nothing is merged: the loaded parts go and the caller gets null.
         if (playerTemplate == null)
         {
-            ModelCear();
+            ModelClear();
             isMerging = false;
             if (callback != null)
                 callback(null);
@@ -418,7 +418,7 @@ public class SkinMerge : MonoBehaviour
         // Without a template nothing is merged and the loaded parts go.
         if (playerTemplate == null)
         {
-            ModelCear();
+            ModelClear();
             isMerging = false;
             yield break;
         }
@@ -1014,7 +1014,7 @@ public class SkinMerge : MonoBehaviour
         }
 
         // The source parts are destroyed here, and the list is cleared for the next merge.
-        ModelCear();
+        ModelClear();
     }
 
     private class ShaderData
@@ -1058,7 +1058,7 @@ public class SkinMerge : MonoBehaviour
     /// <summary>
     /// Destroys the parent of each part's renderer, which is the loaded clone holding it.
     /// </summary>
-    private void ModelCear()
+    private void ModelClear()
     {
         meshDataList.ForEach(x =>
         {
