@@ -66,16 +66,15 @@ public class SkinMerge : MonoBehaviour
     public static byte EyeTextureID(byte id)
     {
         byte eyeTexId = 0;
-        byte val = id;
 
         for (int i = 0; i < 3; i++)
         {
-            int shiftNum1 = (1 << i);
-            int shiftNum2 = 0x0080 >> i;
+            int targetBit = (1 << i);
+            int sourceBit = 0x0080 >> i;
 
-            if ((val & shiftNum2) != 0)
+            if ((id & sourceBit) != 0)
             {
-                eyeTexId |= (byte)shiftNum1;
+                eyeTexId |= (byte)targetBit;
             }
         }
 
