@@ -546,17 +546,17 @@ public class SkinMerge : MonoBehaviour
         mesh.Clear();
 
         int i = 0, j = 0;
-        int lv2 = 0;
+        int textureArea = 0;
 
-        int vertex = 0;
-        int subMesh = 0;
+        int vertexCount = 0;
+        int subMeshCount = 0;
 
         // Total vertex and submesh counts of all parts. These size the merged buffers. Duplicate
         // parts are counted twice.
         foreach(MeshData meshData in meshDataList)
         {
-            vertex += meshData.VertexCount;
-            subMesh += meshData.SubMeshCount;
+            vertexCount += meshData.VertexCount;
+            subMeshCount += meshData.SubMeshCount;
         }
 
 
@@ -679,18 +679,18 @@ public class SkinMerge : MonoBehaviour
         // materialTable maps each material to its texture's index in texList, which is also its
         // rect index after packing.
         Dictionary<SkinnedMeshRenderer, int> faceTable = new Dictionary<SkinnedMeshRenderer, int>(meshDataList.Count);
-        Dictionary<string, ShaderData> shaderTable = new Dictionary<string, ShaderData>(subMesh);
-        Dictionary<Material, int> materialTable = new Dictionary<Material, int>(subMesh);
+        Dictionary<string, ShaderData> shaderTable = new Dictionary<string, ShaderData>(subMeshCount);
+        Dictionary<Material, int> materialTable = new Dictionary<Material, int>(subMeshCount);
         List<TextureData> texList = new List<TextureData>();
 
-        BoneWeight[] boneArray = new BoneWeight[vertex];
-        Vector3[] vertArray = new Vector3[vertex];
+        BoneWeight[] boneArray = new BoneWeight[vertexCount];
+        Vector3[] vertArray = new Vector3[vertexCount];
         int vertexOffset = 0;
 
         SkinnedMeshRenderer skinnedMesh = null;
         int[] boneIndex;
 
-        Mesh skinndMeshmesh = null;
+        Mesh sharedMesh = null;
 
         Material material = null;
 
@@ -703,7 +703,7 @@ public class SkinMerge : MonoBehaviour
                 continue;
 
             skinnedMesh = meshDataList[i].Renderer;
-            skinndMeshmesh = skinnedMesh.sharedMesh;
+            sharedMesh = skinnedMesh.sharedMesh;
 
             boneIndex = new int[skinnedMesh.bones.Length];
 
@@ -716,7 +716,7 @@ public class SkinMerge : MonoBehaviour
 
             // Weights are written in order, so count equals vertexOffset for each part, and vertex
             // weights line up with the copied vertices.
-            foreach (var bone in skinndMeshmesh.boneWeights)
+            foreach (var bone in sharedMesh.boneWeights)
             {
                 boneArray[count] = bone;
                 boneArray[count].boneIndex0 = boneIndex[bone.boneIndex0];
@@ -741,7 +741,7 @@ public class SkinMerge : MonoBehaviour
             vertexOffset += skinnedMesh.sharedMesh.vertices.Length;
 
 
-            for (j = 0; j < skinndMeshmesh.subMeshCount; j++)
+            for (j = 0; j < sharedMesh.subMeshCount; j++)
             {
                 material = skinnedMesh.sharedMaterials[j];
                 keyName = material.shader.name;
@@ -781,7 +781,7 @@ public class SkinMerge : MonoBehaviour
 
                             // Total pixel area of the distinct textures. This area picks the atlas
                             // size.
-                            lv2 += tex.Texture.width * tex.Texture.height;
+                            textureArea += tex.Texture.width * tex.Texture.height;
                         }
 
                         if (!materialTable.ContainsKey(material))
@@ -807,7 +807,7 @@ public class SkinMerge : MonoBehaviour
                         else if (keyName.StartsWith("Face"))
                             set = new TextureData(eyeTex.name, eyeTex);
 
-                        lv2 += set.Texture.width * set.Texture.height;
+                        textureArea += set.Texture.width * set.Texture.height;
                         texList.Add(set);
                     }
                     if (!materialTable.ContainsKey(material))
@@ -826,7 +826,7 @@ public class SkinMerge : MonoBehaviour
 
         // The area of a 256 x 256 atlas is 65536 pixels. Anything larger uses 512. PackTextures
         // shrinks the contents when they still do not fit.
-        int size = lv2 > 65536 ? 512 : 256;
+        int size = textureArea > 65536 ? 512 : 256;
 
         Texture2D tempTex = new Texture2D(size, size);
         // Rects are returned in 0 to 1 atlas space, in texList order.
@@ -857,12 +857,12 @@ public class SkinMerge : MonoBehaviour
             count++;
         }
 
-        Vector2[] uv = new Vector2[vertex];
-        Vector2[] uv2 = new Vector2[vertex];
-        Color[] colors = new Color[vertex];
+        Vector2[] uv = new Vector2[vertexCount];
+        Vector2[] uv2 = new Vector2[vertexCount];
+        Color[] colors = new Color[vertexCount];
         Color[] changeColors = new Color[3];
 
-        ShaderData shaders = null;
+        ShaderData shaderData = null;
         int index = 0;
 
         for (i = 0; i < meshDataList.Count; i++)
@@ -871,14 +871,14 @@ public class SkinMerge : MonoBehaviour
                 continue;
 
             skinnedMesh = meshDataList[i].Renderer;
-            skinndMeshmesh = skinnedMesh.sharedMesh;
+            sharedMesh = skinnedMesh.sharedMesh;
 
-            for (j = 0; j < skinndMeshmesh.subMeshCount; j++)
+            for (j = 0; j < sharedMesh.subMeshCount; j++)
             {
-                int[] tri = skinndMeshmesh.GetTriangles(j);
-                Vector2[] pos = skinndMeshmesh.uv;
-                Vector2[] pos2 = skinndMeshmesh.uv2;
-                Color[] col = skinndMeshmesh.colors;
+                int[] tri = sharedMesh.GetTriangles(j);
+                Vector2[] meshUv = sharedMesh.uv;
+                Vector2[] meshUv2 = sharedMesh.uv2;
+                Color[] col = sharedMesh.colors;
 
                 // The default push applied to uv2.x. A material with _UVSpeed overrides it.
                 float offsetValue = 5;
@@ -911,23 +911,23 @@ public class SkinMerge : MonoBehaviour
                     offsetValue = skinnedMesh.sharedMaterials[j].GetInt("_UVSpeed");
                 }
 
-                shaders = null;
+                shaderData = null;
                 keyName = skinnedMesh.sharedMaterials[j].shader.name;
 
-                shaderTable.TryGetValue(keyName, out shaders);
+                shaderTable.TryGetValue(keyName, out shaderData);
 
                 // Values are written per triangle corner. A vertex shared by several submeshes
                 // keeps the values from the last one written.
                 for (int t = 0; t < tri.Length; t++)
                 {
                     index = tri[t] + offset;
-                    if (shaders != null)
-                        shaders.Triangles.Add(index);
+                    if (shaderData != null)
+                        shaderData.Triangles.Add(index);
 
                     // A mesh without uv2 uses (0, 1). uv2.x is scaled by the rect width and pushed
                     // away from zero by offsetValue. For example, 0.5 with width 0.25 and offset 5
                     // gives 5.125, and -0.5 gives -5.125.
-                    uv2[index] = (pos2.Length > 0) ? pos2[tri[t]] : new Vector2(0, 1);
+                    uv2[index] = (meshUv2.Length > 0) ? meshUv2[tri[t]] : new Vector2(0, 1);
 
                     if (uv2[index].x < 0)
                     {
@@ -940,8 +940,8 @@ public class SkinMerge : MonoBehaviour
 
                     // Maps the part UV into its atlas rect. For example, u = 0.4 in a rect with x
                     // = 0.5 and width 0.25 becomes 0.6.
-                    uv[index].x = pos[tri[t]].x * rects[rectIndex].width + rects[rectIndex].x;
-                    uv[index].y = pos[tri[t]].y * rects[rectIndex].height + rects[rectIndex].y;
+                    uv[index].x = meshUv[tri[t]].x * rects[rectIndex].width + rects[rectIndex].x;
+                    uv[index].y = meshUv[tri[t]].y * rects[rectIndex].height + rects[rectIndex].y;
 
                     if (col.Length > 0)
                     {
