@@ -1200,7 +1200,7 @@ public class SkinMerge : MonoBehaviour
 
         bool isInner = false;
         bool isInnerbottom = false;
-        GameObject innerObject = null;
+        GameObject colorSource = null;
 
         BodyCustomType inner1 = BodyCustomType.ChangeCostume2;
         BodyCustomType inner2 = BodyCustomType.ChangeCostume1;
@@ -1240,7 +1240,7 @@ public class SkinMerge : MonoBehaviour
         string[] customName = { "l_", "m_", "h_" };
 
         UnityEngine.Object[] cacheObjects = null;
-        UnityEngine.Object tempObject;
+        UnityEngine.Object innerCostume;
 
         if (!isInner)
         {
@@ -1270,25 +1270,25 @@ public class SkinMerge : MonoBehaviour
                 }
             }
 
-            string[] temp = new string[count];
-            CacheObjectFlag[] temp2 = new CacheObjectFlag[count];
+            string[] fileNames = new string[count];
+            CacheObjectFlag[] fileFlags = new CacheObjectFlag[count];
 
             if(!isModelChange)
             {
                 // The top's main piece ends in the sex value. Extra shape pieces end in _2 and _3.
-                temp[0] = filePath + "_" + sex;
+                fileNames[0] = filePath + "_" + sex;
             }
             else
             {
-                temp[0] = customName[shapeCount - 1] + filePath + "_" + sex;
+                fileNames[0] = customName[shapeCount - 1] + filePath + "_" + sex;
             }
 
-            temp2[0] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
+            fileFlags[0] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
 
             for (int i = 1; i < count; i++)
             {
-                temp[i] = filePath + "_" + (i + 1);
-                temp2[i] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
+                fileNames[i] = filePath + "_" + (i + 1);
+                fileFlags[i] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
             }
 
             if (!Singleton<ResourceManager>.Instance.ContainsAsset(assetPath))
@@ -1301,7 +1301,7 @@ public class SkinMerge : MonoBehaviour
                 }
             }
 
-            cacheObjects = Singleton<ResourceManager>.Instance.GetAssetObjects(assetPath, temp, temp2, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
+            cacheObjects = Singleton<ResourceManager>.Instance.GetAssetObjects(assetPath, fileNames, fileFlags, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
 
             for (int i = 0; i < count; i++)
             {
@@ -1315,7 +1315,7 @@ public class SkinMerge : MonoBehaviour
             // source for it.
             if (isInnerbottom && cacheObjects[0] != null)
             {
-                innerObject = cacheObjects[0] as GameObject;
+                colorSource = cacheObjects[0] as GameObject;
             }
         }
 
@@ -1349,17 +1349,17 @@ public class SkinMerge : MonoBehaviour
                 }
             }
 
-            string[] temp5 = new string[count];
-            CacheObjectFlag[] temp_Obj_Flag = new CacheObjectFlag[count];
+            string[] fileNames = new string[count];
+            CacheObjectFlag[] fileFlags = new CacheObjectFlag[count];
 
             if(!isModelChange)
             {
                 // Bottom pieces use sex + 4. Extra shape pieces end in _6 and _7.
-                temp5[0] = filePath + "_" + (sex + 4);
+                fileNames[0] = filePath + "_" + (sex + 4);
             }
             else
             {
-                temp5[0] = customName[shapeCount - 1] + filePath + "_" + (sex+4);
+                fileNames[0] = customName[shapeCount - 1] + filePath + "_" + (sex+4);
             }
 
             if (!Singleton<ResourceManager>.Instance.ContainsAsset(assetPath))
@@ -1372,15 +1372,15 @@ public class SkinMerge : MonoBehaviour
                 }
             }
 
-            temp_Obj_Flag[0] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
+            fileFlags[0] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
 
             for (int i = 1; i < count; i++)
             {
-                temp5[i] = filePath + "_" + (i + 5);
-                temp_Obj_Flag[i] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
+                fileNames[i] = filePath + "_" + (i + 5);
+                fileFlags[i] = CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable;
             }
 
-            cacheObjects = Singleton<ResourceManager>.Instance.GetAssetObjects(assetPath, temp5, temp_Obj_Flag, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
+            cacheObjects = Singleton<ResourceManager>.Instance.GetAssetObjects(assetPath, fileNames, fileFlags, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
 
             for (int i = 0; i < count; i++)
             {
@@ -1392,7 +1392,7 @@ public class SkinMerge : MonoBehaviour
 
             if (isInner && (cacheObjects[0] != null))
             {
-                innerObject = cacheObjects[0] as GameObject;
+                colorSource = cacheObjects[0] as GameObject;
             }
         }
 
@@ -1401,7 +1401,7 @@ public class SkinMerge : MonoBehaviour
             // Loads the inner costume of whichever half was replaced, using sex for the top and
             // sex + 4 for the bottom.
             int bodyid = isInner ? bodyTopId : bodyBottomId;
-            byte sexid = isInner ? (byte)sex : (byte)(sex + 4);
+            byte sexid = isInner ? sex : (byte)(sex + 4);
 
             assetPath = "Avatar/costume/cos" + bodyid / 100;
             filePath = "cos" + bodyid + "_" + sexid;
@@ -1416,14 +1416,14 @@ public class SkinMerge : MonoBehaviour
                 }
             }
 
-            tempObject = Singleton<ResourceManager>.Instance.GetAssetObject(assetPath, filePath, CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
+            innerCostume = Singleton<ResourceManager>.Instance.GetAssetObject(assetPath, filePath, CacheObjectFlag.GameObject | CacheObjectFlag.Cloneable, cacheLayer, true, CacheObjectManager.CacheType.PriorityHigh);
 
-            if (tempObject != null)
+            if (innerCostume != null)
             {
-                // The palette comes from the first non Skin/Hair/Face material of innerObject.
+                // The palette comes from the first non Skin/Hair/Face material of colorSource.
                 // rColor holds the bottom colour when the bottom was loaded, and the top colour
                 // otherwise.
-                skinMeshPaletteMerge(tempObject as GameObject, innerObject, rColor[0], rColor[1], rColor[2]);
+                skinMeshPaletteMerge(innerCostume as GameObject, colorSource, rColor[0], rColor[1], rColor[2]);
             }
         }
     }
