@@ -2037,7 +2037,7 @@ public class SkinMerge : MonoBehaviour
         GameObject model = null;
 
         // BoneID below 10000 builds on the avatar prototype. Otherwise the template is Npc_BoneID.
-        yield return StartCoroutine(externalModelMerge((int)npc.SkinColor, (int)npc.FaceColor, (int)npc.HairColor, npc.Height, (byte)((npc.BoneID < 10000) ? 0 : 1), npc.BoneID, (x) =>
+        yield return StartCoroutine(externalModelMerge(npc.SkinColor, npc.FaceColor, npc.HairColor, npc.Height, (byte)((npc.BoneID < 10000) ? 0 : 1), npc.BoneID, (x) =>
         {
             model = x;
         }));
@@ -2077,31 +2077,31 @@ public class SkinMerge : MonoBehaviour
             assetPathList.Add("Npc/NpcMotion/NpcMotion_" + boneId);
         }
 
-        foreach (string temp in assetPathList)
+        foreach (string assetPath in assetPathList)
         {
-            if (!Singleton<ResourceManager>.Instance.ContainsAsset(temp))
+            if (!Singleton<ResourceManager>.Instance.ContainsAsset(assetPath))
             {
                 // Loaded with manual release. A failed bundle is skipped and the remaining ones
                 // are still tried.
-                yield return StartCoroutine(Singleton<ResourceManager>.Instance.LoadAssetBundle(temp, AssetBundleManager.AssetReleaseType.Manual, (x) => { success = x; }));
+                yield return StartCoroutine(Singleton<ResourceManager>.Instance.LoadAssetBundle(assetPath, AssetBundleManager.AssetReleaseType.Manual, (x) => { success = x; }));
 
                 if (!success)
                 {
-                    DebugLog.LogError("[Download] " + temp + "を取得できませんでした");
+                    DebugLog.LogError("[Download] " + assetPath + "を取得できませんでした");
                     continue;
                 }
             }
 
             if (boneId < 10000)
             {
-                UnityEngine.Object[] temp1 = Singleton<ResourceManager>.Instance.GetAssetAllObjects(temp);
+                UnityEngine.Object[] clips = Singleton<ResourceManager>.Instance.GetAssetAllObjects(assetPath);
 
-                if (temp1 == null || temp1.Length <= 0)
+                if (clips == null || clips.Length <= 0)
                 {
                     continue;
                 }
 
-                foreach (AnimationClip animation in temp1)
+                foreach (AnimationClip animation in clips)
                 {
                     if (animation == null)
                     {
@@ -2118,7 +2118,7 @@ public class SkinMerge : MonoBehaviour
             else
             {
                 string fileName = "NpcMotion_" + boneId;
-                GameObject animationObject = (GameObject)Singleton<ResourceManager>.Instance.GetAssetObject(temp, fileName, CacheObjectFlag.GameObject, cacheLayer, false, CacheObjectManager.CacheType.FewSeconds);
+                GameObject animationObject = (GameObject)Singleton<ResourceManager>.Instance.GetAssetObject(assetPath, fileName, CacheObjectFlag.GameObject, cacheLayer, false, CacheObjectManager.CacheType.FewSeconds);
 
                 if (animationObject == null)
                 {
