@@ -828,10 +828,10 @@ public class SkinMerge : MonoBehaviour
         // shrinks the contents when they still do not fit.
         int size = textureArea > 65536 ? 512 : 256;
 
-        Texture2D tempTex = new Texture2D(size, size);
+        Texture2D atlasTex = new Texture2D(size, size);
         // Rects are returned in 0 to 1 atlas space, in texList order.
-        Rect[] rects = tempTex.PackTextures(texList.Select(x => x.Texture).ToArray(), 0, size, false);
-        tempTex.filterMode = FilterMode.Point;
+        Rect[] rects = atlasTex.PackTextures(texList.Select(x => x.Texture).ToArray(), 0, size, false);
+        atlasTex.filterMode = FilterMode.Point;
 
         count = 0;
         baseSkinned.materials = new Material[shaderTable.Count];
@@ -849,7 +849,7 @@ public class SkinMerge : MonoBehaviour
             }
 
             baseSkinned.materials[count].name = pair.Key;
-            baseSkinned.materials[count].mainTexture = tempTex;
+            baseSkinned.materials[count].mainTexture = atlasTex;
 
             // Clears the counted list to an empty list with the summed capacity. It is refilled
             // with merged vertex indices below.
