@@ -1780,9 +1780,9 @@ public class SkinMerge : MonoBehaviour
     /// material not named Skin, Hair or Face is read. White is the default, and Black is used for
     /// the shadow.
     /// </summary>
-    private void skinMeshPaletteMerge(GameObject obj, byte rColor, byte gColor, byte bColor, SetColor color)
+    private void skinMeshPaletteMerge(GameObject partObject, byte rColor, byte gColor, byte bColor, SetColor color)
     {
-        SkinnedMeshRenderer skinMesh = obj.GetComponentInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer skinMesh = partObject.GetComponentInChildren<SkinnedMeshRenderer>();
 
         Color R_Color = Color.white, G_Color = Color.white, B_Color = Color.white;
 
@@ -1896,9 +1896,9 @@ public class SkinMerge : MonoBehaviour
     /// <summary>
     /// Uses the given colours directly, with no palette lookup.
     /// </summary>
-    private void skinMeshColorMerge(GameObject obj, Color32 rColor, Color32 gColor, Color32 bColor)
+    private void skinMeshColorMerge(GameObject partObject, Color32 rColor, Color32 gColor, Color32 bColor)
     {
-        SkinnedMeshRenderer skinMesh = obj.GetComponentInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer skinMesh = partObject.GetComponentInChildren<SkinnedMeshRenderer>();
 
         meshDataList.Add(new MeshData(skinMesh, rColor, gColor, bColor));
     }
