@@ -140,8 +140,8 @@ public class OtherPet : MonoBehaviour
 		{
 			
 			Color32 RChannelColor = Color.white;
-			Color32 BChannelColor = Color.white;
 			Color32 GChannelColor = Color.white;
+			Color32 BChannelColor = Color.white;
 
 			if (RChannel != 0)
 			{
