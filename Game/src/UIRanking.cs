@@ -46,7 +46,7 @@ public class UIRanking : UIBaseMenuPanel {
         Singleton<UIMainManager>.Instance.SetLeftTopButtonType(UITopButtonBase.ActionSystemType.Retrun);
         
         Singleton<GameManager>.Instance.send_GetPersonalRank(-1);
-        bbr = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
+        systemTextManager = (SystemTextManager)Singleton<LocalizeManager>.Instance.Get(LocalizeManager.LocalizeType.System);
     }
 
     private void Update()
@@ -93,7 +93,7 @@ public class UIRanking : UIBaseMenuPanel {
 
 
         // The text key uses choice, which is difficult + 1, so keys run DungeonChoose0..5.
-        rankText.text = bbr.Get("DungeonChoose"+(choice));
+        rankText.text = systemTextManager.Get("DungeonChoose"+(choice));
 
         // isGuildRanking selects which ranking is re-requested: guild when true, personal when false.
         if (isGuildRanking)
@@ -158,14 +158,14 @@ public class UIRanking : UIBaseMenuPanel {
     {
         if (isGuildRanking)
         {
-            myRankText.text = bbr.Get("MyGuildRank")+ nMyRank;
-            myBestRankText.text = bbr.Get("BestRank") + nMyBestRank;
+            myRankText.text = systemTextManager.Get("MyGuildRank")+ nMyRank;
+            myBestRankText.text = systemTextManager.Get("BestRank") + nMyBestRank;
         }
         else
         {
-            myRankText.text = bbr.Get("MyPersonalRank")  + nMyRank;
+            myRankText.text = systemTextManager.Get("MyPersonalRank")  + nMyRank;
 
-            myBestRankText.text = bbr.Get("BestRank") + nMyBestRank;
+            myBestRankText.text = systemTextManager.Get("BestRank") + nMyBestRank;
         }
     }
 }
