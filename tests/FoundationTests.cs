@@ -51,16 +51,16 @@ public class FoundationTests
     [Fact]
     public void CristaBoardLevelsLinesAndRecords()
     {
-        CirstaUitily.node_levelClear();
-        CirstaUitily.CheckAllLevel(new Dictionary<CristaColor, List<int>> { { CristaColor.Red, new List<int> { 1, 2, 3, 13 } }, { CristaColor.Green, new List<int> { 5 } } });
-        Assert.Equal(new List<int> { 1, 2 }, CirstaUitily.color_triggerDic[CristaColor.Red]);
-        Assert.Empty(CirstaUitily.color_triggerDic[CristaColor.Green]);
-        Assert.Equal(2, CirstaUitily.ChechLevelByNodeId(13));
-        Assert.Equal(CristaColor.Red, CirstaUitily.ChechColorByNodeId(2));
-        Assert.Equal(CristaColor.Green, CirstaUitily.ChechColorByNodeId(5));
+        CristaUtility.node_levelClear();
+        CristaUtility.CheckAllLevel(new Dictionary<CristaColor, List<int>> { { CristaColor.Red, new List<int> { 1, 2, 3, 13 } }, { CristaColor.Green, new List<int> { 5 } } });
+        Assert.Equal(new List<int> { 1, 2 }, CristaUtility.color_triggerDic[CristaColor.Red]);
+        Assert.Empty(CristaUtility.color_triggerDic[CristaColor.Green]);
+        Assert.Equal(2, CristaUtility.CheckLevelByNodeId(13));
+        Assert.Equal(CristaColor.Red, CristaUtility.CheckColorByNodeId(2));
+        Assert.Equal(CristaColor.Green, CristaUtility.CheckColorByNodeId(5));
 
-        Assert.Equal(3, CirstaUitily.ChechCommLine(new List<int> { 1, 2, 13 }).Count);
-        Assert.Equal(5, CirstaUitily.ChechCommLine2(new List<int> { 1, 2 }).Count);
+        Assert.Equal(3, CristaUtility.CheckCommLine(new List<int> { 1, 2, 13 }).Count);
+        Assert.Equal(5, CristaUtility.CheckCommLine2(new List<int> { 1, 2 }).Count);
 
         CristatPet pet = new CristatPet();
         pet.initData(new List<int> { 13, 1, 2 });

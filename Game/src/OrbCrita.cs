@@ -160,7 +160,7 @@ public class CristatPet
 }
 
 
-public static class CirstaUitily
+public static class CristaUtility
 {
     //绿色基础节点 -联通
     public static Dictionary<int, List<int>> map_Trigger = new Dictionary<int, List<int>>()
@@ -200,7 +200,7 @@ public static class CirstaUitily
 
     private static List<int> trigger_comom = new List<int>();    //目前激活的共同三个点
     /// <summary>
-    /// ChechCommLevel empties trigger before it returns, so it holds nothing between calls.
+    /// CheckCommLevel empties trigger before it returns, so it holds nothing between calls.
     /// </summary>
     private static List<int> trigger = new List<int>();          //目前激活的所有共同三个点 
 
@@ -234,7 +234,7 @@ public static class CirstaUitily
 
 
     //获取级别
-    public static int ChechLevelByNodeId(int index)
+    public static int CheckLevelByNodeId(int index)
     {
         if (node_level.ContainsKey(index))
         {
@@ -253,7 +253,7 @@ public static class CirstaUitily
     }
 
     //获取颜色
-    public static CristaColor ChechColorByNodeId(int index)
+    public static CristaColor CheckColorByNodeId(int index)
     {
         if (color_indexDic.ContainsKey(index))
         {
@@ -266,7 +266,7 @@ public static class CirstaUitily
     }
 
     //根据激活的节点 得到临级数
-    private static List<CristatData> ChechCommLevel(List<int> list_crista)
+    private static List<CristatData> CheckCommLevel(List<int> list_crista)
     {
         List<CristatData> list_return = new List<CristatData>();
         List<int> list_src = new List<int>();       //走过的点集合
@@ -384,7 +384,7 @@ public static class CirstaUitily
 
             if (data.Value.Count >= 3)
             {
-                List<CristatData> result = ChechCommLevel(new List<int>(data.Value));
+                List<CristatData> result = CheckCommLevel(new List<int>(data.Value));
                 result.ForEach(x =>
                 {
                     color_triggerDic[data.Key].AddRange(x.m_Trigger);
@@ -395,7 +395,7 @@ public static class CirstaUitily
         }
     }
     //激活的线索
-    public static List<Pair<int, int>> ChechCommLine(List<int> list_crista)
+    public static List<Pair<int, int>> CheckCommLine(List<int> list_crista)
     {
         List<Pair<int, int>> list_return = new List<Pair<int, int>>();
         bool[][] isCount = new bool[13][];
@@ -441,7 +441,7 @@ public static class CirstaUitily
     }
 
     //把连接点组成 一个在map_nearPoint 的 key的 pairint
-    public static List<PairInt> ChechCommLine2(List<int> triggerlist)
+    public static List<PairInt> CheckCommLine2(List<int> triggerlist)
     {
         Dictionary<PairInt, int> map = new Dictionary<PairInt, int>();
         List<PairInt> map_return = new List<PairInt>();

@@ -1,5 +1,5 @@
 /// <summary>
-/// Two values kept together, as CirstaUitily.ChechCommLine returns the joined crista nodes.
+/// Two values kept together, as CristaUtility.CheckCommLine returns the joined crista nodes.
 /// </summary>
 public class Pair<T1, T2>
 {

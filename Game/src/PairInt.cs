@@ -1,5 +1,5 @@
 /// <summary>
-/// Two node ids; equal pairs are one dictionary key, as CirstaUitily.ChechCommLine2 needs.
+/// Two node ids; equal pairs are one dictionary key, as CristaUtility.CheckCommLine2 needs.
 /// </summary>
 public struct PairInt
 {
