@@ -51,7 +51,7 @@ public class GameHost
     {
         if (Enum.IsDefined(typeof(UIActiveState), target))
         {
-            Singleton<UIMainManager>.Instance.ChangePanelLaod((UIActiveState)Enum.Parse(typeof(UIActiveState), target));
+            Singleton<UIMainManager>.Instance.ChangePanelLoad((UIActiveState)Enum.Parse(typeof(UIActiveState), target));
             Engine.Step();
             return string.Empty;
         }

@@ -29,7 +29,7 @@ public class ServerLinkTests
         Assert.Equal(ItemDBData.ItemType.OneHandSword, (ItemDBData.ItemType)weapon.Type);
         Assert.Equal(20002, player.PlayerStatus.EquipItemData.Body.Id);
         Assert.Null(player.PlayerStatus.EquipItemData.Decoration);
-        Assert.Equal(ItemDBData.EquipType.SubWeapon, items.GetItemEquipedType(2));
+        Assert.Equal(ItemDBData.EquipType.SubWeapon, items.GetItemEquippedType(2));
         Assert.False(items.CheckEquipItem(4));
         Assert.Equal(new[] { 4 }, items.GetItemTypeList(new[] { ItemDBData.ItemType.AddEquip }).ConvertAll(i => i.Uuid));
 

@@ -6,7 +6,7 @@ using Toram.Common.Bonus;
 /// </summary>
 public static class BonusManager
 {
-    public static int GetBounsTime(BonusType type)
+    public static int GetBonusTime(BonusType type)
     {
         return 1;
     }

@@ -21,7 +21,7 @@ public class GameBootstrap : MonoBehaviour
         // The bundle all scenes share (the avatar textures), loaded once at the start.
         StartCoroutine(Singleton<ResourceManager>.Instance.LoadAssetBundle("CommonAssetBundle", AssetBundleManager.AssetReleaseType.Manual, loaded => { }));
         Instantiate(Resources.Load(UIMainManagerView.Path)).name = "UIMainManager";
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.MainGame);
 
         // The server link: the engine, the player's data and the login.
         Toram.Client.Game game = new Toram.Client.Game();

@@ -310,12 +310,12 @@ public class GuideMgr : MonoBehaviour
         if (uiEventMessageWindow == null)
         {
             uiMainManager.ElicitMainUI(UIMainManager.UIElicitFlag.Non, 5);
-            uiMainManager.ChangePanelLaod(UIActiveState.EventWindow);
+            uiMainManager.ChangePanelLoad(UIActiveState.EventWindow);
             uiEventMessageWindow = uiMainManager.ActiveManager.GetComponent<UIEventMessageWindow>();
         }
         camera.gameObject.SetActive(false);
         uiEventMessageWindow.SetUserName(string.Empty);
-        uiEventMessageWindow.SetMesseage(content, 7);
+        uiEventMessageWindow.SetMessage(content, 7);
         uiEventMessageWindow.ButtonFade(true);
         // Also ends if the window object is destroyed while waiting.
         while (uiEventMessageWindow != null && !uiEventMessageWindow.ButtonPushedCheck())
@@ -327,7 +327,7 @@ public class GuideMgr : MonoBehaviour
             for (int i = 0; i < contents.Length; i++)
             {
                 uiEventMessageWindow.ButtonFade(true);
-                uiEventMessageWindow.SetMesseage(contents[i], 7);
+                uiEventMessageWindow.SetMessage(contents[i], 7);
             while (uiEventMessageWindow != null && !uiEventMessageWindow.ButtonPushedCheck())
             {
                 yield return null;
@@ -404,7 +404,7 @@ public class GuideMgr : MonoBehaviour
                     // being lifted again each frame.
                     if (highLightObj == null && oldTrans == null)
                     {
-                        uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                        uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                         // Gives the MainGame panel time to load before its buttons are looked up.
                         yield return new WaitForSeconds(0.05f);
                         highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/ClockChatButton/ShopButton").gameObject;
@@ -469,7 +469,7 @@ public class GuideMgr : MonoBehaviour
                 {
                     if (highLightObj == null && oldTrans == null)
                     {
-                        uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                        uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                         yield return new WaitForSeconds(0.05f);
                         highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/LeftTopButton").gameObject;
                         initHighLightObj();
@@ -592,7 +592,7 @@ public class GuideMgr : MonoBehaviour
                 {
                     if (highLightObj == null && oldTrans == null)
                     {
-                        uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                        uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                         yield return new WaitForSeconds(0.05f);
                         highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/ClockChatButton/ShopButton").gameObject;
                         initHighLightObj();
@@ -632,7 +632,7 @@ public class GuideMgr : MonoBehaviour
                 {
                     if (highLightObj == null && oldTrans == null)
                     {
-                        uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                        uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                         yield return new WaitForSeconds(0.05f);
                         highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/LeftTopButton").gameObject;
                         initHighLightObj();
@@ -707,7 +707,7 @@ public class GuideMgr : MonoBehaviour
                 {
                     if (highLightObj == null && oldTrans == null)
                     {
-                        uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                        uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                         yield return new WaitForSeconds(0.05f);
                         highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/LeftTopButton").gameObject;
                         initHighLightObj();
@@ -789,7 +789,7 @@ public class GuideMgr : MonoBehaviour
             {
                 if (highLightObj == null && oldTrans == null)
                 {
-                    uiMainManager.ChangePanelLaod(UIActiveState.MainGame);
+                    uiMainManager.ChangePanelLoad(UIActiveState.MainGame);
                     yield return new WaitForSeconds(0.05f);
                     highLightObj = Singleton<UIMainManager>.Instance.transform.Find("Camera/MainPanel/LeftTopButton").gameObject;
                     initHighLightObj();
@@ -1056,7 +1056,7 @@ public class GuideMgr : MonoBehaviour
             for (int i = 0; i < des.Length; i++)
             {
                 smithingMessageWindow.ButtonFade(true);
-                smithingMessageWindow.SetMesseage(des[i], 7);
+                smithingMessageWindow.SetMessage(des[i], 7);
                 while (smithingMessageWindow != null && !smithingMessageWindow.ButtonPushedCheck())
                 {
                     yield return null;

@@ -59,10 +59,10 @@ public class ItemManager
 
     public bool CheckEquipItem(int uuid)
     {
-        return GetItemEquipedType(uuid) != ItemDBData.EquipType.None;
+        return GetItemEquippedType(uuid) != ItemDBData.EquipType.None;
     }
 
-    public ItemDBData.EquipType GetItemEquipedType(int uuid)
+    public ItemDBData.EquipType GetItemEquippedType(int uuid)
     {
         ItemData item = GetItemDataFromUuid(uuid);
         return item == null ? ItemDBData.EquipType.None : item.EquipType;

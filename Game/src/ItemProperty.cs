@@ -785,7 +785,7 @@ public class ItemProperty
         }
         // The scaling to ×10 happens before the bonus multiplier, and id 190 is divided after it,
         // so this order changes the result through integer truncation.
-        value *= BonusManager.GetBounsTime((BonusType)id);
+        value *= BonusManager.GetBonusTime((BonusType)id);
         if (id == 190)
         {
             value /= 10;
@@ -858,7 +858,7 @@ public class ItemProperty
         {
             value *= 10;
         }
-        value *= BonusManager.GetBounsTime((BonusType)id);
+        value *= BonusManager.GetBonusTime((BonusType)id);
         if (id == 190)
         {
             value /= 10;

@@ -50,7 +50,7 @@ public class UICharacterModelBaseManager : MonoBehaviour
         SetPart("SubWeapon", modelId, Colors(color1, color2, color3));
     }
 
-    public void ChangeOpstionModel(int modelId, byte color1, byte color2, byte color3)
+    public void ChangeOptionModel(int modelId, byte color1, byte color2, byte color3)
     {
         SetPart("Option", modelId, Colors(color1, color2, color3));
     }

@@ -12,7 +12,7 @@ public abstract class UIEquipBasePanel : MonoBehaviour
 {
     protected bool popUpWindow;
 
-    protected bool intputLock;
+    protected bool inputLock;
 
     public abstract void Initialize(PlayerDataManager playerDataManager, UIEquipMainManager manager);
 
@@ -91,7 +91,7 @@ public abstract class UIEquipBasePanel : MonoBehaviour
         {
             yield break;
         }
-        intputLock = true;
+        inputLock = true;
         var loadingTimer = 0f;
         GameObject loadingObject = null;
         while (connectionCheck())
@@ -111,6 +111,6 @@ public abstract class UIEquipBasePanel : MonoBehaviour
         {
             resultAction();
         }
-        intputLock = false;
+        inputLock = false;
     }
 }

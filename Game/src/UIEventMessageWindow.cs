@@ -25,7 +25,7 @@ public class UIEventMessageWindow : MonoBehaviour
         nameLabel.text = userName;
     }
 
-    public void SetMesseage(string text, int speed)
+    public void SetMessage(string text, int speed)
     {
         message = text;
         charsPerFrame = speed;

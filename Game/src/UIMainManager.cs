@@ -54,7 +54,7 @@ public class UIMainManager : Singleton<UIMainManager>
     /// Closes the open panel and opens the one of state. A state whose screen is not in the
     /// project (the orb shop, the player menu ...) changes the state and opens no panel.
     /// </summary>
-    public void ChangePanelLaod(UIActiveState state)
+    public void ChangePanelLoad(UIActiveState state)
     {
         if (ActiveManager != null)
             Destroy(ActiveManager);
@@ -93,7 +93,7 @@ public class UIMainManager : Singleton<UIMainManager>
     /// <summary>Opens the orb shop (its screen is not in the project) at a page and item.</summary>
     public void OpenOrbShop(int page, int itemId, bool back)
     {
-        ChangePanelLaod(UIActiveState.OrbBuyMenu);
+        ChangePanelLoad(UIActiveState.OrbBuyMenu);
     }
 
     void OnLeftTopButton()
@@ -102,7 +102,7 @@ public class UIMainManager : Singleton<UIMainManager>
         if (panel != null)
             panel.OnLeftTopButton();
         else if (ActiveManager == null)
-            ChangePanelLaod(UIActiveState.MainGame);
+            ChangePanelLoad(UIActiveState.MainGame);
         if (guideIsPlaying())
             notifyGuideMove();
     }
@@ -113,14 +113,14 @@ public class UIMainManager : Singleton<UIMainManager>
         if (panel != null)
             panel.OnRightTopButton();
         else if (ActiveManager == null)
-            ChangePanelLaod(UIActiveState.MainGame);
+            ChangePanelLoad(UIActiveState.MainGame);
         if (guideIsPlaying())
             notifyGuideMove();
     }
 
     void OnShopButton()
     {
-        ChangePanelLaod(UIActiveState.OrbBuyMenu);
+        ChangePanelLoad(UIActiveState.OrbBuyMenu);
         if (guideIsPlaying())
             notifyGuideMove();
     }
@@ -161,6 +161,6 @@ public class UIMainManager : Singleton<UIMainManager>
         Destroy(guide.gameObject);
         guide = null;
         if (ActiveState != UIActiveState.MainGame)
-            ChangePanelLaod(UIActiveState.MainGame);
+            ChangePanelLoad(UIActiveState.MainGame);
     }
 }

@@ -11,7 +11,7 @@ public abstract class UIPetBasePanel : MonoBehaviour
 	protected bool popUpWindow;
 
 	// ポップアップ時の時間遅延のためのフラグ
-	protected bool intputLock;
+	protected bool inputLock;
 
 	public abstract void Initialize(PlayerDataManager playerDataManager, UIPetMainManager manager);
 
@@ -105,7 +105,7 @@ public abstract class UIPetBasePanel : MonoBehaviour
 			yield break;
 		}
 
-		intputLock = true;
+		inputLock = true;
 
 		var loadingTimer = 0f;
 		GameObject loadingObject = null;
@@ -134,6 +134,6 @@ public abstract class UIPetBasePanel : MonoBehaviour
 			resultAction();
 		}
 
-		intputLock = false;
+		inputLock = false;
 	}
 }

@@ -1138,7 +1138,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         }
         Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
         Singleton<UIMainManager>.Instance.PlayerStatsClose( false );
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.PetMenu );
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.PetMenu );
     }
 
     /// <summary>
@@ -1147,7 +1147,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
     public override void OnRightTopButton() {
         if (inputLock) { return; }
         Singleton<SoundManager>.Instance.PlaySE(SEId.MenuClose, SoundManager.SEType.System);
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.MainGame);
     }
 
     /// <summary>
@@ -1369,7 +1369,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         }
 
         Singleton<SoundManager>.Instance.PlaySE(SEId.Enter, SoundManager.SEType.System);
-        ItemDBData.EquipType equipType = m_PlayerDataManager.ItemManager.GetItemEquipedType(m_ActiveButton.ItemData.Uuid);
+        ItemDBData.EquipType equipType = m_PlayerDataManager.ItemManager.GetItemEquippedType(m_ActiveButton.ItemData.Uuid);
         // An item already equipped keeps its slot. Otherwise the slot comes from its item type.
         if (equipType != ItemDBData.EquipType.None) {
             m_PlayerDataManager.EquipItem(equipType, m_ActiveButton.ItemData.Uuid);
@@ -1884,7 +1884,7 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         //購入処理
         if (buyOrb) {
             // 女神の欠片購入画面表示
-            Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.OrbBuyMenu);
+            Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.OrbBuyMenu);
             yield break;
         }
 

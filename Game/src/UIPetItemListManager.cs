@@ -119,7 +119,7 @@ public class UIPetItemListManager : MonoBehaviour
 	void Start()
 	{
 		//PetListボタン用のコール
-		PropertyTopLableName(systemTextManager.Get("QuestPanelSelect"));
+		PropertyTopLabelName(systemTextManager.Get("QuestPanelSelect"));
 	}
 	
 	/// <summary>
@@ -455,7 +455,7 @@ public class UIPetItemListManager : MonoBehaviour
 	/// <summary>
 	/// プロパティパネルの名前
 	/// </summary>
-	void PropertyTopLableName(string text)
+	void PropertyTopLabelName(string text)
 	{
 		propertyPanelItemLabel.text = text;
 		propertyPanelItemLabel.transform.localScale = Vector3.one;
@@ -567,7 +567,7 @@ public class UIPetItemListManager : MonoBehaviour
 		if (Singleton<UIMainManager>.Instance.ActiveState == UIActiveState.PetMenu)
 		{
 			proState = PropertyPanelState.Close;
-			PropertyTopLableName(systemTextManager.Get("QuestPanelSelect"));
+			PropertyTopLabelName(systemTextManager.Get("QuestPanelSelect"));
 		}
 		else
 		{
@@ -586,7 +586,7 @@ public class UIPetItemListManager : MonoBehaviour
 		selectPetItem = listItem.GetComponent<UIOptionButton>();
 
 		proState = PropertyPanelState.FullOpen;
-		PropertyTopLableName(selectPetItem.GetOptionId + selectPetItem.GetOptionName);
+		PropertyTopLabelName(selectPetItem.GetOptionId + selectPetItem.GetOptionName);
 		DebugLog.Log("OnPetSelect..itemId.:" + selectPetItem.GetOptionId);
 	}
 
@@ -596,6 +596,6 @@ public class UIPetItemListManager : MonoBehaviour
 	public void OnPetBagEvent()
 	{
 		DebugLog.Log("OnPetBagEvent.:" + selectPetItem.GetOptionId);
-		Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.PetBagView);
+		Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.PetBagView);
 	}
 }

@@ -262,7 +262,7 @@ public class UIPetItemPanel : UIPetBasePanel
                 modelManager.ChangeSubWeaponModel(equipID, color1, color2, color3);
                 break;
             case ItemDBData.EquipType.Option:
-                modelManager.ChangeOpstionModel(equipID, color1, color2, color3);
+                modelManager.ChangeOptionModel(equipID, color1, color2, color3);
                 break;
             case ItemDBData.EquipType.Decoration:
                 modelManager.ChangeDecoModel(equipID, color1, color2, color3);

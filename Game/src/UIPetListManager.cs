@@ -142,7 +142,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         changeLabel.enabled = changeBattleActiveFlag;
 		scrollView = scrollCamera.GetComponent<UIIruna2Viewport>();
 
-        PropertyTopLableName(systemTextManager.Get("PetPanelSelect"));
+        PropertyTopLabelName(systemTextManager.Get("PetPanelSelect"));
         
         Initialize();
     }
@@ -166,7 +166,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         PropertyPanelCheck(proState);
     }
 
-    private void PropertyTopLableName(string text)
+    private void PropertyTopLabelName(string text)
     {
         propertyPanelItemLabel.text = text;
         propertyPanelItemLabel.transform.localScale = Vector3.one;
@@ -199,7 +199,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
             }
         }
 
-        PropertyTopLableName(selectPetItem.GetOptionName);
+        PropertyTopLabelName(selectPetItem.GetOptionName);
 
         PlayerDataManager playerdata = PlayerDataManager.GetPlayerDataManager();
         PetData petData = playerdata.GetPetDataByPetIndex((byte)selectPetItem.GetOptionId);
@@ -352,7 +352,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
     public void OnPetBagEvent()
     {
         DebugLog.Log("OnPetBagEvent.:" + selectPetItem.GetOptionId);
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.PetBagView);
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.PetBagView);
     }
 
     public void OnPetBattleEvent()
@@ -399,7 +399,7 @@ public class UIPetListManager : Singleton<UIPetListManager>
         proState = PropertyPanelState.Close;
         lastPetIndex = 0;
 
-        PropertyTopLableName(systemTextManager.Get("PetPanelSelect"));
+        PropertyTopLabelName(systemTextManager.Get("PetPanelSelect"));
 
         PlayerDataManager playerdata = PlayerDataManager.GetPlayerDataManager();
         // The recycled pet is looked up through selectPetItem, so the selection must not change

@@ -149,11 +149,11 @@ public class UIPetMainManager : UIBasePanel
 		// otherwise it goes to the player menu.
 		if (Singleton<UIMainManager>.Instance.PreviousState == UIActiveState.ItemMenu)
 		{
-			Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.ItemMenu);
+			Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.ItemMenu);
 		}
 		else
 		{
-			Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.PlayerMenu);
+			Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.PlayerMenu);
 		}
 	}
 	
@@ -161,6 +161,6 @@ public class UIPetMainManager : UIBasePanel
 	{
 		//バトルに戻る
 		Singleton<SoundManager>.Instance.PlaySE(SEId.MenuClose, SoundManager.SEType.System);
-		Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
+		Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.MainGame);
 	}
 }

@@ -106,7 +106,7 @@ public class UIPopBaseWindowTestButton : Singleton<UIPopBaseWindowTestButton>
 		//転生を作る
 		if (popWindowState == PopBaseWindowState.Make)
 		{
-			Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.OrbBuyMenu);
+			Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.OrbBuyMenu);
 		}
 
 		//元祖を増やす

@@ -188,13 +188,13 @@ public class VipPrivilegeShowMgr : UIBasePanel
     public override void OnLeftTopButton()
     {
         Singleton<SoundManager>.Instance.PlaySE(SEId.BackPage, SoundManager.SEType.System);
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(Singleton<UIMainManager>.Instance.PreviousState);
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(Singleton<UIMainManager>.Instance.PreviousState);
     }
 
     public override void OnRightTopButton()
     {
         Singleton<SoundManager>.Instance.PlaySE(SEId.MenuClose, SoundManager.SEType.System);
-        Singleton<UIMainManager>.Instance.ChangePanelLaod(UIActiveState.MainGame);
+        Singleton<UIMainManager>.Instance.ChangePanelLoad(UIActiveState.MainGame);
     }
 }
 
