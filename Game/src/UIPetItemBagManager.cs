@@ -1070,8 +1070,8 @@ public class UIPetItemBagManager : UIBasePanel, UIIItemPanelManager {
         // BasePanel.
         commandPanelPage = (CommandPanelType)((int)type % 3);
 
-        // With nothing selected, only the page-change and bag buttons are shown. Sort and select
-        // stay hidden, as CloseButtonListEx(false) sets them.
+        // With nothing selected, only the sort and select buttons are shown, as
+        // CloseButtonListEx(false) sets them; the page-change and bag buttons go with the rest.
         if(m_ActiveButtonList.Count == 0 ) {
             CloseButtonListEx( false );
             ChangeButtonAnchor.TweenPosition( Vector3.zero, 0.05f );
