@@ -167,7 +167,7 @@ public class ItemProperty
     {
         ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
         string text = string.Empty;
-        string text2 = string.Empty;
+        string result = string.Empty;
         // The ten cap slots pair up by index: CapIdN is a property id and CapValN is its value. An
         // id of 0 or less means an empty slot.
         short[] capIds = new short[]
@@ -234,7 +234,7 @@ public class ItemProperty
                             // Substring(2) drops the first two characters of the localized
                             // requirement text. A text shorter than two characters throws here.
                             entry = "[ff8888]需要" + alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2);
-                            text2 = text2 + text + entry + "\n";
+                            result = result + text + entry + "\n";
                             text = string.Empty;
                             lineAllowance = 0;
                         }
@@ -262,7 +262,7 @@ public class ItemProperty
                 // against 20 + 48 = 68 characters.
                 if (text.Length + entry.Length > this.widthWord + lineAllowance)
                 {
-                    text2 = text2 + text + "\n";
+                    result = result + text + "\n";
                     text = string.Empty;
                     lineAllowance = 0;
                 }
@@ -275,13 +275,13 @@ public class ItemProperty
         // A partly filled final line is flushed before the resonance section is added.
         if (text.Length > 0)
         {
-            text2 = text2 + text + "\n";
+            result = result + text + "\n";
             text = string.Empty;
         }
         CristaMapData cristaMapById = Singleton<MasterSkillDataManager>.Instance.GetCristaMapById(itemId);
         if (cristaMapById == null)
         {
-            return text2;
+            return result;
         }
         Dictionary<int, int> skillID = cristaMapById.skillID;
         bool hasResonance = false;
@@ -296,10 +296,10 @@ public class ItemProperty
         }
         if (!hasResonance)
         {
-            return text2;
+            return result;
         }
-        text2 += "\n";
-        text2 += "共振\n";
+        result += "\n";
+        result += "共振\n";
         for (int l = 1; l <= 7; l++)
         {
             // Each level starts with empty values, so a field its skill does not set shows as
@@ -332,31 +332,31 @@ public class ItemProperty
                         }
                         else
                         {
-                            string text5 = textManagerDataSingle.GetText();
+                            string attrText = textManagerDataSingle.GetText();
                             ElementType elementType = (ElementType)masterItemDataById.capVal[m];
-                            text5 = string.Format(text5, systemTextManager.Get(elementType.ToString()));
-                            dictionary["Attr"] += text5;
+                            attrText = string.Format(attrText, systemTextManager.Get(elementType.ToString()));
+                            dictionary["Attr"] += attrText;
                         }
                     }
                     else if (propertyId >= 1 && propertyId <= 255)
                     {
-                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
-                        if (textManagerDataSingle2 == null)
+                        TextManagerDataSingle statText = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
+                        if (statText == null)
                         {
                             continue;
                         }
                         else
                         {
-                            string text6 = textManagerDataSingle2.GetText();
+                            string attrText = statText.GetText();
                             if (masterItemDataById.capVal[m] < 0)
                             {
                                 // For a negative value the "+" in the template is removed, so the
                                 // number's own minus sign shows alone, for example "-5" rather
                                 // than "+-5".
-                                text6 = text6.Replace("+", string.Empty);
+                                attrText = attrText.Replace("+", string.Empty);
                             }
-                            text6 = string.Format(text6, masterItemDataById.capVal[m]);
-                            dictionary["Attr"] += text6;
+                            attrText = string.Format(attrText, masterItemDataById.capVal[m]);
+                            dictionary["Attr"] += attrText;
                         }
                     }
                     else if (propertyId == 404)
@@ -405,82 +405,82 @@ public class ItemProperty
                 }
                 // The order of this list is the placeholder order {0}..{6} that the crista skill
                 // text expects: Condition, probability, Attr, Time, CD, Acc, Damage.
-                List<string> list = new List<string>();
+                List<string> formatArgs = new List<string>();
 
-                list.Add(dictionary["Condition"]);
-                list.Add(dictionary["probability"]);
-                list.Add(dictionary["Attr"]);
-                list.Add(dictionary["Time"]);
-                list.Add(dictionary["CD"]);
-                list.Add(dictionary["Acc"]);
-                list.Add(dictionary["Damage"]);
+                formatArgs.Add(dictionary["Condition"]);
+                formatArgs.Add(dictionary["probability"]);
+                formatArgs.Add(dictionary["Attr"]);
+                formatArgs.Add(dictionary["Time"]);
+                formatArgs.Add(dictionary["CD"]);
+                formatArgs.Add(dictionary["Acc"]);
+                formatArgs.Add(dictionary["Damage"]);
                 // A skill id with no crista text entry gives null here and throws when GetText is
                 // called below.
-                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(skillId);
+                TextManagerDataSingle skillText = cristaTextManager.Get<TextManagerDataSingle>(skillId);
                 if (hasCondition2)
                 {
-                    List<string> list2 = new List<string>();
-                    list2.Add(dictionary["Condition2"]);
-                    list2.Add(dictionary["probability"]);
-                    list2.Add(dictionary["Attr"]);
-                    list2.Add(dictionary["Time"]);
-                    list2.Add(dictionary["CD"]);
-                    list2.Add(dictionary["Acc"]);
-                    list2.Add(dictionary["Damage"]);
+                    List<string> formatArgs2 = new List<string>();
+                    formatArgs2.Add(dictionary["Condition2"]);
+                    formatArgs2.Add(dictionary["probability"]);
+                    formatArgs2.Add(dictionary["Attr"]);
+                    formatArgs2.Add(dictionary["Time"]);
+                    formatArgs2.Add(dictionary["CD"]);
+                    formatArgs2.Add(dictionary["Acc"]);
+                    formatArgs2.Add(dictionary["Damage"]);
                     if (l <= level)
                     {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "[00dd00]等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
-                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs2.ToArray()),
                             "[-]\n"
                         });
                     }
                     else
                     {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "[888888]等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
-                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs2.ToArray()),
                             "[-]\n"
                         });
                     }
                 }
                 else if (l <= level)
                 {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "[00dd00]等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
                             "[-]\n"
                         });
                 }
                 else
                 {
-                    text2 = string.Concat(new object[]
+                    result = string.Concat(new object[]
                     {
-                        text2,
+                        result,
                         "[888888]等级",
                         l,
                         ":",
-                        string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                        string.Format(skillText.GetText(), formatArgs.ToArray()),
                         "[-]\n"
                     });
                 }
             }
         }
-        return text2;
+        return result;
     }
 
     //MDBからastring
@@ -488,7 +488,7 @@ public class ItemProperty
     {
         ItemDBData item = Singleton<MasterItemDataManager>.Instance.GetMasterItemData(itemId);
         string text = string.Empty;
-        string text2 = string.Empty;
+        string result = string.Empty;
         short[] capIds = new short[]
         {
             item.CapId1,
@@ -545,7 +545,7 @@ public class ItemProperty
                         if (requirementsSeen >= requirementCount)
                         {
                             entry = "需要" + alternatives + itemPropertyTextManager.Get<TextManagerDataSingle>(capIds[j]).GetText().Substring(2);
-                            text2 = text2 + text + entry + "\n";
+                            result = result + text + entry + "\n";
                             text = string.Empty;
                             lineAllowance = 0;
                         }
@@ -564,7 +564,7 @@ public class ItemProperty
                 lineAllowance += 16;
                 if (text.Length + entry.Length > this.widthWord + lineAllowance)
                 {
-                    text2 = text2 + text + "\n";
+                    result = result + text + "\n";
                     text = string.Empty;
                     lineAllowance = 0;
                 }
@@ -576,13 +576,13 @@ public class ItemProperty
         }
         if (text.Length > 0)
         {
-            text2 = text2 + text + "\n";
+            result = result + text + "\n";
             text = string.Empty;
         }
         CristaMapData cristaMapById = Singleton<MasterSkillDataManager>.Instance.GetCristaMapById(itemId);
         if (cristaMapById == null)
         {
-            return text2;
+            return result;
         }
         Dictionary<int, int> skillID = cristaMapById.skillID;
         bool hasResonance = false;
@@ -595,10 +595,10 @@ public class ItemProperty
         }
         if (!hasResonance)
         {
-            return text2;
+            return result;
         }
-        text2 += "\n";
-        text2 += "共振\n";
+        result += "\n";
+        result += "共振\n";
         for (int l = 1; l <= 7; l++)
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
@@ -627,28 +627,28 @@ public class ItemProperty
                         }
                         else
                         {
-                            string text5 = textManagerDataSingle.GetText();
+                            string attrText = textManagerDataSingle.GetText();
                             ElementType elementType = (ElementType)masterItemDataById.capVal[m];
-                            text5 = string.Format(text5, systemTextManager.Get(elementType.ToString()));
-                            dictionary["Attr"] += text5;
+                            attrText = string.Format(attrText, systemTextManager.Get(elementType.ToString()));
+                            dictionary["Attr"] += attrText;
                         }
                     }
                     else if (propertyId >= 1 && propertyId <= 255)
                     {
-                        TextManagerDataSingle textManagerDataSingle2 = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
-                        if (textManagerDataSingle2 == null)
+                        TextManagerDataSingle statText = itemPropertyTextManager.Get<TextManagerDataSingle>(propertyId);
+                        if (statText == null)
                         {
                             continue;
                         }
                         else
                         {
-                            string text6 = textManagerDataSingle2.GetText();
+                            string attrText = statText.GetText();
                             if (masterItemDataById.capVal[m] < 0)
                             {
-                                text6 = text6.Replace("+", string.Empty);
+                                attrText = attrText.Replace("+", string.Empty);
                             }
-                            text6 = string.Format(text6, masterItemDataById.capVal[m]);
-                            dictionary["Attr"] += text6;
+                            attrText = string.Format(attrText, masterItemDataById.capVal[m]);
+                            dictionary["Attr"] += attrText;
                         }
                     }
                     else if (propertyId == 404)
@@ -690,80 +690,80 @@ public class ItemProperty
                         dictionary["Damage"] = masterItemDataById.capVal[m].ToString();
                     }
                 }
-                List<string> list = new List<string>();
+                List<string> formatArgs = new List<string>();
 
-                list.Add(dictionary["Condition"]);
-                list.Add(dictionary["probability"]);
-                list.Add(dictionary["Attr"]);
-                list.Add(dictionary["Time"]);
-                list.Add(dictionary["CD"]);
-                list.Add(dictionary["Acc"]);
-                list.Add(dictionary["Damage"]);
-                TextManagerDataSingle textManagerDataSingle3 = cristaTextManager.Get<TextManagerDataSingle>(skillId);
+                formatArgs.Add(dictionary["Condition"]);
+                formatArgs.Add(dictionary["probability"]);
+                formatArgs.Add(dictionary["Attr"]);
+                formatArgs.Add(dictionary["Time"]);
+                formatArgs.Add(dictionary["CD"]);
+                formatArgs.Add(dictionary["Acc"]);
+                formatArgs.Add(dictionary["Damage"]);
+                TextManagerDataSingle skillText = cristaTextManager.Get<TextManagerDataSingle>(skillId);
                 if (hasCondition2)
                 {
-                    List<string> list2 = new List<string>();
-                    list2.Add(dictionary["Condition2"]);
-                    list2.Add(dictionary["probability"]);
-                    list2.Add(dictionary["Attr"]);
-                    list2.Add(dictionary["Time"]);
-                    list2.Add(dictionary["CD"]);
-                    list2.Add(dictionary["Acc"]);
-                    list2.Add(dictionary["Damage"]);
+                    List<string> formatArgs2 = new List<string>();
+                    formatArgs2.Add(dictionary["Condition2"]);
+                    formatArgs2.Add(dictionary["probability"]);
+                    formatArgs2.Add(dictionary["Attr"]);
+                    formatArgs2.Add(dictionary["Time"]);
+                    formatArgs2.Add(dictionary["CD"]);
+                    formatArgs2.Add(dictionary["Acc"]);
+                    formatArgs2.Add(dictionary["Damage"]);
                     if (l <= level)
                     {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
-                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs2.ToArray()),
                             "\n"
                         });
                     }
                     else
                     {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
-                            string.Format(textManagerDataSingle3.GetText(), list2.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs2.ToArray()),
                             "\n"
                         });
                     }
                 }
                 else if (l <= level)
                 {
-                        text2 = string.Concat(new object[]
+                        result = string.Concat(new object[]
                         {
-                            text2,
+                            result,
                             "等级",
                             l,
                             ":",
-                            string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                            string.Format(skillText.GetText(), formatArgs.ToArray()),
                             "\n"
                         });
                 }
                 else
                 {
-                    text2 = string.Concat(new object[]
+                    result = string.Concat(new object[]
                     {
-                        text2,
+                        result,
                         "等级",
                         l,
                         ":",
-                        string.Format(textManagerDataSingle3.GetText(), list.ToArray()),
+                        string.Format(skillText.GetText(), formatArgs.ToArray()),
                         "\n"
                     });
                 }
             }
         }
-        return text2;
+        return result;
     }
 
     public static string AddCapProperty(short id, short val, ItemPropertyTextManager itemPropertyTextManager, SystemTextManager systemManager)
